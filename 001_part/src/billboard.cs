@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public partial class billboard : MonoBehaviour {
+
+	void Start ()
+    {
+		// Cached once; a later main camera change is not picked up.
+		m_Camera = Camera.main;
+	}
+
+	void Update ()     
+    {
+		// LookAt points forward at the camera; passing camera up keeps roll matched.
+		this.transform.LookAt( m_Camera.transform.position, m_Camera.transform.up);
+	}
+}

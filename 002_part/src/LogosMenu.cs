@@ -1,0 +1,74 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LogosMenu : MonoBehaviour
+{
+	public Texture2D IxnovikLogo;
+	public Texture2D UnityLogo;
+
+	public float logoDelayTime = 1.0f;
+	
+	private int menuState = 0;
+	private float waitTime = 0.0f;
+	
+	public void Start () 
+	{
+		EnterState(1);
+	}
+	
+	/// <summary>
+	/// Each state shows one logo and sets the time it stays up; states other than 1 and 2 leave the
+	/// texture unchanged.
+	/// </summary>
+	public void EnterState(int state)
+	{
+		menuState = state;
+		
+		switch (menuState)
+		{	
+			case 1:
+				guiTexture.texture = IxnovikLogo as Texture;
+				waitTime = logoDelayTime + Time.time;
+			break;
+
+			case 2:
+				guiTexture.texture = UnityLogo as Texture;
+				waitTime = logoDelayTime + Time.time;
+			break;
+		}
+	}
+
+	// Update is called once per frame
+	public void Update () 
+	{
+		switch (menuState)
+		{
+			// In either state the timeout or a click loads the main menu, so the second logo is
+			// never reached from state 1.
+			case 1:
+				if (waitTime < Time.time)
+				{
+					Application.LoadLevel("MainMenu");
+				}
+				else if (Input.GetMouseButtonDown(0))
+				{
+					Application.LoadLevel("MainMenu");
+				}	
+			break;
+			
+			case 2:
+				if (waitTime < Time.time)
+				{
+					Application.LoadLevel("MainMenu");
+				}
+				else if (Input.GetMouseButtonDown(0)) {
+					Application.LoadLevel("MainMenu");
+				}
+			break;
+		}
+	}
+	public void Main()
+	{
+		
+	}
+}

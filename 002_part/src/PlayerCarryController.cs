@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerCarryController : MonoBehaviour
+{
+		public void  Main (){
+		}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Entering this trigger tells every script on the player to unjam its gun; it mirrors
+/// CeaseFireScript.
+/// </summary>
+public class ReturnFireScript : MonoBehaviour {
+GameObject player;
+RocketLauncher gun;
+AltRocketLauncher guided;
+AltRocketLauncher missile;
+PlayerHealthController health;
+
+
+/// <summary>
+/// All four tags must exist in the scene, or GetComponent on a null object throws.
+/// </summary>
+public void Start () { 
+	this.player = GameObject.FindWithTag("Player");
+	GameObject gunObj = GameObject.FindWithTag("Gun") as GameObject;
+	GameObject guidedObj = GameObject.FindWithTag("Guided") as GameObject;
+	GameObject missileObj = GameObject.FindWithTag("MissileLauncher") as GameObject;
+	
+	this.health = (PlayerHealthController) this.player.GetComponent(typeof (PlayerHealthController));
+	this.gun = (RocketLauncher) gunObj.GetComponent(typeof (RocketLauncher));
+	this.guided = (AltRocketLauncher) guidedObj.GetComponent(typeof (AltRocketLauncher));
+	this.missile = (AltRocketLauncher) missileObj.GetComponent(typeof (AltRocketLauncher));
+}
+	
+public void OnTriggerEnter(Collider other) { 
+	if(other.CompareTag("Player")) {
+		player.BroadcastMessage("UnJamGun", null, SendMessageOptions.DontRequireReceiver);
+	}        
+}
+}
