@@ -17,7 +17,7 @@ public class FrobotAnimation : MonoBehaviour {
 	}
 	public void Update () {
 		// Only forward input above 0.2 plays move; backward or slight input fades to idle.
-		if(Input.GetAxis("Vertical") > 0.2F)
+		if(UnityEngine.Input.GetAxis("Vertical") > 0.2F)
 			animation.CrossFade("move");
 		else animation.CrossFade("idle");
 	}

@@ -466,8 +466,8 @@ public	void  UpdateSmoothedMovementDirection (  ) {
 		forward.y=0;
 		forward=forward.normalized;
 		right=new Vector3(forward.z, 0, (forward.x *-1));
-		v = Input.GetAxisRaw("Vertical");
-		h = Input.GetAxisRaw("Horizontal");
+		v = UnityEngine.Input.GetAxisRaw("Vertical");
+		h = UnityEngine.Input.GetAxisRaw("Horizontal");
 		
 		
 		targetDirection = h * right + v * forward;
@@ -619,7 +619,7 @@ public	void  Update (  ) {
 				
 					Vector3 position=new Vector3();
 					//This checks to see if the Player is trying to dash
-					if(Input.GetKeyUp("space") && isDashAvilable && !shieldScript.isShieldUp() ) {
+					if(UnityEngine.Input.GetKeyUp("space") && isDashAvilable && !shieldScript.isShieldUp() ) {
 						// The dash end time is set before Dash is called. Dash only sets isDashing
 						// when there is movement input, so the effect plays only when a dash
 						// actually started.
@@ -640,51 +640,51 @@ public	void  Update (  ) {
 						
 						
 						//This checks to see if the player is doing something else
-						if (Input.GetMouseButtonDown (1)) {
+						if (UnityEngine.Input.GetMouseButtonDown (1)) {
 							weaponScript.FireAlt();
 							wasInputPressed=true;
 						}
-						if (Input.GetMouseButtonDown (0) && !shieldScript.isShieldUp()) {
+						if (UnityEngine.Input.GetMouseButtonDown (0) && !shieldScript.isShieldUp()) {
 							weaponScript.Fire();
 							wasInputPressed=true;
 						}
 						
-						if (Input.GetKeyUp ("1")) {
+						if (UnityEngine.Input.GetKeyUp ("1")) {
 							switchedWeapons=true;
 							weaponScript.SelectWeapon(0);
 						}
 						
-						if (Input.GetKeyUp ("2")) {
+						if (UnityEngine.Input.GetKeyUp ("2")) {
 							switchedWeapons=true;
 							weaponScript.SelectWeapon(1);
 						}
-						if (Input.GetKeyUp ("3")) {
+						if (UnityEngine.Input.GetKeyUp ("3")) {
 							switchedWeapons=true;
 							weaponScript.SelectWeapon(2);
 						}
-						if (Input.GetKeyUp ("4")) {
+						if (UnityEngine.Input.GetKeyUp ("4")) {
 							switchedWeapons=true;
 							weaponScript.SelectWeapon(3);
 						}
 						
 	
-						if (Input.GetKeyUp (KeyCode.Escape)) {
+						if (UnityEngine.Input.GetKeyUp (KeyCode.Escape)) {
 							gameScript.PauseGame(true);
 						}
 						
-						if (Input.GetKeyUp (KeyCode.Alpha9)) {
+						if (UnityEngine.Input.GetKeyUp (KeyCode.Alpha9)) {
 							gameScript.NextLevel();
 						}
 						
 						
 								
-						if (Input.GetKeyUp ("e")) {
+						if (UnityEngine.Input.GetKeyUp ("e")) {
 							PickupItem();
 							wasInputPressed=true;
 						} else if (pickedUpItem !=null)
 							pickedUpItem.rotation=mount0Node.rotation;
 
-						if (Input.GetKeyUp (KeyCode.F1) && roomScript != null) {
+						if (UnityEngine.Input.GetKeyUp (KeyCode.F1) && roomScript != null) {
 							roomScript.StartTutorial();
 						}
 
@@ -700,9 +700,9 @@ public	void  Update (  ) {
 				
 				controller.Move(new Vector3(0,0,0));
 			
-				Hud.SetAbutton(Input.GetMouseButtonDown (0));
+				Hud.SetAbutton(UnityEngine.Input.GetMouseButtonDown (0));
 				
-				if (Input.GetKeyUp (KeyCode.Escape)) {
+				if (UnityEngine.Input.GetKeyUp (KeyCode.Escape)) {
 					gameScript.PauseGame(false);
 				}
 				
@@ -716,7 +716,7 @@ public	void  Update (  ) {
 				controller.Move(new Vector3(0,0,0));
 				if(inTutorial) {
 					UpdateCursor();
-					if(Input.GetMouseButtonDown (0) && Hud.isLevelIntroDone())
+					if(UnityEngine.Input.GetMouseButtonDown (0) && Hud.isLevelIntroDone())
 						EndTutorial();
 				}
 			}		
@@ -783,17 +783,17 @@ public	void  UpdateCursor (  ) {
 				Vector3 crossHairPosition=crossHair.transform.position;
 				// The mouse position is converted to 0..1 viewport coordinates and clamped to that
 				// range for the GUITexture.
-				if(Input.mousePosition.x<=Screen.width && (Input.mousePosition.x / Screen.width)>=0) {
-					crossHairPosition.x = (float)(Input.mousePosition.x / Screen.width);
-				} else if(Input.mousePosition.x > Screen.width) {
+				if(UnityEngine.Input.mousePosition.x<=Screen.width && (UnityEngine.Input.mousePosition.x / Screen.width)>=0) {
+					crossHairPosition.x = (float)(UnityEngine.Input.mousePosition.x / Screen.width);
+				} else if(UnityEngine.Input.mousePosition.x > Screen.width) {
 					crossHairPosition.x = (float) 1;
 				} else {
 					crossHairPosition.x = (float) 0;
 				}
 			
-				if(Input.mousePosition.y <=Screen.height && (Input.mousePosition.y / Screen.height)>=0) {
-					crossHairPosition.y = (float)(Input.mousePosition.y / Screen.height);
-				} else if(Input.mousePosition.y > Screen.height) {
+				if(UnityEngine.Input.mousePosition.y <=Screen.height && (UnityEngine.Input.mousePosition.y / Screen.height)>=0) {
+					crossHairPosition.y = (float)(UnityEngine.Input.mousePosition.y / Screen.height);
+				} else if(UnityEngine.Input.mousePosition.y > Screen.height) {
 					crossHairPosition.y = (float) 1;
 				} else {
 					crossHairPosition.y = (float) 0;
@@ -814,7 +814,7 @@ public	Vector3  getMouse3DPoint (  ) {
 			if(Application.platform==RuntimePlatform.WiiPlayer)
 				ray = theCamera.ScreenPointToRay (cursorPosition);
 			else
-				ray = theCamera.ScreenPointToRay (Input.mousePosition);
+				ray = theCamera.ScreenPointToRay (UnityEngine.Input.mousePosition);
 			
 			// This defines a horizontal plane at the body's height
 			groundPlane = new Plane(new Vector3(10, mount0Node.position.y, 10), new Vector3(73, mount0Node.position.y, 33), new Vector3(-130, mount0Node.position.y, -54));

@@ -65,8 +65,8 @@ public class FrobotRigidScript : MonoBehaviour {
     Vector3 sideways = new Vector3(tempForward.z, 0, -tempForward.x);
 
     // Raw axes skip Unity's input smoothing; smoothing is done by the Lerp below instead.
-    float v = Input.GetAxisRaw("Vertical");
-    float h = Input.GetAxisRaw("Horizontal");
+    float v = UnityEngine.Input.GetAxisRaw("Vertical");
+    float h = UnityEngine.Input.GetAxisRaw("Horizontal");
 
     if (v < -0.2f)
         movingBack = true;
@@ -124,7 +124,7 @@ public class FrobotRigidScript : MonoBehaviour {
     	if (!isControllable)
     	{
     		// kill all inputs if not controllable.
-    		Input.ResetInputAxes();
+    		UnityEngine.Input.ResetInputAxes();
     	}
 
         UpdateSmoothedMovementDirection();

@@ -61,8 +61,8 @@ using UnityEngine;
     // Always orthogonal to the forward vector
     Vector3 sideways = new Vector3(tempForward.z, 0, -tempForward.x);
 
-    float v = Input.GetAxisRaw("Vertical");
-    float h = Input.GetAxisRaw("Horizontal");
+    float v = UnityEngine.Input.GetAxisRaw("Vertical");
+    float h = UnityEngine.Input.GetAxisRaw("Horizontal");
 
     if (v < -0.2f)
         movingBack = true;
@@ -111,7 +111,7 @@ using UnityEngine;
     	if (!isControllable)
     	{
     		// kill all inputs if not controllable.
-    		Input.ResetInputAxes();
+    		UnityEngine.Input.ResetInputAxes();
     	}
 
   UpdateSmoothedMovementDirection ();

@@ -18,7 +18,7 @@ public class GUItest : MonoBehaviour
 	public void Update()
 	{
 		// The test flag makes later clicks ignored so NextLevel is called once.
-		if (Input.GetMouseButtonDown(0) && !test) {
+		if (UnityEngine.Input.GetMouseButtonDown(0) && !test) {
 			guiTexture.texture = LoadingTex;
 			test = true;
 			// The short delay lets the loading texture draw before the level loads.

@@ -23,7 +23,7 @@ public class Game : MonoBehaviour
 	// enemy pause boolean
 	private bool enemyPaused = false;
 	
-	// SaveData object that apparently doesn't actually save anything.
+	// SaveData object; NextLevel saves through it.
 	private SaveData saveData;
 	
 	// current time for current level completion.

@@ -17,9 +17,7 @@ public enum WANDER_STATES
 	sNONE, sWANDER, sATTACK, sEVADE_PROJECTILE, sSHOOT_PROJECTILE
 }
 
-public enum CURRENT_STATE { ENTER, UPDATE, EXIT}
 public enum TYPE { PLAYER, GAURD, PATROL }
-public enum STEP_TYPE { WAIT, MOVE_TO, ANIMATION, TEXT, LOOT_AT }
 /// <summary>
 /// Save-data slot indices; order fixes each value, so insert entries only at the end.
 /// </summary>

@@ -50,7 +50,7 @@ public class LogosMenu : MonoBehaviour
 				{
 					Application.LoadLevel("MainMenu");
 				}
-				else if (Input.GetMouseButtonDown(0))
+				else if (UnityEngine.Input.GetMouseButtonDown(0))
 				{
 					Application.LoadLevel("MainMenu");
 				}	
@@ -61,7 +61,7 @@ public class LogosMenu : MonoBehaviour
 				{
 					Application.LoadLevel("MainMenu");
 				}
-				else if (Input.GetMouseButtonDown(0)) {
+				else if (UnityEngine.Input.GetMouseButtonDown(0)) {
 					Application.LoadLevel("MainMenu");
 				}
 			break;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.IO;
 /************************************************************
 * @file 	SaveData.cs
 *
@@ -24,6 +25,9 @@ public class SaveData : MonoBehaviour
 	// frobots save data
 	private string FrobotData;
 
+	// the save file, in the working directory
+	private const string saveFileName = "SaveData.sav";
+
 	public string[] comText;
 	
 	static int curLoadedLevel = 0;
@@ -37,6 +41,9 @@ public class SaveData : MonoBehaviour
 
 		// initialize game
 		StartGame();
+
+		// a save from an earlier run replaces the defaults
+		LoadState();
 
 		// keep it alive if we're switching scenes
 		DontDestroyOnLoad(this);
@@ -56,16 +63,26 @@ public class SaveData : MonoBehaviour
 	// saves state of game
 	public void SaveState()
 	{	
+		byteSaveData = new byte[dataArraySize];
+		ConvertIntToByte();
+		File.WriteAllBytes(saveFileName, byteSaveData);
 	}
 	
 	// loads state of game
 	public void LoadState( )
 	{
+		if (File.Exists(saveFileName))
+		{
+			byteSaveData = File.ReadAllBytes(saveFileName);
+			ConvertByteToInt();
+		}
 	}
 	
 	//Removes the save data file, if it exists
 	public void deleteFile()
 	{
+		if (File.Exists(saveFileName))
+			File.Delete(saveFileName);
 	}
 	
 	// converts byte array to integer array
