@@ -15,6 +15,9 @@ public static partial class Scenes
 		{
 			Scene("boot", Boot),
 			Scene("MainMenu", MainMenu),
+			Scene("level1", () => Level(1)),
+			Scene("level2", () => Level(2)),
+			Scene("level3", () => Level(3)),
 			Scene("endMenu", EndMenu),
 		};
 	}

@@ -101,11 +101,27 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			SerializedDefaults(c);
 			Attach(c);
 			Engine.Added(c);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		/// <summary>As the engine's serializer leaves a new script: public arrays and lists empty, strings "", serializable objects made.</summary>
+		static void SerializedDefaults(object o)
+		{
+			if (!(o is MonoBehaviour)) return;
+			foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(o) != null || f.IsInitOnly) continue;
+				if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t == typeof(string)) f.SetValue(o, "");
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(t));
+			}
+		}
 		public Component AddComponent(string className) { return AddComponent(Engine.TypeByName(className)); }
 
 		public Component GetComponent(Type type)
@@ -391,7 +407,7 @@ namespace UnityEngine
 			if (source == null) return original is ScriptableClone s ? s.CloneAsset() : original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = Copy(source, map);
-			foreach (KeyValuePair<object, object> pair in map)
+			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 				if (pair.Value is Component c) Remap(c, map);
 			copy.name = source.name + "(Clone)";
 			copy.transform.parentRef = null;
@@ -430,22 +446,39 @@ namespace UnityEngine
 
 		static void Remap(Component c, Dictionary<object, object> map)
 		{
-			if (c is Transform) return;
-			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object v = f.GetValue(c);
-					if (v == null) continue;
-					if (v is Object && map.TryGetValue(v, out object to)) f.SetValue(c, to);
-					else if (v is Array a && !(v is string))
-					{
-						Array copy = (Array)a.Clone();
-						for (int i = 0; i < copy.Length; i++)
-							if (copy.GetValue(i) is object e && map.TryGetValue(e, out object to2)) copy.SetValue(to2, i);
-						f.SetValue(c, copy);
-					}
-				}
+			if (!(c is Transform)) RemapFields(c, typeof(Component), map);
 		}
+
+		/// <summary>Points references at the copies; arrays and serializable plain objects are copied as the engine's serializer does.</summary>
+		static void RemapFields(object o, Type stop, Dictionary<object, object> map)
+		{
+			for (Type t = o.GetType(); t != null && t != stop; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.FieldType.IsValueType) f.SetValue(o, Copied(f.GetValue(o), map));
+		}
+
+		static object Copied(object v, Dictionary<object, object> map)
+		{
+			if (v == null || v is string) return v;
+			if (map.TryGetValue(v, out object to)) return to;
+			if (v is Array a)
+			{
+				Array copy = (Array)a.Clone();
+				for (int i = 0; i < copy.Length; i++) copy.SetValue(Copied(copy.GetValue(i), map), i);
+				return copy;
+			}
+			if (!(v is Object) && v.GetType().IsSerializable && !v.GetType().IsPrimitive && v.GetType().Namespace == null)
+			{
+				object copy = MemberwiseCopy(v);
+				map[v] = copy;
+				RemapFields(copy, typeof(object), map);
+				return copy;
+			}
+			return v;
+		}
+
+		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+		static object MemberwiseCopy(object o) { return memberwise.Invoke(o, null); }
 	}
 
 	/// <summary>An asset that Instantiate copies by value (materials and the like).</summary>
