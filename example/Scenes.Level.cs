@@ -97,17 +97,20 @@ public static partial class Scenes
 	}
 
 	/// <summary>The player "frobot": controller, animations, weapons, health, and the nodes the scripts find.</summary>
-	public static GameObject Player(string name = "frobot", Vector3 position = default)
+	public static GameObject Player(string name = "frobot")
 	{
-		GameObject frobot = Obj(name, null, position);
+		GameObject frobot = Obj(name);
 		frobot.tag = "Player";
+		// Layer 8, as enemies and projectiles: the enemies' line-of-fire rays look for it, their clear-shot checks leave it out.
+		frobot.layer = 8;
 		CharacterController controller = Add<CharacterController>(frobot);
 		controller.center = new Vector3(0, 1, 0);
-		Clips(frobot, 0.5f, "idle", "walk", "run", "dash", "bullet", "studmissle", "discoball", "grenadethrow", "pickup", "dropbox",
+		Clips(frobot, 0.5f, "idle", "walk", "run", "dash", "groovin", "bullet", "studmissle", "discoball", "grenadethrow", "pickup", "dropbox",
 			"victory", "mirror", "dance", "shield", "Take 001");
 		Add<AudioSource>(frobot);
 		Transform rotation = Obj("rotation", Obj("controller", frobot.transform).transform, new Vector3(0, 1.5f, 0)).transform;
-		Transform mount0 = Obj("mount0", rotation, new Vector3(0, 1.5f, 0.6f)).transform;
+		// mount0 lies inside the body, so the ray behind it that clears a crate's drop does not hit the body.
+		Transform mount0 = Obj("mount0", rotation, new Vector3(0, 1.5f, 0.4f)).transform;
 		mount0.localRotation = Quaternion.Euler(90, 0, 0);
 		Transform hand = rotation;
 		foreach (string part in "pelvis/twist/spine/Rshoulder/Rupperarm/Rlowerarm/Rhandrotation/Rhand".Split('/')) hand = Obj(part, hand).transform;
@@ -133,8 +136,8 @@ public static partial class Scenes
 
 		PlayerWeaponController weapon = Add<PlayerWeaponController>(frobot);
 		weapon.mainWeapon = launcher;
-		weapon.altWeapons = new[] { Obj("AltWeapon", weapons) };
-		weapon.altWeaponUnlocked = new[] { true };
+		weapon.altWeapons = AltWeapons(frobot, weapons);
+		weapon.altWeaponUnlocked = new[] { true, true, true, true };
 
 		PlayerHealthController health = Add<PlayerHealthController>(frobot);
 		health.Explosion = Explosion<JiveExplosion>("PlayerExplosion");
@@ -151,6 +154,7 @@ public static partial class Scenes
 	{
 		GameObject go = Obj(name, parent, new Vector3(0, -50, 0));
 		go.tag = "Projectile";
+		go.layer = 8;
 		Add<SphereCollider>(go).radius = 0.2f;
 		Rigidbody body = Add<Rigidbody>(go);
 		body.useGravity = false;
@@ -167,13 +171,17 @@ public static partial class Scenes
 		GameObject rooms = Obj("Rooms");
 		Add<ResetDoors>(rooms);
 		GameObject room = Obj("Room1", rooms.transform, new Vector3(0, 0, 12));
-		Add<roomTrigger>(Box(Obj("RoomTrigger", room.transform, new Vector3(0, 1, 12)), new Vector3(12, 2, 8), true).gameObject);
+		GameObject trigger = Obj("RoomTrigger", room.transform, new Vector3(0, 1, 12));
+		// Layer 8: the enemies' clear-shot checks and the node mesh leave it out.
+		trigger.layer = 8;
+		Add<roomTrigger>(Box(trigger, new Vector3(12, 2, 8), true).gameObject);
 		GameObject enemy = Obj("Enemy", Obj("Group", Obj("Enemies", room.transform).transform).transform, new Vector3(3, 0, 14));
 		enemy.tag = "Enemy";
 		enemy.layer = 8;
 		Box(enemy, new Vector3(1, 2, 1), false);
 		Add<AudioSource>(enemy);
-		Add<EnemyHealthController>(enemy).jiveHitExpScript = Explosion<JiveExplosion>("EnemyExplosion", room.transform).GetComponent<JiveExplosion>();
+		// The explosion sits in the enemy's group, which its death tells "Dead".
+		Add<EnemyHealthController>(enemy).jiveHitExpScript = Explosion<JiveExplosion>("EnemyExplosion", enemy.transform.parent).GetComponent<JiveExplosion>();
 		GameObject door = Obj("EnemyDoor", room.transform, new Vector3(0, 0, 16));
 		Add<AudioSource>(door);
 		EnemyDoor doorScript = Add<EnemyDoor>(door);

@@ -19,6 +19,7 @@ public static partial class Scenes
 			Scene("level2", () => Level(2)),
 			Scene("level3", () => Level(3)),
 			Scene("endMenu", EndMenu),
+			Scene("frobots_MP_1", Multiplayer),
 		};
 	}
 

@@ -114,6 +114,8 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
+	/// <summary>The glow around an object; scripts reach it by name (GetComponent("Halo")) and turn it on and off.</summary>
+	public class Halo : Behaviour { }
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }

@@ -609,7 +609,10 @@ namespace UnityEngine
 		public static bool Ray(Shape s, Vector3 o, Vector3 dir, out float t, out Vector3 n)
 		{
 			t = 0; n = Vector3.zero;
-			if (Distance(s, o, out _) < 0) return false;
+			// A ray from inside does not hit the shape; for a sphere or capsule that includes its surface, so a
+			// sphere shrunk to nothing (scale 0) is not hit by a ray from its centre.
+			float from = Distance(s, o, out _);
+			if (from < 0 || from == 0 && !s.box) return false;
 			if (s.box)
 			{
 				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;

@@ -29,7 +29,7 @@ public class DestroyDrone : MonoBehaviour
 				// Example: with radius 5, damage 100 and distance 4, the hit takes 20.
 				dmg = 1.0f - Mathf.Clamp01(distance/explosionRadius);
 				dmg = dmg*explosionDamage;
-				hit.rigidbody.SendMessageUpwards("ApplyDamage", dmg, SendMessageOptions.DontRequireReceiver);
+				hit.rigidbody.SendMessageUpwards("ApplyDamage", (int)dmg, SendMessageOptions.DontRequireReceiver);
 			}	
 		}
 	 

@@ -23,7 +23,7 @@ public class DestroyPersonalDrone : MonoBehaviour
 			// radius 5 and damage 100, a collider 2 units away takes 60.
 			float dmg = 1.0f - Mathf.Clamp01(distance/explosionRadius);
 			dmg = dmg*explosionDamage;
-			hit.SendMessageUpwards("ApplyDamage", dmg, SendMessageOptions.DontRequireReceiver);
+			hit.SendMessageUpwards("ApplyDamage", (int)dmg, SendMessageOptions.DontRequireReceiver);
 		}
 		
 		colliders = Physics.OverlapSphere (explosionPosition, explosionRadius);

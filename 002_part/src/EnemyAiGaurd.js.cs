@@ -47,6 +47,7 @@ public class EnemyAiGaurd : MonoBehaviour
         // game.isEnemyPaused() every frame.
         game = (Game)GameObject.Find("Game").GetComponent(typeof(Game));
         healthControl = (EnemyHealthController)gameObject.GetComponent("EnemyHealthController");
+        controller = (CharacterController)gameObject.GetComponent(typeof(CharacterController));
         rotationNode = transform.Find("rotation");
         if (!rotationNode)
             if (Debug.isDebugBuild)
@@ -164,8 +165,6 @@ public class EnemyAiGaurd : MonoBehaviour
                 // Clearing before the Move lets a turret that has left the platform keep
                 // activePlatform null.
                 activePlatform = null;
-                // controller is never assigned here, so this needs it set elsewhere before
-                // onMoveingPlatform is used.
                 controller.Move(Vector3.zero);
                 if (activePlatform != null)
                 {

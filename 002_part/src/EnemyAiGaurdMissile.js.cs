@@ -44,6 +44,7 @@ public class EnemyAiGaurdMissile : MonoBehaviour
         mount0Node = transform.Find("rotation/turret/mount0");
         game = (Game)GameObject.Find("Game").GetComponent(typeof(Game));
         healthControl = (EnemyHealthController)gameObject.GetComponent("EnemyHealthController");
+        controller = (CharacterController)gameObject.GetComponent(typeof(CharacterController));
         rotationNode = transform.Find("rotation");
         if (!rotationNode)
             if (Debug.isDebugBuild)
@@ -136,7 +137,6 @@ public class EnemyAiGaurdMissile : MonoBehaviour
                     lastPlatformVelocity = Vector3.zero;
                 }
                 activePlatform = null;
-                // controller must be assigned elsewhere before onMoveingPlatform is enabled.
                 controller.Move(Vector3.zero);
                 if (activePlatform != null)
                 {

@@ -11,6 +11,7 @@ public class EnemyDisableControler : MonoBehaviour {
 	private EnemyAiPatrol patrolScript;
 	private EnemyWander wanderScript;
 	private Brobot bossScript;
+	private EnemyAiPatrolMissile patrolMissileScript;
 	
 	
 	/// <summary>
@@ -46,6 +47,12 @@ public class EnemyDisableControler : MonoBehaviour {
 							bossScript = gameObject.GetComponent<Brobot>();
 							if(bossScript != null) {
 								bossScript.enabled = false;
+							} else {
+								
+								patrolMissileScript = gameObject.GetComponent<EnemyAiPatrolMissile>();
+								if(patrolMissileScript != null) {
+									patrolMissileScript.enabled = false;
+								}
 							}
 						}			
 					}
@@ -90,6 +97,11 @@ public class EnemyDisableControler : MonoBehaviour {
 			bossScript.enabled = true;
 			if(!bossScript.LocalTurnOn())
 				bossScript.enabled = false;
+				
+		} else if(patrolMissileScript != null) {
+			patrolMissileScript.enabled = true;
+			if(!patrolMissileScript.LocalTurnOn())
+				patrolMissileScript.enabled = false;
 		}
 	}
 	
@@ -116,6 +128,9 @@ public class EnemyDisableControler : MonoBehaviour {
 		} else if(bossScript != null) {
 			bossScript.LocalTurnOff();
 			bossScript.enabled = false;
+		} else if(patrolMissileScript != null) {
+			patrolMissileScript.LocalTurnOff();
+			patrolMissileScript.enabled = false;
 		}
 	}
 }

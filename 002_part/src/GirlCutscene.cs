@@ -26,6 +26,8 @@ public class GirlCutscene : MonoBehaviour {
 	
 	public void startMoveTo () {
 		MoveStartPosition = transform.position;
+		MoveScript = new SuperUberMoveScript();
+		MoveScript.ResetTime();
 	}
 	
 	public bool moveTo (Vector3 moveToPos) {

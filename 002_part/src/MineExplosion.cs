@@ -78,7 +78,7 @@ public class MineExplosion : MonoBehaviour {
 		foreach (var hitCollider in hitColliders) { 
 			// SendMessageUpwards reaches the collider's parents. An object with several colliders
 			// in range is damaged once per collider.
-			hitCollider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
+			hitCollider.SendMessageUpwards("ApplyDamage", (int)damage, SendMessageOptions.DontRequireReceiver);
 		}
     }
     

@@ -32,7 +32,7 @@ public class MissileExplosion : MonoBehaviour {
 		
 		foreach (var hitCollider in hitColliders) { 
 			// A Mine inside the radius explodes in turn through ApplyDamage.
-			hitCollider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
+			hitCollider.SendMessageUpwards("ApplyDamage", (int)damage, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

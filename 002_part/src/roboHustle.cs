@@ -42,7 +42,7 @@ public class roboHustle : MonoBehaviour {
 	public void TurnOff(){
 		if(this.turnedOn){
 			this.turnedOn = false;
-			CancelInvoke("StopExplosion");
+			CancelInvoke("StopEffect");
 			this.particleManager.EndEffect();
 		}
 	}

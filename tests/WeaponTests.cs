@@ -1,0 +1,381 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Weapons, projectiles, blasts, player death and damaged props, played in level1.</summary>
+public class WeaponTests
+{
+	/// <summary>Loads level1 with extra objects built into it (the intro cut short) and plays until the player has control.</summary>
+	static GameObject Level(Action extra = null)
+	{
+		File.Delete(Play.SaveFile);
+		Host.Reset(Scenes.Table());
+		SaveData.LoadLevel(0);
+		SaveData.SetCurrentProfile(0);
+		Host.Load("level1");
+		if (extra != null) Host.Build(extra);
+		GameObject.Find("InGameMenus").GetComponent<InGameMenus>().levelIntroLength = 0;
+		GameObject player = GameObject.FindWithTag("Player");
+		for (int i = 0; i < 150 && !player.GetComponent<FrobotMoveController>().detectControllable(); i++) Host.Step(1 / 30f);
+		Assert.True(player.GetComponent<FrobotMoveController>().detectControllable());
+		return player;
+	}
+
+	static GameObject Wall(string name, Vector3 position, Vector3 size) { return Scenes.Box(Scenes.Obj(name, null, position), size, false).gameObject; }
+
+	/// <summary>Points the mouse at a world point at turret height.</summary>
+	static void Aim(float x, float z)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 1.5f, z));
+		Host.Mouse(s.x, s.y);
+		Host.Step();
+	}
+
+	static bool Emitting(GameObject effect) { return effect.GetComponentInChildren<ParticleEmitter>().emit; }
+
+	[Fact]
+	public void LeftClickFiresAPooledRocketThatBouncesAndExplodes()
+	{
+		Level(() => { Wall("WallRight", new Vector3(2, 2, 5), new Vector3(1, 4, 8)); Wall("WallLeft", new Vector3(-2, 2, 5), new Vector3(1, 4, 8)); });
+		Rocket[] pool = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray;
+		foreach (Rocket r in pool) r.numBounces = 1;
+		Aim(3, 3.6f);
+		Host.MouseButton(0, true);
+		Host.Step();
+		Host.MouseButton(0, false);
+		Assert.Equal(new[] { false, true, true, true, true }, pool.Select(r => r.isDead()));
+		float rightmost = 0;
+		for (int i = 0; i < 120 && !pool[0].isDead(); i++) { Host.Step(); rightmost = Mathf.Max(rightmost, pool[0].transform.position.x); }
+		Assert.True(pool[0].isDead());
+		Assert.InRange(rightmost, 1.0f, 1.5f);
+		Vector3 blast = pool[0].explosion.transform.position;
+		Assert.InRange(blast.x, -1.5f, -1.0f);
+		Assert.True(blast.z > 3);
+		Host.Run(3);
+		Assert.True(Emitting(pool[0].explosion));
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	/// <summary>A click where the mouse points.</summary>
+	static void Click(int button) { Host.MouseButton(button, true); Host.Step(); Host.MouseButton(button, false); Host.Step(); }
+
+	/// <summary>Holds an axis down until done (the player walks camera-relative).</summary>
+	static void Walk(string axis, float value, Func<bool> done)
+	{
+		Host.Axis(axis, value);
+		for (int i = 0; i < 300 && !done(); i++) Host.Step();
+		Host.Axis(axis, 0);
+		Assert.True(done());
+	}
+	static void WalkAway(GameObject player, Vector3 from, float distance, string axis = "Vertical")
+	{
+		Walk(axis, -1, () => Vector3.Distance(player.transform.position, from) >= distance);
+	}
+
+	[Fact]
+	public void RightClickFiresTheAltWeaponThatKeysOneToFourSelect()
+	{
+		GameObject player = Level(() => Wall("Wall", new Vector3(-10, 2, 0), new Vector3(1, 4, 6)));
+		PlayerHealthController health = player.GetComponent<PlayerHealthController>();
+		Rocket[] missiles = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray;
+		Rocket[] rockets = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray;
+
+		// 1: a missile flies ahead and blasts at the wall; a second one blasts where it is when the weapon is switched.
+		Aim(-10, 0);
+		Click(1);
+		Host.RunFor(0.3f);
+		Assert.False(missiles[0].isDead());
+		Host.RunFor(1.5f);
+		Assert.True(missiles[0].isDead());
+		Assert.InRange(missiles[0].explosion.transform.position.x, -9.6f, -9.2f);
+		Assert.True(Emitting(missiles[0].explosion));
+		Click(1);
+		Host.RunFor(0.9f);
+		Assert.False(missiles[0].isDead());
+		Host.Press(KeyCode.Alpha4);
+		Assert.True(missiles[0].isDead());
+		Assert.InRange(missiles[0].explosion.transform.position.x, -6.5f, -3f);
+
+		// 4: the shield rises, blocks the gun, and goes down when the weapon is switched.
+		Shield shield = player.GetComponentInChildren<Shield>();
+		Click(1);
+		Host.RunFor(1);
+		Assert.Equal(Vector3.one, shield.transform.localScale);
+		Assert.False(shield.collider.isTrigger);
+		Click(0);
+		Assert.All(rockets, r => Assert.True(r.isDead()));
+		Host.Press(KeyCode.Alpha3);
+		Host.RunFor(2.1f);
+		Assert.Equal(Vector3.zero, shield.transform.localScale);
+		Assert.False(shield.isShieldUp());
+
+		// 3: the grenade is picked up, thrown by the next fire, and blasts on its timer.
+		Mine grenade = player.GetComponentInChildren<GrenadeLauncher>().grenadeArray[0];
+		Aim(0, -5);
+		Click(1);
+		Assert.True(grenade.isHeld());
+		Assert.True(grenade.transform.IsChildOf(player.transform));
+		Host.RunFor(0.5f);
+		Click(1);
+		Host.RunFor(0.5f);
+		Assert.False(grenade.isHeld());
+		Assert.Null(grenade.transform.parent);
+		Assert.True(Vector3.Distance(grenade.transform.position, player.transform.position) > 2);
+		Assert.False(grenade.isExploding());
+		Host.RunFor(2.2f);
+		Assert.True(grenade.isExploding());
+		Assert.True(Emitting(grenade.explosion));
+
+		// 2: a remote mine is dropped, then set off by the next fire.
+		Host.Press(KeyCode.Alpha2);
+		Mine mine = player.GetComponentInChildren<MineLauncher>().mineArray[0];
+		Click(1);
+		Assert.True(mine.isReadyToExplode());
+		Host.Run(30);
+		Vector3 dropped = mine.transform.position;
+		Assert.InRange(dropped.y, 0.2f, 0.3f);
+		Assert.True(Vector3.Distance(new Vector3(dropped.x, 0, dropped.z), player.transform.position) < 0.1f);
+		WalkAway(player, dropped, 3.5f);
+		Click(1);
+		Assert.True(mine.isExploding());
+		Assert.Equal(dropped, mine.explosion.transform.position);
+		Assert.False(health.IAmRespawning());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void CeaseFireZoneJamsTheGunsAndReturnFireZoneUnjamsThem()
+	{
+		GameObject player = Level(() =>
+		{
+			Scenes.FireZone<CeaseFireScript>("CeaseFire", new Vector3(0, 1, -2), new Vector3(6, 2, 0.5f));
+			Scenes.FireZone<ReturnFireScript>("ReturnFire", new Vector3(0, 1, -4.5f), new Vector3(6, 2, 0.5f));
+		});
+		RocketLauncher gun = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>();
+		Rocket[] missiles = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray;
+		ParticleEmitter jam = player.GetComponent<PlayerHealthController>().effects[0];
+		Walk("Vertical", -1, () => gun.ceaseFire);
+		Assert.True(jam.emit);
+		Aim(0, 5);
+		Click(0);
+		Click(1);
+		Host.RunFor(0.4f);
+		Assert.All(gun.rocketArray.Concat(missiles), r => Assert.True(r.isDead()));
+		Walk("Vertical", -1, () => !gun.ceaseFire);
+		Assert.False(jam.emit);
+		Aim(0, 5);
+		Click(0);
+		Assert.False(gun.rocketArray[0].isDead());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void AMissileBlastSetsOffAMineWhoseBlastKillsAMissileOnlyEnemy()
+	{
+		GameObject enemy = null, guard = null;
+		GameObject player = Level(() =>
+		{
+			Wall("Post", new Vector3(0, 2, 1.5f), new Vector3(0.4f, 4, 0.4f));
+			enemy = GameObject.FindWithTag("Enemy");
+			enemy.transform.position = new Vector3(1, 1, -2.4f);
+			enemy.GetComponent<EnemyHealthController>().isKilledByMissle = true;
+			// A guard turret whose missile launcher fires ahead (+z) when its AI broadcasts FireAlt.
+			guard = Scenes.Obj("Guard", null, new Vector3(0, 0, -8));
+			Transform mount = Scenes.Obj("mount0", Scenes.Obj("turret", Scenes.Obj("rotation", guard.transform).transform).transform, new Vector3(0, 1.5f, -7.6f)).transform;
+			mount.rotation = Quaternion.Euler(90, 0, 0);
+			AltRocketLauncher launcher = Scenes.Add<AltRocketLauncher>(Scenes.Obj("AltRocketLauncher", Scenes.Obj("Weapons", guard.transform).transform));
+			launcher.myType = TYPE.GAURD;
+			launcher.initialSpeed = 6;
+			launcher.rocketArray = new[] { Scenes.Missile("GuardMissile", guard.transform, new Vector3(0, -60, 0)) };
+		});
+		EnemyHealthController health = enemy.GetComponent<EnemyHealthController>();
+		Host.Press(KeyCode.Alpha2);
+		Click(1);
+		Host.Run(20);
+		Mine mine = player.GetComponentInChildren<MineLauncher>().mineArray[0];
+		Vector3 dropped = mine.transform.position;
+		WalkAway(player, dropped, 5, "Horizontal");
+		Rocket missile = guard.GetComponentInChildren<AltRocketLauncher>().rocketArray[0];
+		guard.BroadcastMessage("FireAlt");
+		for (int i = 0; i < 150 && !missile.isDead(); i++) Host.Step();
+		Assert.InRange(missile.explosion.transform.position.z, 0.9f, 1.3f);
+		Assert.True(mine.isExploding());
+		Assert.Equal(dropped, mine.explosion.transform.position);
+		Assert.True(health.dead);
+		Host.Run(3);
+		Assert.True(Emitting(mine.explosion));
+		Assert.False(player.GetComponent<PlayerHealthController>().IAmRespawning());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void EffectsStartAndStopThroughTheirParticleManagerAndBlastsDamage()
+	{
+		Host.Reset(Scenes.Table());
+		GameObject[] effects = null;
+		redBall ball = null;
+		GameObject wreck = null, wreck2 = null, drone = null;
+		MineExplosion mineBlast = null;
+		Host.Build(() =>
+		{
+			effects = new[]
+			{
+				Scenes.Explosion<JiveExplosion>("Jive"), Scenes.Explosion<RocketExplosion>("Rocket"), Scenes.Explosion<MissileExplosion>("Missile"),
+				Scenes.Explosion<breakableWallExplosion>("Wall"), Scenes.Explosion<roboHustle>("Hustle"),
+			};
+			particleEffectManager balls = Scenes.Effect("Balls");
+			ball = Scenes.Add<redBall>(Scenes.Obj("RedBall", balls.transform));
+			Scenes.Add<MeshRenderer>(ball.gameObject);
+			Scenes.Add<MeshRenderer>(Scenes.Obj("BallTexture", ball.transform)).sharedMaterial = new Material();
+			Scenes.Add<AnimatedTexture>(ball.transform.Find("BallTexture").gameObject);
+			balls.effects = new[] { new Effects { ballScript = ball, length = 0.5f } };
+			mineBlast = Scenes.Add<MineExplosion>(Scenes.Obj("MineBlast", null, new Vector3(0, -20, 0)));
+			Scenes.Add<MeshRenderer>(mineBlast.gameObject);
+			wreck = Scenes.Box(Scenes.Obj("Wreck", null, new Vector3(10, 0, 0)), Vector3.one, false).gameObject;
+			Scenes.Add<destroyScript>(wreck);
+			wreck2 = Scenes.Box(Scenes.Obj("Wreck2", null, new Vector3(-10, 0, 0)), Vector3.one, false).gameObject;
+			Scenes.Add<destroyScript>(wreck2);
+			drone = Host.Prefab(Scenes.Obj("PersonalDrone"));
+			Scenes.Add<DestroyPersonalDrone>(drone);
+		});
+		Host.Step();
+		Vector3 at = new Vector3(1, 2, 3);
+		effects[0].GetComponent<JiveExplosion>().StartExplosion(at);
+		effects[1].GetComponent<RocketExplosion>().StartExplosion(at);
+		effects[2].GetComponent<MissileExplosion>().StartMineExplosion(at);
+		effects[3].GetComponent<breakableWallExplosion>().StartExplosion(at);
+		effects[4].GetComponent<roboHustle>().StartEffect(at);
+		ball.transform.parent.GetComponent<particleEffectManager>().StartEffect();
+		Host.RunFor(0.1f);
+		Assert.All(effects, e => { Assert.True(Emitting(e)); Assert.Equal(at, e.transform.position); });
+		Assert.True(ball.renderer.enabled);
+		Assert.True(ball.transform.localScale.x > 0.5f);
+		Host.RunFor(1);
+		Assert.All(effects, e => Assert.False(Emitting(e)));
+		Assert.False(ball.renderer.enabled);
+
+		// TurnOff stops a running effect and cancels its scheduled stop.
+		roboHustle hustle = effects[4].GetComponent<roboHustle>();
+		hustle.StartEffect(at);
+		Host.RunFor(0.1f);
+		hustle.TurnOff();
+		Assert.False(Emitting(effects[4]));
+		Assert.False(hustle.IsInvoking("StopEffect"));
+
+		// MineExplosion sends damage 1 in its radius and grows; a personal drone's blast damages every collider.
+		mineBlast.StartMineExplosion(new Vector3(10, 1, 0));
+		UnityEngine.Object.Instantiate(drone, new Vector3(-10, 2, 0), Quaternion.identity);
+		Host.RunFor(0.2f);
+		Assert.True(mineBlast.transform.localScale.x > 1);
+		Assert.True(wreck == null);
+		Assert.True(wreck2 == null);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void AProjectileOrAKillzoneCostsALifeAndRespawnsThePlayer()
+	{
+		Rocket shot = null;
+		cameraTransition door = null;
+		GameObject player = Level(() =>
+		{
+			shot = Scenes.Projectile("EnemyRocket", Scenes.Obj("EnemyGun").transform);
+			door = Scenes.Add<cameraTransition>(Scenes.Obj("DoorSide", GameObject.Find("Rooms").transform));
+			door.doorSide = 2;
+			Scenes.Add<killzone>(Scenes.Box(Scenes.Obj("Killzone", null, new Vector3(-3, 1, 0)), new Vector3(0.5f, 2, 6), true).gameObject);
+		});
+		PlayerHealthController health = player.GetComponent<PlayerHealthController>();
+		FrobotMoveController move = player.GetComponent<FrobotMoveController>();
+		Vector3 spawn = GameObject.Find("SpawnSpot").transform.position;
+
+		shot.LaunchRocket(new Vector3(0, 0, -5), new Vector3(0, 1, 3));
+		Host.RunFor(0.6f);
+		Assert.True(shot.isDead());
+		Assert.True(health.IAmRespawning());
+		Assert.True(player.transform.position.y > 15);
+		Assert.True(Emitting(health.Explosion));
+		Assert.True(Play.Drew("x 4"));
+		Assert.Equal(1, door.doorSide);
+		Assert.False(move.detectControllable());
+		Host.RunFor(4.1f, 1 / 30f);
+		Assert.False(health.IAmRespawning());
+		Assert.True(move.detectControllable());
+		Assert.True(Vector3.Distance(spawn, player.transform.position) < 0.05f);
+
+		Walk("Horizontal", -1, () => health.IAmRespawning());
+		Host.Step();
+		Assert.True(Play.Drew("x 3"));
+		Host.RunFor(4.1f, 1 / 30f);
+		Assert.True(move.detectControllable());
+		Assert.True(Vector3.Distance(spawn, player.transform.position) < 0.05f);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void DamagedPropsRespawnOrBreakAndAWalkingBombBlowsUp()
+	{
+		GameObject crate = null, key = null, wreck = null, debris = null, half = null, bomb = null;
+		Piston piston = null;
+		GameObject player = Level(() =>
+		{
+			crate = GameObject.Find("Crate");
+			crate.transform.position = new Vector3(-4.7f, 0.5f, 4.7f);
+			BoxHealthController box = Scenes.Add<BoxHealthController>(crate);
+			box.Respwan = Scenes.Explosion<JiveExplosion>("CrateRespawn");
+			box.SpawnPlat = GameObject.Find("SpawnPlatform");
+			box.SpawnLoc = GameObject.Find("SpawnSpot");
+
+			GameObject rig = Scenes.Obj("PistonRig", null, new Vector3(-3.5f, 1, 3.5f));
+			Scenes.Effect("PistonBurst", rig.transform);
+			piston = Scenes.Add<Piston>(Scenes.Box(Scenes.Obj("Piston", rig.transform, new Vector3(-3.5f, 1, 3.5f)), new Vector3(1, 2, 1), false).gameObject);
+			Scenes.Add<MeshRenderer>(piston.gameObject);
+			wreck = Scenes.Box(Scenes.Obj("Wreck", null, new Vector3(-2, 0.5f, 4.2f)), Vector3.one, false).gameObject;
+			Scenes.Add<destroyScript>(wreck);
+			debris = Scenes.Obj("Debris", wreck.transform, wreck.transform.position);
+			half = Scenes.Box(Scenes.Obj("Half", null, new Vector3(-4.2f, 1, 2)), new Vector3(1, 2, 0.4f), false).gameObject;
+			Scenes.Add<Destructible_half>(half).Explode = Scenes.Explosion<breakableWallExplosion>("HalfBlast", half.transform);
+
+			bomb = Scenes.Box(Scenes.Obj("WalkingBomb", null, new Vector3(4, 1, -4)), new Vector3(1, 2, 1), false).gameObject;
+			GameObject blast = Host.Prefab(Scenes.Obj("DroneBlast"));
+			Scenes.Add<DestroyDrone>(blast);
+			Scenes.Add<ParticleEmitter>(blast).emit = false;
+			Scenes.Add<WalkingBombController>(bomb).explosion = blast;
+			key = Scenes.Box(Scenes.Obj("Key", null, new Vector3(4.5f, 3, -2.5f)), Vector3.one * 0.5f, false).gameObject;
+			key.tag = "KeyObject";
+			Scenes.Add<Rigidbody>(key);
+			Scenes.Add<KeyHealthController>(key);
+		});
+		Assert.InRange(key.transform.position.y, 0.2f, 0.3f);
+
+		// A rocket sets off the walking bomb; its blast sends the fallen key back to its start.
+		Aim(4, -4);
+		Click(0);
+		for (int i = 0; i < 90 && bomb != null; i++) Host.Step();
+		Assert.True(bomb == null);
+		Host.Run(2);
+		Assert.True(Emitting(GameObject.Find("DroneBlast(Clone)")));
+		Assert.True(key.transform.position.y > 2.8f);
+
+		// A missile blast breaks the piston, the wreck and the wall half, and sends the crate to the spawn spot and back.
+		Rocket missile = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray[0];
+		Aim(-5, 5);
+		Click(1);
+		Host.RunFor(0.4f);
+		for (int i = 0; i < 90 && !missile.isDead(); i++) Host.Step();
+		Host.Run(3);
+		Assert.False(piston.renderer.enabled);
+		Assert.True(piston.collider.isTrigger);
+		Assert.True(Emitting(GameObject.Find("PistonBurst")));
+		Assert.True(wreck == null);
+		Assert.Null(debris.transform.parent);
+		Assert.Equal(25, half.transform.position.y);
+		Assert.True(Emitting(half.GetComponent<Destructible_half>().Explode));
+		Vector3 spawn = GameObject.Find("SpawnSpot").transform.position;
+		Assert.True(Vector3.Distance(new Vector3(crate.transform.position.x, 0, crate.transform.position.z), spawn) < 1.5f);
+		Host.RunFor(4.1f, 1 / 30f);
+		Assert.True(Vector3.Distance(crate.transform.position, new Vector3(-4.7f, 0.5f, 4.7f)) < 0.1f);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+}
