@@ -109,9 +109,9 @@ public static partial class Scenes
 			"victory", "mirror", "dance", "shield", "Take 001");
 		Add<AudioSource>(frobot);
 		Transform rotation = Obj("rotation", Obj("controller", frobot.transform).transform, new Vector3(0, 1.5f, 0)).transform;
-		// mount0 lies inside the body, so the ray behind it that clears a crate's drop does not hit the body.
+		// mount0's up axis points back, as the scripts' launch speeds and carry offsets expect: they aim along -up.
 		Transform mount0 = Obj("mount0", rotation, new Vector3(0, 1.5f, 0.4f)).transform;
-		mount0.localRotation = Quaternion.Euler(90, 0, 0);
+		mount0.localRotation = Quaternion.Euler(-90, 0, 0);
 		Transform hand = rotation;
 		foreach (string part in "pelvis/twist/spine/Rshoulder/Rupperarm/Rlowerarm/Rhandrotation/Rhand".Split('/')) hand = Obj(part, hand).transform;
 		Add<SkinnedMeshRenderer>(rotation.Find("pelvis").gameObject);
@@ -123,6 +123,7 @@ public static partial class Scenes
 		Transform weapons = Obj("Weapons", frobot.transform).transform;
 		GameObject projectiles = Obj("Projectiles");
 		RocketLauncher launcher = Add<RocketLauncher>(Obj("RocketLauncher", weapons));
+		launcher.initialSpeed = -5;
 		launcher.rocketArray = Enumerable.Range(0, 5).Select(i => Projectile("Rocket" + i, projectiles.transform)).ToArray();
 
 		FrobotMoveController move = Add<FrobotMoveController>(frobot);

@@ -24,7 +24,6 @@ public static partial class Scenes
 		Emitter("missileFlames", missiles.transform);
 		Emitter("missileSmoke", missiles.transform);
 		AltRocketLauncher missileLauncher = Add<AltRocketLauncher>(missiles);
-		missileLauncher.initialSpeed = 6;
 		missileLauncher.rocketArray = Enumerable.Range(0, 3).Select(i => Missile("Missile" + i, prefab.transform, park + new Vector3(2 + i, 0, 0))).ToArray();
 
 		GameObject mines = Obj("MineLauncher", weapons);
