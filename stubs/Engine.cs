@@ -184,7 +184,7 @@ namespace UnityEngine
 			Application.loadedLevelName = Host.scenes[index].Key;
 			Host.Write("[scene] " + Host.scenes[index].Key);
 			Host.Build(Host.scenes[index].Value);
-			foreach (GameObject go in Live()) Messages.Send(go, "OnLevelWasLoaded", index, true);
+			foreach (GameObject go in Live()) Messages.Send(go, "OnLevelWasLoaded", index);
 		}
 	}
 
@@ -304,7 +304,7 @@ namespace UnityEngine
 		/// <summary>The frame's draws as text lines, for printing the screen.</summary>
 		public static IEnumerable<string> ScreenText()
 		{
-			return GUI.draws.Select(d => d.rect + " " + (d.text != null ? "\"" + d.text + "\"" : "[" + d.texture + "]"));
+			return GUI.draws.Select(d => d.ToString());
 		}
 	}
 }

@@ -171,7 +171,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			Messages.Require(Messages.Send(this, methodName, value, true), methodName, this, options);
+			Messages.Require(Messages.Send(this, methodName, value), methodName, this, options);
 		}
 		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -179,7 +179,7 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			bool got = false;
-			for (Transform t = transform; t != null; t = t.parent) got |= Messages.Send(t.gameObject, methodName, value, true);
+			for (Transform t = transform; t != null; t = t.parent) got |= Messages.Send(t.gameObject, methodName, value);
 			Messages.Require(got, methodName, this, options);
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -376,7 +376,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool Send(GameObject go, string name, object value, bool includeInactive)
+		internal static bool Send(GameObject go, string name, object value)
 		{
 			bool got = false;
 			foreach (Component c in go.components.ToArray()) got |= Call(c, name, value);
@@ -386,7 +386,7 @@ namespace UnityEngine
 		internal static bool Broadcast(GameObject go, string name, object value)
 		{
 			if (!go.active) return false;
-			bool got = Send(go, name, value, false);
+			bool got = Send(go, name, value);
 			foreach (Transform child in go.transform) got |= Broadcast(child.gameObject, name, value);
 			return got;
 		}
@@ -404,7 +404,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) return original is ScriptableClone s ? s.CloneAsset() : original;
+			if (source == null) return original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = Copy(source, map);
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
@@ -480,7 +480,4 @@ namespace UnityEngine
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		static object MemberwiseCopy(object o) { return memberwise.Invoke(o, null); }
 	}
-
-	/// <summary>An asset that Instantiate copies by value (materials and the like).</summary>
-	interface ScriptableClone { Object CloneAsset(); }
 }

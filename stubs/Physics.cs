@@ -147,7 +147,7 @@ namespace UnityEngine
 			}
 			collisionFlags = flags;
 			velocity = Time.deltaTime > 0 ? (t.position - start) / Time.deltaTime : Vector3.zero;
-			foreach (ControllerColliderHit h in hits.Values) Messages.Send(gameObject, "OnControllerColliderHit", h, true);
+			foreach (ControllerColliderHit h in hits.Values) Messages.Send(gameObject, "OnControllerColliderHit", h);
 			return flags;
 		}
 
@@ -493,9 +493,9 @@ namespace UnityEngine
 		static void Send(Collider to, string message, object arg)
 		{
 			if (to.destroyed || to.gameObject.destroyed) return;
-			Messages.Send(to.gameObject, message, arg, true);
+			Messages.Send(to.gameObject, message, arg);
 			Rigidbody rb = to.attachedRigidbody;
-			if (rb != null && rb.gameObject != to.gameObject) Messages.Send(rb.gameObject, message, arg, true);
+			if (rb != null && rb.gameObject != to.gameObject) Messages.Send(rb.gameObject, message, arg);
 		}
 	}
 
