@@ -8,11 +8,6 @@ using Xunit;
 /// and the small helpers (FPS, StartMusic, TestReflection).</summary>
 public class CutsceneTests
 {
-	static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-	{
-		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but got " + actual);
-	}
-
 	static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]")); }
 
 	/// <summary>Steps frames until the condition holds, at most the given seconds.</summary>
@@ -84,18 +79,18 @@ public class CutsceneTests
 		int leaves = frames.FindIndex(f => f.at != start), atA = frames.FindIndex(f => f.at == a);
 		Assert.InRange(frames[leaves].time, 1, 1.1f);
 		Assert.True(atA - leaves > 60, "walked to A in " + (atA - leaves) + " frames");
-		Near(Vector3.right, frames[leaves + 30].facing);
+		Play.Near(Vector3.right, frames[leaves + 30].facing);
 		// The clip plays at A, after the walk and before the next one.
 		int waves = frames.FindIndex(f => f.wave), leavesA = frames.FindIndex(atA, f => f.at != a);
 		Assert.InRange(waves, atA + 1, leavesA - 1);
 		// The second walk, to B, also takes many frames (it once ended at once with the first walk's weight).
 		int atB = frames.FindIndex(f => f.at == b);
 		Assert.True(atB - leavesA > 60, "walked to B in " + (atB - leavesA) + " frames");
-		Near(Vector3.forward, frames[leavesA + 30].facing);
+		Play.Near(Vector3.forward, frames[leavesA + 30].facing);
 		Assert.True(frames.Skip(leavesA).Take(atB - leavesA).All(f => Mathf.Abs(f.at.x - 4) < 1e-4f && f.at.z > 0 && f.at.z < 4));
 		// Then she turns to look at C and stays at B.
-		Near(b, girl.transform.position);
-		Near(Vector3.left, girl.transform.forward);
+		Play.Near(b, girl.transform.position);
+		Play.Near(Vector3.left, girl.transform.forward);
 		NoErrors();
 	}
 
@@ -154,8 +149,8 @@ public class CutsceneTests
 		Host.Axis("Horizontal", 0);
 		// Once the camera is there, FindGirl1 walks the player to the first spot, faces the girl and she talks.
 		Until(() => Play.Drew("Hello, robot."), 3, "the girl's first page");
-		Near(new Vector3(-12, 0, 0), player.transform.position, 0.01f);
-		Near(Vector3.left, player.transform.forward);
+		Play.Near(new Vector3(-12, 0, 0), player.transform.position, 0.01f);
+		Play.Near(Vector3.left, player.transform.forward);
 		Assert.False(player.GetComponent<FrobotMoveController>().detectControllable());
 		Play.Click(500, 300);
 		Assert.True(Play.Drew("Follow me."));
@@ -181,7 +176,7 @@ public class CutsceneTests
 		Assert.True(girl.animation.IsPlaying("dance"));
 		Assert.True(player.animation.IsPlaying("victory"));
 		Until(() => player.transform.position == new Vector3(-12, 0, 3), 2, "the walk off");
-		Near(Vector3.forward, player.transform.forward);
+		Play.Near(Vector3.forward, player.transform.forward);
 
 		// Asked to, the CutsceneEnemy fires its alt weapon from its mount, which it holds turned -90 about x
 		// (its local up then points along world -z, and the launcher fires along -up).
@@ -189,8 +184,8 @@ public class CutsceneTests
 		Rocket shot = GameObject.Find("EnemyRocket").GetComponent<Rocket>();
 		enemy.SendMessage("AttackPlayer");
 		Assert.False(shot.isDead());
-		Near(enemy.transform.Find("controller/rotation/mount0").position, shot.transform.position);
-		Near(new Vector3(0, 0, 6), shot.velocity);
+		Play.Near(enemy.transform.Find("controller/rotation/mount0").position, shot.transform.position);
+		Play.Near(new Vector3(0, 0, 6), shot.velocity);
 		Host.Step();
 		Assert.True(shot.transform.position.z > 3.05f);
 		NoErrors();

@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>Navigation: the probed node mesh and its A* path, patrol waypoints, billboards.</summary>
 public class NavigationTests
 {
-	static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-	{
-		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but got " + actual);
-	}
-
 	static BoxCollider Box(string name, Vector3 center, Vector3 size)
 	{
 		BoxCollider box = Scenes.Add<BoxCollider>(Scenes.Obj(name, null, center));
@@ -45,8 +40,8 @@ public class NavigationTests
 		Vector3[] path = aStar.findBasicPath(new Vector3(1.1f, 0.5f, 1.1f), new Vector3(3.1f, 0.5f, 2.9f))
 			.Select(i => mesh.getNavNodeList()[i].position).ToArray();
 
-		Near(new Vector3(1, 0.5f, 1), path.First());
-		Near(new Vector3(3, 0.5f, 3), path.Last());
+		Play.Near(new Vector3(1, 0.5f, 1), path.First());
+		Play.Near(new Vector3(3, 0.5f, 3), path.Last());
 		Assert.DoesNotContain(path, p => p.x > 0.5f && p.x < 4.5f && p.z > 1.8f && p.z < 2.2f);
 		// Every leg keeps the links' 0.25 clearance: the diagonal (1,1)-(0,2) clips the wall's corner.
 		for (int i = 1; i < path.Length; i++)
@@ -95,11 +90,11 @@ public class NavigationTests
 			board = Scenes.Add<billboard>(Scenes.Obj("Billboard", null, new Vector3(1, 0, 1))).transform;
 		});
 		Host.Step();
-		Near((cam.position - board.position).normalized, board.forward);
+		Play.Near((cam.position - board.position).normalized, board.forward);
 
 		cam.position = new Vector3(6, 3, 4);
 		Host.Step();
-		Near((cam.position - board.position).normalized, board.forward);
-		Near(new Vector3(5, 3, 3).normalized, board.forward);
+		Play.Near((cam.position - board.position).normalized, board.forward);
+		Play.Near(new Vector3(5, 3, 3).normalized, board.forward);
 	}
 }

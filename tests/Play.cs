@@ -31,6 +31,11 @@ static class Play
 		Click(r.x + r.width / 2, r.y + r.height / 2, button);
 	}
 
+	public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+	{
+		Xunit.Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but got " + actual);
+	}
+
 	public static bool Drew(string textOrTexture) { return Host.Draws.Any(d => d.text == textOrTexture || d.texture == textOrTexture); }
 
 	public static int[] SaveInts() { return (int[])typeof(SaveData).GetField("intSaveData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }

@@ -32,11 +32,6 @@ public class RoomTests
 	/// next frame shows what that did.</summary>
 	static void Put(Vector3 position) { frobot.transform.position = position; Host.Run(2); }
 
-	static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-	{
-		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but got " + actual);
-	}
-
 	[Fact]
 	public void RoomWakesWhenThePlayerWalksInAndSleepsHalfASecondAfterLeaving()
 	{
@@ -55,9 +50,9 @@ public class RoomTests
 		Assert.True(funk.animation.isPlaying && funk.effects[0].emit);
 		Host.RunFor(0.6f);
 		Assert.True(lift.position.y > liftAt.y + 0.4f, "lift at " + lift.position);
-		Near(pacerAt + new Vector3(0, 0, 1), pacer.position);
+		Play.Near(pacerAt + new Vector3(0, 0, 1), pacer.position);
 		Host.RunFor(1);
-		Near(pacerAt, pacer.position);
+		Play.Near(pacerAt, pacer.position);
 
 		Walk("Vertical", -1, () => frobot.transform.position.z < 3.4f);
 		Host.RunFor(0.4f);
@@ -136,9 +131,9 @@ public class RoomTests
 		Assert.InRange(cam.orthographicSize, 6.8f, size - 0.1f);
 		Assert.InRange(frobot.transform.position.z, botAt.z + 1, botAt.z + 3);
 		Host.RunFor(0.6f);
-		Near(camAt + new Vector3(0, 0, 6), cam.transform.position);
+		Play.Near(camAt + new Vector3(0, 0, 6), cam.transform.position);
 		Assert.Equal(6.7f, cam.orthographicSize);
-		Near(botAt + new Vector3(0, 0, 4), frobot.transform.position);
+		Play.Near(botAt + new Vector3(0, 0, 4), frobot.transform.position);
 		Assert.Equal(frobot.transform.position, (Vector3)typeof(PlayerHealthController).GetField("respawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frobot.GetComponent<PlayerHealthController>()));
 		Assert.Equal(turretAt, turret.position);
 		Assert.False(game.isEnemyPaused());
@@ -178,16 +173,16 @@ public class RoomTests
 			Put(switches[0].transform.position);
 			Host.RunFor(0.6f);
 			Assert.NotNull(switches[0].transform.Find("Light(Clone)"));
-			Near(leftAt, left.position);
+			Play.Near(leftAt, left.position);
 			// With the count one short, the second switch opens the door.
 			Put(switches[1].transform.position);
 			Host.RunFor(0.6f);
-			Near(leftAt - new Vector3(2, 0, 0), left.position);
-			Near(rightAt + new Vector3(2, 0, 0), right.position);
+			Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
+			Play.Near(rightAt + new Vector3(2, 0, 0), right.position);
 			Put(Vector3.zero);
 			Host.RunFor(0.6f);
-			Near(leftAt, left.position);
-			Near(rightAt, right.position);
+			Play.Near(leftAt, left.position);
+			Play.Near(rightAt, right.position);
 			Assert.Null(switches[1].transform.Find("Light(Clone)"));
 		}
 	}
@@ -205,11 +200,11 @@ public class RoomTests
 		Vector3 leftAt = left.position;
 		Host.Build(() => Scenes.Crate(new Vector3(-10, 0.5f, 2)).tag = "Carryable");
 		Host.RunFor(0.6f);
-		Near(leftAt, left.position);
+		Play.Near(leftAt, left.position);
 		Put(new Vector3(-10, 0, 2.5f));
 		Put(Vector3.zero);
 		Host.RunFor(0.6f);
-		Near(leftAt - new Vector3(2, 0, 0), left.position);
+		Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
 	}
 
 	[Fact]
@@ -260,12 +255,12 @@ public class RoomTests
 		Assert.InRange(copy.position.z, -11.5f, -7.5f);
 		Assert.InRange(fan.eulerAngles.y, 48, 52);
 		Host.RunFor(0.7f);
-		Near(wall.position + new Vector3(0, 0, 2), copy.position);
-		Near(pendulumAt + new Vector3(1, 0, 0), pendulum.position);
+		Play.Near(wall.position + new Vector3(0, 0, 2), copy.position);
+		Play.Near(pendulumAt + new Vector3(1, 0, 0), pendulum.position);
 		Assert.NotNull(pacer.Find("Light(Clone)"));
 		Assert.NotNull(GameObject.Find("LightPost").transform.Find("Light(Clone)"));
 		Host.RunFor(1);
-		Near(pendulumAt, pendulum.position);
+		Play.Near(pendulumAt, pendulum.position);
 	}
 
 	[Fact]
@@ -299,19 +294,19 @@ public class RoomTests
 		Vector3 bridgeAt = bridge.position;
 		Put(new Vector3(-8, 0, -6));
 		Host.RunFor(0.6f);
-		Near(bridgeAt + new Vector3(0, 2, 0), bridge.position);
+		Play.Near(bridgeAt + new Vector3(0, 2, 0), bridge.position);
 		// Leaving turns the pad round: the next step sends the bridge back.
 		Put(new Vector3(-6, 0, -3));
 		Put(new Vector3(-8, 0, -6));
 		Host.RunFor(0.6f);
-		Near(bridgeAt, bridge.position);
+		Play.Near(bridgeAt, bridge.position);
 
 		Put(new Vector3(-4, 0, -6));
 		Host.RunFor(0.8f);
-		Near(new Vector3(-4, 1.5f, -9), placer.obj.position);
+		Play.Near(new Vector3(-4, 1.5f, -9), placer.obj.position);
 
 		Put(new Vector3(4, 0, -6));
-		Near(new Vector3(12, 0, -14), new Vector3(frobot.transform.position.x, 0, frobot.transform.position.z));
+		Play.Near(new Vector3(12, 0, -14), new Vector3(frobot.transform.position.x, 0, frobot.transform.position.z));
 
 		Transform arm = machine.room.transform.Find("MachineArm");
 		Put(new Vector3(8, 0, -6));
@@ -331,7 +326,7 @@ public class RoomTests
 		Assert.NotNull(generatorAt.Find("Light(Clone)"));
 		Assert.InRange(gate.position.x, gateAt.x + 0.1f, gateAt.x + 1.9f);
 		Host.RunFor(1.1f);
-		Near(gateAt + new Vector3(2, 0, 0), gate.position);
+		Play.Near(gateAt + new Vector3(2, 0, 0), gate.position);
 		Assert.Null(generatorAt.Find("Light(Clone)"));
 	}
 
