@@ -2,8 +2,9 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The level scenes "level1".."level3": the plainest level the scripts need. The player stands at the
-/// origin on a floor, the one room lies ahead (+z) with its enemy and door, the exit beyond it.
+/// The level scenes "level1".."level3": what every level has (Game, camera, in-level GUI, floor, spawn,
+/// the player), then each level's own parts (Scenes.Level1.cs .. Scenes.Level3.cs). The player stands at the
+/// origin.
 /// </summary>
 public static partial class Scenes
 {
@@ -23,9 +24,12 @@ public static partial class Scenes
 		Obj("SpawnPlatform", null, new Vector3(0, -0.4f, 0));
 		Obj("SpawnSpot", null, new Vector3(0, 0, 0));
 		Player();
-		Room();
-		Crate(new Vector3(2, 0.5f, 0));
-		Exit(new Vector3(0, 0, 24));
+		switch (n)
+		{
+			case 1: Level1(); break;
+			case 2: Level2(); break;
+			default: Level3(); break;
+		}
 	}
 
 	public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
@@ -167,7 +171,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>Rooms (ResetDoors) with one room: its trigger, one enemy and the door that opens when it dies.</summary>
-	static void Room()
+	public static void Room()
 	{
 		GameObject rooms = Obj("Rooms");
 		Add<ResetDoors>(rooms);
@@ -202,7 +206,7 @@ public static partial class Scenes
 		return crate;
 	}
 
-	static void Exit(Vector3 position)
+	public static void Exit(Vector3 position)
 	{
 		Obj("PlatformCentre", null, position + new Vector3(0, 0, 2));
 		Add<LevelTransition>(Box(Obj("LevelTransition", null, position + new Vector3(0, 1, 0)), new Vector3(4, 2, 2), true).gameObject);

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Cutscenes (CutsceneManager on a GirlCutscene), meeting the girl (MeetGirl1 -> FindGirl1), CutsceneEnemy,
+/// <summary>The boss, cutscenes (CutsceneManager on a GirlCutscene), meeting the girl (MeetGirl1 -> FindGirl1), CutsceneEnemy,
 /// and the small helpers (FPS, StartMusic, TestReflection).</summary>
 public class CutsceneTests
 {
@@ -228,6 +228,75 @@ public class CutsceneTests
 		// The count is an average over each half second: the first one at 30 frames a second mixes both rates.
 		Host.RunFor(1.05f, 1 / 30f);
 		Assert.True(Play.Drew("30.00"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void BossPatrolsFiresAnswersEachHitAndDiesOnTheThird()
+	{
+		GameObject boss = null, guard = null;
+		EnemyTests.Level(new Vector3(0, 0, 9), () =>
+		{
+			InGameMenus menus = GameObject.Find("InGameMenus").GetComponent<InGameMenus>();
+			menus.levelIntroLength = menus.levelIntroFadeDelay = 0;
+			GameObject.Find("Enemy").GetComponent<EnemyHealthController>().isInvincible = true;
+			// The wall takes the boss's and the guard's shots at the player.
+			EnemyTests.Wall(10.5f);
+			guard = EnemyTests.Guard(new Vector3(4, 0, 13));
+			guard.GetComponent<EnemyHealthController>().isInvincible = true;
+			boss = Scenes.Body("brobot", EnemyTests.room, new Vector3(-3, 0, 13), "controller/rotation");
+			Transform rotation = boss.transform.Find("controller/rotation");
+			for (int i = 1; i <= 4; i++)
+				Scenes.Obj("mount" + i, rotation, rotation.position + new Vector3(i - 2.5f, 0, 0)).transform.localRotation = Quaternion.Euler(180, 0, 0);
+			UnityEngine.Object.DestroyImmediate(boss.GetComponent<EnemyHealthController>());
+			Scenes.Add<BrobotHealthController>(boss);
+			Scenes.Clips(boss, 0.5f, "shoot", "hit");
+			Scenes.Missiles(boss, TYPE.GAURD, 6);
+			Brobot ai = Scenes.Add<Brobot>(boss);
+			ai.pathPoints = new[] { Scenes.Obj("BossPath", EnemyTests.room, new Vector3(3, 0, 13)), Scenes.Obj("BossPath", EnemyTests.room, new Vector3(-3, 0, 13)) };
+			ai.teleportEffect = Scenes.Effect("BossTeleport", EnemyTests.room);
+			ai.tutorialData = new[] { new TutorialInfo { tutorialNum = 1 }, new TutorialInfo { tutorialNum = 2, imageIndex = 1 } };
+			ai.myMaterial = new[] { new Material { name = "body" }, new Material { name = "skin" }, new Material { name = "flash" } };
+			Scenes.Add<EnemyDisableControler>(boss);
+		});
+		float closed = EnemyTests.DoorHalfX;
+		Host.RunFor(1.5f);
+		Assert.True(EnemyTests.Shown(boss));
+		Assert.True(boss.transform.position.x > -2);
+		Assert.Contains("[log] Fire Rocket", Host.Log);
+
+		for (int hit = 1; hit <= 3; hit++)
+		{
+			int shots = Host.Log.Count(l => l == "[log] FireMultiShot"), rockets = Host.Log.Count(l => l == "[log] FOUND ROCKET");
+			// A second hit while the hit clip plays does not count.
+			boss.SendMessage("ApplyDamage", 42);
+			boss.SendMessage("ApplyDamage", 42);
+			Assert.Equal(3 - hit, boss.GetComponent<BrobotHealthController>().hitPoints);
+			Host.Step();
+			Assert.True(boss.animation.IsPlaying("hit"));
+			if (hit == 3) break;
+			Assert.Equal("flash", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
+			Host.RunFor(0.9f);
+			Assert.Equal("body", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
+			Assert.Equal(shots + 1, Host.Log.Count(l => l == "[log] FireMultiShot"));
+			Assert.True(Host.Log.Count(l => l == "[log] FOUND ROCKET") >= rockets + 3);
+		}
+		Assert.True(boss.GetComponent<BrobotHealthController>().dead);
+
+		// The boss dialogue shows once the level intro is over; each click pages it.
+		Host.RunFor(1);
+		Assert.True(Play.Drew("Click to fire."));
+		Play.Click(500, 400);
+		Assert.True(Play.Drew("Press E to carry."));
+		Play.Click(500, 400);
+		Assert.False(Play.Drew("Press E to carry."));
+
+		float aim = EnemyTests.Aim(guard);
+		Host.RunFor(1.5f);
+		Assert.Equal(GameObject.Find("SpawnSpot").transform.position, boss.transform.position);
+		Assert.False(EnemyTests.Shown(boss));
+		Assert.True(EnemyTests.DoorHalfX < closed - 1);
+		Assert.Equal(aim, EnemyTests.Aim(guard));
 		NoErrors();
 	}
 

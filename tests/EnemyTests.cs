@@ -5,13 +5,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Enemies in level1's Room1: death and doors, guards, patrols, ball, hunter, wanderer, sentry, boss.</summary>
+/// <summary>Enemies in level1's Room1: death and doors, guards, patrols, ball, hunter, wanderer, sentry.</summary>
 public class EnemyTests
 {
-	static Transform room;
+	internal static Transform room;
 
 	/// <summary>level1 with the player standing at `player` and what `build` adds, built as one scene; then its first frame.</summary>
-	static void Level(Vector3 player, Action build)
+	internal static void Level(Vector3 player, Action build)
 	{
 		File.Delete(Play.SaveFile);
 		List<KeyValuePair<string, Action>> table = Scenes.Table().ToList();
@@ -31,64 +31,17 @@ public class EnemyTests
 		Host.Step();
 	}
 
-	/// <summary>An enemy body in its own group under Room1/Enemies: tag Enemy, layer 8, a controller, health,
-	/// and its rig (nodes at height 1, a mesh on the last, mount0 under it whose up is the barrel).</summary>
-	static GameObject Body(string name, Vector3 at, string rig = "rotation/turret")
+	internal static GameObject Guard(Vector3 at)
 	{
-		GameObject group = Scenes.Obj(name + "Group", room.Find("Enemies"));
-		GameObject body = Scenes.Obj(name, group.transform, at);
-		body.tag = "Enemy";
-		body.layer = 8;
-		Scenes.Add<CharacterController>(body).center = new Vector3(0, 1, 0);
-		Scenes.Add<AudioSource>(body);
-		Scenes.Add<EnemyHealthController>(body).jiveHitExpScript = Scenes.Explosion<JiveExplosion>(name + "Explosion", group.transform).GetComponent<JiveExplosion>();
-		Transform node = body.transform;
-		foreach (string part in rig.Split('/')) node = Scenes.Obj(part, node, at + Vector3.up).transform;
-		Scenes.Add<MeshRenderer>(node.gameObject);
-		if (!rig.StartsWith("rotation")) Scenes.Add<SkinnedMeshRenderer>(body.transform.GetChild(0).gameObject);
-		// Rigs whose rotation node is tilted -90 on x hold mount0 turned over, so its up runs along the barrel.
-		Scenes.Obj("mount0", node, at + Vector3.up).transform.localRotation = rig.StartsWith("base01") ? Quaternion.identity : Quaternion.Euler(180, 0, 0);
-		return body;
-	}
-
-	/// <summary>A RocketLauncher ("Fire") two levels below the body, its rockets parked under the body's group.</summary>
-	static void Gun(GameObject body)
-	{
-		RocketLauncher gun = Scenes.Add<RocketLauncher>(Scenes.Obj("Gun", Scenes.Obj("Weapons", body.transform).transform));
-		gun.initialSpeed = 20;
-		gun.rocketArray = Pool(body, 2);
-	}
-
-	/// <summary>An AltRocketLauncher ("FireAlt", "FireMultiShot") two levels below the body.</summary>
-	static void Missiles(GameObject body, TYPE type, int rockets = 2)
-	{
-		AltRocketLauncher gun = Scenes.Add<AltRocketLauncher>(Scenes.Obj("AltGun", Scenes.Obj("Weapons", body.transform).transform));
-		gun.initialSpeed = 20;
-		gun.myType = type;
-		gun.rocketArray = Pool(body, rockets);
-	}
-
-	static Rocket[] Pool(GameObject body, int rockets)
-	{
-		return Enumerable.Range(0, rockets).Select(i =>
-		{
-			Rocket r = Scenes.Projectile(body.name + "Rocket" + i, body.transform.parent);
-			r.transform.position = new Vector3(20 + i * 2, -50, body.transform.position.z);
-			return r;
-		}).ToArray();
-	}
-
-	static GameObject Guard(Vector3 at)
-	{
-		GameObject guard = Body("Guard", at);
-		Gun(guard);
+		GameObject guard = Scenes.Body("Guard", room, at);
+		Scenes.Gun(guard);
 		Scenes.Add<EnemyAiGaurd>(guard);
 		Scenes.Add<EnemyDisableControler>(guard);
 		return guard;
 	}
 
 	/// <summary>A wall across the room at z, from x0 to x1.</summary>
-	static GameObject Wall(float z, float x0 = -6, float x1 = 6)
+	internal static GameObject Wall(float z, float x0 = -6, float x1 = 6)
 	{
 		return Scenes.Box(Scenes.Obj("Wall", room, new Vector3((x0 + x1) / 2, 1.5f, z)), new Vector3(x1 - x0, 3, 0.4f), false).gameObject;
 	}
@@ -103,16 +56,16 @@ public class EnemyTests
 		return go;
 	}
 
-	static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
+	internal static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 	static bool PlayerHit { get { return Player.GetComponent<PlayerHealthController>().IAmRespawning(); } }
-	static bool Shown(GameObject enemy) { return enemy.GetComponentInChildren<MeshRenderer>().enabled; }
+	internal static bool Shown(GameObject enemy) { return enemy.GetComponentInChildren<MeshRenderer>().enabled; }
 	static bool Flying(Rocket[] rockets) { return rockets.Any(r => !r.isDead()); }
 	/// <summary>The compass bearing of the barrel, and of a point seen from it.</summary>
-	static float Aim(GameObject enemy) { Vector3 up = Mount(enemy).up; return Mathf.Atan2(up.x, up.z) * Mathf.Rad2Deg; }
-	static float Bearing(GameObject enemy, Vector3 to) { Vector3 d = to - Mount(enemy).position; return Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg; }
-	static Transform Mount(GameObject enemy) { return enemy.GetComponentsInChildren<Transform>().First(t => t.name == "mount0"); }
-	static float DoorHalfX { get { return room.Find("EnemyDoor/DoorObj/TrigObjPos").position.x; } }
-	static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]")); }
+	internal static float Aim(GameObject enemy) { Vector3 up = Mount(enemy).up; return Mathf.Atan2(up.x, up.z) * Mathf.Rad2Deg; }
+	internal static float Bearing(GameObject enemy, Vector3 to) { Vector3 d = to - Mount(enemy).position; return Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg; }
+	internal static Transform Mount(GameObject enemy) { return enemy.GetComponentsInChildren<Transform>().First(t => t.name == "mount0"); }
+	internal static float DoorHalfX { get { return room.Find("EnemyDoor/DoorObj/TrigObjPos").position.x; } }
+	internal static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]")); }
 
 	[Fact]
 	public void RocketKillsAnEnemyAndTheDoorOpensOnceEveryEnemyAndLockReported()
@@ -160,9 +113,9 @@ public class EnemyTests
 		EnemyHealthController missileOnly = null, invincible = null;
 		Level(new Vector3(0, 0, 9), () =>
 		{
-			missileOnly = Body("MissileOnly", new Vector3(0, 0, 12)).GetComponent<EnemyHealthController>();
+			missileOnly = Scenes.Body("MissileOnly", room, new Vector3(0, 0, 12)).GetComponent<EnemyHealthController>();
 			missileOnly.isInvincible = missileOnly.isKilledByMissle = true;
-			invincible = Body("Invincible", new Vector3(-4, 0, 12)).GetComponent<EnemyHealthController>();
+			invincible = Scenes.Body("Invincible", room, new Vector3(-4, 0, 12)).GetComponent<EnemyHealthController>();
 			invincible.isInvincible = true;
 		});
 		float closed = DoorHalfX;
@@ -239,8 +192,8 @@ public class EnemyTests
 		GameObject guard = null;
 		Level(Vector3.zero, () =>
 		{
-			guard = Body("MissileGuard", new Vector3(-25, 0, 0));
-			Missiles(guard, TYPE.GAURD);
+			guard = Scenes.Body("MissileGuard", room, new Vector3(-25, 0, 0));
+			Scenes.Missiles(guard, TYPE.GAURD);
 			EnemyAiGaurdMissile ai = Scenes.Add<EnemyAiGaurdMissile>(guard);
 			ai.onMoveingPlatform = true;
 			Scenes.Add<EnemyDisableControler>(guard);
@@ -277,7 +230,7 @@ public class EnemyTests
 	static GameObject Patrol<T>(string name) where T : Component
 	{
 		foreach (Vector3 w in Waypoints) Scenes.Add<AutoWayPoint>(Scenes.Obj("Waypoint", room, w));
-		GameObject patrol = Body(name, new Vector3(Waypoints[0].x, 0, Waypoints[0].z), "controller/rotation");
+		GameObject patrol = Scenes.Body(name, room, new Vector3(Waypoints[0].x, 0, Waypoints[0].z), "controller/rotation");
 		Scenes.Clips(patrol, 0.4f, "fistsmash");
 		Scenes.Add<T>(patrol);
 		Scenes.Add<EnemyDisableControler>(patrol);
@@ -291,7 +244,7 @@ public class EnemyTests
 		Level(new Vector3(0, 0, 9), () =>
 		{
 			patrol = Patrol<EnemyAiPatrol>("Patrol");
-			Gun(patrol);
+			Scenes.Gun(patrol);
 			wall = Wall(10);
 		});
 		Assert.Equal(new[] { 0, 1, 2 }, Walk(patrol, 3).Take(3));
@@ -313,7 +266,7 @@ public class EnemyTests
 		Level(Vector3.zero, () =>
 		{
 			patrol = Patrol<EnemyAiPatrolMissile>("MissilePatrol");
-			Missiles(patrol, TYPE.PATROL);
+			Scenes.Missiles(patrol, TYPE.PATROL);
 			wall = Wall(10);
 		});
 		Vector3 start = patrol.transform.position;
@@ -372,8 +325,8 @@ public class EnemyTests
 			// The wall will hide the player; its east end at x -1 is the way round.
 			Wall(11, -6, -1);
 			GameObject mesh = NodeMesh(new Vector3(-5, 0.5f, 8.5f), 11, 8);
-			hunter = Body("Hunter", new Vector3(-2, 0, 13), "base01/start01/all/rotation");
-			Gun(hunter);
+			hunter = Scenes.Body("Hunter", room, new Vector3(-2, 0, 13), "base01/start01/all/rotation");
+			Scenes.Gun(hunter);
 			Scenes.Add<EnemyAimController>(hunter);
 			Scenes.Add<AStar>(hunter);
 			EnemyAiHunter ai = Scenes.Add<EnemyAiHunter>(hunter);
@@ -404,8 +357,8 @@ public class EnemyTests
 		{
 			wall = Wall(10.5f);
 			GameObject mesh = NodeMesh(new Vector3(-5, 0.5f, 11.5f), 7, 4);
-			wanderer = Body("Wanderer", new Vector3(-2, 0, 13), "controller/rotation");
-			Gun(wanderer);
+			wanderer = Scenes.Body("Wanderer", room, new Vector3(-2, 0, 13), "controller/rotation");
+			Scenes.Gun(wanderer);
 			Scenes.Clips(wanderer, 0.4f, "shooting");
 			Scenes.Add<AStar>(wanderer);
 			EnemyWander ai = Scenes.Add<EnemyWander>(wanderer);
@@ -443,7 +396,7 @@ public class EnemyTests
 			Scenes.Add<SentryGun>(turret.gameObject).attackRange = 10;
 			RocketLauncher gun = Scenes.Add<RocketLauncher>(turret.gameObject);
 			gun.initialSpeed = 20;
-			gun.rocketArray = rockets = Pool(sentry, 2);
+			gun.rocketArray = rockets = Scenes.Pool(sentry, 2);
 		});
 		// The player stands 14 units off, out of its range of 10.
 		Host.RunFor(0.5f);
@@ -458,75 +411,6 @@ public class EnemyTests
 			if (Flying(rockets)) firedAt = Vector3.Angle(turret.forward, Player.transform.position - turret.position);
 		}
 		Assert.InRange(firedAt, 5, 10);
-		NoErrors();
-	}
-
-	[Fact]
-	public void BossPatrolsFiresAnswersEachHitAndDiesOnTheThird()
-	{
-		GameObject boss = null, guard = null;
-		Level(new Vector3(0, 0, 9), () =>
-		{
-			InGameMenus menus = GameObject.Find("InGameMenus").GetComponent<InGameMenus>();
-			menus.levelIntroLength = menus.levelIntroFadeDelay = 0;
-			GameObject.Find("Enemy").GetComponent<EnemyHealthController>().isInvincible = true;
-			// The wall takes the boss's and the guard's shots at the player.
-			Wall(10.5f);
-			guard = Guard(new Vector3(4, 0, 13));
-			guard.GetComponent<EnemyHealthController>().isInvincible = true;
-			boss = Body("brobot", new Vector3(-3, 0, 13), "controller/rotation");
-			Transform rotation = boss.transform.Find("controller/rotation");
-			for (int i = 1; i <= 4; i++)
-				Scenes.Obj("mount" + i, rotation, rotation.position + new Vector3(i - 2.5f, 0, 0)).transform.localRotation = Quaternion.Euler(180, 0, 0);
-			UnityEngine.Object.DestroyImmediate(boss.GetComponent<EnemyHealthController>());
-			Scenes.Add<BrobotHealthController>(boss);
-			Scenes.Clips(boss, 0.5f, "shoot", "hit");
-			Missiles(boss, TYPE.GAURD, 6);
-			Brobot ai = Scenes.Add<Brobot>(boss);
-			ai.pathPoints = new[] { Scenes.Obj("BossPath", room, new Vector3(3, 0, 13)), Scenes.Obj("BossPath", room, new Vector3(-3, 0, 13)) };
-			ai.teleportEffect = Scenes.Effect("BossTeleport", room);
-			ai.tutorialData = new[] { new TutorialInfo { tutorialNum = 1 }, new TutorialInfo { tutorialNum = 2, imageIndex = 1 } };
-			ai.myMaterial = new[] { new Material { name = "body" }, new Material { name = "skin" }, new Material { name = "flash" } };
-			Scenes.Add<EnemyDisableControler>(boss);
-		});
-		float closed = DoorHalfX;
-		Host.RunFor(1.5f);
-		Assert.True(Shown(boss));
-		Assert.True(boss.transform.position.x > -2);
-		Assert.Contains("[log] Fire Rocket", Host.Log);
-
-		for (int hit = 1; hit <= 3; hit++)
-		{
-			int shots = Host.Log.Count(l => l == "[log] FireMultiShot"), rockets = Host.Log.Count(l => l == "[log] FOUND ROCKET");
-			// A second hit while the hit clip plays does not count.
-			boss.SendMessage("ApplyDamage", 42);
-			boss.SendMessage("ApplyDamage", 42);
-			Assert.Equal(3 - hit, boss.GetComponent<BrobotHealthController>().hitPoints);
-			Host.Step();
-			Assert.True(boss.animation.IsPlaying("hit"));
-			if (hit == 3) break;
-			Assert.Equal("flash", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
-			Host.RunFor(0.9f);
-			Assert.Equal("body", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
-			Assert.Equal(shots + 1, Host.Log.Count(l => l == "[log] FireMultiShot"));
-			Assert.True(Host.Log.Count(l => l == "[log] FOUND ROCKET") >= rockets + 3);
-		}
-		Assert.True(boss.GetComponent<BrobotHealthController>().dead);
-
-		// The boss dialogue shows once the level intro is over; each click pages it.
-		Host.RunFor(1);
-		Assert.True(Play.Drew("Click to fire."));
-		Play.Click(500, 400);
-		Assert.True(Play.Drew("Press E to carry."));
-		Play.Click(500, 400);
-		Assert.False(Play.Drew("Press E to carry."));
-
-		float aim = Aim(guard);
-		Host.RunFor(1.5f);
-		Assert.Equal(GameObject.Find("SpawnSpot").transform.position, boss.transform.position);
-		Assert.False(Shown(boss));
-		Assert.True(DoorHalfX < closed - 1);
-		Assert.Equal(aim, Aim(guard));
 		NoErrors();
 	}
 }
