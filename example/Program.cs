@@ -5,18 +5,20 @@ using UnityEngine;
 /// <summary>
 /// The start: does the Unity player's part. Builds scene 0, steps frames at a fixed delta and reads
 /// typed commands on stdin. Coordinates are screen pixels with y down from the top, as the screen print
-/// shows them.
+/// shows them. An optional argument names the scene to start in, as the engine's player can start on any scene
+/// of the build.
 /// </summary>
 public static class Program
 {
 	const float Dt = 1 / 60f;
 
-	public static void Main()
+	public static void Main(string[] args)
 	{
 		Host.Echo = true;
 		Host.Reset(Scenes.Table());
 		Console.WriteLine("commands: mouse X Y | click [right] X Y | press KEY | hold KEY | release KEY | axis NAME VALUE | run N | screen | quit");
-		Host.Load(0);
+		if (args.Length > 0) Host.Load(args[0]);
+		else Host.Load(0);
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{

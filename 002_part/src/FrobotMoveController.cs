@@ -700,7 +700,7 @@ public	void  Update (  ) {
 				
 				controller.Move(new Vector3(0,0,0));
 			
-				Hud.SetAbutton(UnityEngine.Input.GetMouseButtonDown (0));
+				if(Hud != null) Hud.SetAbutton(UnityEngine.Input.GetMouseButtonDown (0));
 				
 				if (UnityEngine.Input.GetKeyUp (KeyCode.Escape)) {
 					gameScript.PauseGame(false);
@@ -708,7 +708,7 @@ public	void  Update (  ) {
 				
 				// Viewport coordinates are converted back to pixels with y flipped, because GUI
 				// space has its origin at the top.
-				Hud.SetCursorPos(new Vector2(crossHair.transform.position.x*Screen.width,
+				if(Hud != null) Hud.SetCursorPos(new Vector2(crossHair.transform.position.x*Screen.width,
 					Screen.height-(crossHair.transform.position.y*Screen.height)));
 			} else {
 				if(audio.isPlaying)
@@ -716,7 +716,7 @@ public	void  Update (  ) {
 				controller.Move(new Vector3(0,0,0));
 				if(inTutorial) {
 					UpdateCursor();
-					if(UnityEngine.Input.GetMouseButtonDown (0) && Hud.isLevelIntroDone())
+					if(UnityEngine.Input.GetMouseButtonDown (0) && (Hud == null || Hud.isLevelIntroDone()))
 						EndTutorial();
 				}
 			}		
@@ -731,7 +731,7 @@ public	void  Update (  ) {
 			activeGlobalPlatformPoint=this.transform.position;
 			activeLocalPlatformPoint=activePlatform.InverseTransformPoint(this.transform.position);
 		}
-		if (isControllable)
+		if (isControllable && Hud != null)
 			WasInputPressed();
 	}
 	

@@ -70,11 +70,14 @@ public class Game : MonoBehaviour
 		
 		// initializes player controlled lifeHud
 		GameObject lifeObj = GameObject.Find("InGameMenus");
-		// The component is looked up by its name as a string, so a renamed class makes this return
-		// null.
-		lifeGui = (InGameMenus)lifeObj.GetComponent("InGameMenus");
-		if (lifeGui == null) Debug.LogError("lifeGui == null");
-		else lifeGui.SetLifeHud(MaxLives - curLives);	//set initial life gui if valid
+		// The multiplayer round has no InGameMenus: it keeps no life GUI.
+		if (lifeObj) {
+			// The component is looked up by its name as a string, so a renamed class makes this return
+			// null.
+			lifeGui = (InGameMenus)lifeObj.GetComponent("InGameMenus");
+			if (lifeGui == null) Debug.LogError("lifeGui == null");
+			else lifeGui.SetLifeHud(MaxLives - curLives);	//set initial life gui if valid
+		}
 		
 		// start level timer
 		curTime = 0;
@@ -95,7 +98,7 @@ public class Game : MonoBehaviour
 		// stops with them.
 		player.PauseFrobot(isPaused);	// pauses player
 		pauseEnemy(isPaused);			// pauses enemies
-		lifeGui.PauseGame(isPaused);	// pauses life GUI
+		if (lifeGui != null) lifeGui.PauseGame(isPaused);	// pauses life GUI
 		
 		// pauses time
 		if (isPaused) Time.timeScale = 0.0f;

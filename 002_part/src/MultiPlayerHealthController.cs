@@ -27,6 +27,7 @@ public class MultiPlayerHealthController : MonoBehaviour
 	
 	private bool isDead = false;
 	private LocalizationMultiPlayer localization;
+	private int playerID = 0;
 	
 	public void  Start (){
 		game = (MultiPlayerGame)(GameObject.Find("MultiPlayerGame").GetComponent(typeof(MultiPlayerGame)));
@@ -50,8 +51,13 @@ public class MultiPlayerHealthController : MonoBehaviour
 		}
 		
 
+		// The player number ends the name, as MultiPlayerGame finds "MultiPlayerFrobot0".."3".
+		playerID = int.Parse(gameObject.name.Substring("MultiPlayerFrobot".Length));
+
 		// Captures the spawn pose from wherever the object starts; resetLevel returns here.
 		setRespawnPoint();
+		// The round has no level intro to hand control over: each player has it from the start.
+		moveController.toggleControl(true);
 	}
 
 	public void  ApplyDamage ( int damage  ){
@@ -81,6 +87,7 @@ public class MultiPlayerHealthController : MonoBehaviour
 		
 		if (curLives >= MaxLives)
 			 curLives = MaxLives;
+		localization.SetLifeHud(playerID, MaxLives - curLives);
 
     			gameObject.transform.position = respawnPoint;
 			gameObject.transform.rotation = respawnRotation;

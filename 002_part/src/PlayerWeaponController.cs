@@ -16,7 +16,8 @@ public class PlayerWeaponController : MonoBehaviour {
 
 	/// <summary>
 	/// Without InGameMenus in the scene this is treated as multiplayer, and LocalizationMultiPlayer
-	/// must then exist or the next GetComponent call throws.
+	/// must then exist or the next GetComponent call throws; the player number comes from the name
+	/// "MultiPlayerFrobot0".."3", as MultiPlayerGame finds the players.
 	/// </summary>
 	public void Start () {
 		GameObject obj = GameObject.Find("InGameMenus");
@@ -27,7 +28,7 @@ public class PlayerWeaponController : MonoBehaviour {
             obj = GameObject.Find("LocalizationMultiPlayer");
             multiPlayerWeaponGui = (LocalizationMultiPlayer)obj.GetComponent("LocalizationMultiPlayer");  
             isMultiPlayer = true;          
-            FrobotMoveController toolBoxMoveController = (FrobotMoveController)this.gameObject.GetComponent(typeof(FrobotMoveController));
+            playerID = int.Parse(gameObject.name.Substring("MultiPlayerFrobot".Length));
             if(multiPlayerWeaponGui == null){Debug.LogError("multiPlayerWeaponGui == null");}            
         }
 		// SelectWeapon refuses the already selected index, so this only updates the menu when slot
