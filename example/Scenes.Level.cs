@@ -23,7 +23,8 @@ public static partial class Scenes
 		Box(Obj("Floor", null, new Vector3(0, -0.5f, 10)), new Vector3(60, 1, 60), false);
 		Obj("SpawnPlatform", null, new Vector3(0, -0.4f, 0));
 		Obj("SpawnSpot", null, new Vector3(0, 0, 0));
-		Player();
+		// The guided jive launcher takes the first alt slot in level3; levels 1 and 2 hold the missiles there.
+		Player(guided: n == 3);
 		switch (n)
 		{
 			case 1: Level1(); break;
@@ -100,8 +101,9 @@ public static partial class Scenes
 		menu.one920x1200 = Tex("bars1920x1200", 1920, 1200);
 	}
 
-	/// <summary>The player "frobot": controller, animations, weapons, health, and the nodes the scripts find.</summary>
-	public static GameObject Player(string name = "frobot")
+	/// <summary>The player "frobot": controller, animations, weapons, health, and the nodes the scripts find.
+	/// guided puts the guided jive launcher in the first alt slot instead of the missiles.</summary>
+	public static GameObject Player(string name = "frobot", bool guided = false)
 	{
 		GameObject frobot = Obj(name);
 		frobot.tag = "Player";
@@ -128,7 +130,7 @@ public static partial class Scenes
 		GameObject projectiles = Obj("Projectiles");
 		RocketLauncher launcher = Add<RocketLauncher>(Obj("RocketLauncher", weapons));
 		launcher.initialSpeed = -5;
-		launcher.rocketArray = Enumerable.Range(0, 5).Select(i => Projectile("Rocket" + i, projectiles.transform)).ToArray();
+		launcher.rocketArray = Enumerable.Range(0, 5).Select(i => Projectile("Rocket" + i, projectiles.transform, true)).ToArray();
 
 		FrobotMoveController move = Add<FrobotMoveController>(frobot);
 		GameObject crossHair = Obj("crosshair", null, new Vector3(0.5f, 0.5f, 0));
@@ -141,7 +143,7 @@ public static partial class Scenes
 
 		PlayerWeaponController weapon = Add<PlayerWeaponController>(frobot);
 		weapon.mainWeapon = launcher;
-		weapon.altWeapons = AltWeapons(frobot, weapons);
+		weapon.altWeapons = AltWeapons(frobot, weapons, guided);
 		weapon.altWeaponUnlocked = new[] { true, true, true, true };
 
 		PlayerHealthController health = Add<PlayerHealthController>(frobot);
@@ -154,8 +156,9 @@ public static partial class Scenes
 		return frobot;
 	}
 
-	/// <summary>A pooled player rocket: a kinematic sphere tagged Projectile with its explosion.</summary>
-	public static Rocket Projectile(string name, Transform parent)
+	/// <summary>A pooled rocket: a kinematic sphere tagged Projectile with its explosion. The player's rockets
+	/// are turned on from the start; an enemy's wait for their room to turn them on.</summary>
+	public static Rocket Projectile(string name, Transform parent, bool turnedOn = false)
 	{
 		GameObject go = Obj(name, parent, new Vector3(0, -50, 0));
 		go.tag = "Projectile";
@@ -166,6 +169,7 @@ public static partial class Scenes
 		Add<AudioSource>(go);
 		Add<MeshRenderer>(go);
 		Rocket rocket = Add<Rocket>(go);
+		rocket.turnedOn = turnedOn;
 		rocket.explosion = Explosion<RocketExplosion>(name + "Explosion");
 		return rocket;
 	}
@@ -183,7 +187,8 @@ public static partial class Scenes
 		GameObject enemy = Obj("Enemy", Obj("Group", Obj("Enemies", room.transform).transform).transform, new Vector3(3, 0, 14));
 		enemy.tag = "Enemy";
 		enemy.layer = 8;
-		Box(enemy, new Vector3(1, 2, 1), false);
+		// Its box stands on the floor, up to the height of the shots.
+		Box(enemy, new Vector3(1, 2, 1), false).center = new Vector3(0, 1, 0);
 		Add<AudioSource>(enemy);
 		// The explosion sits in the enemy's group, which its death tells "Dead".
 		Add<EnemyHealthController>(enemy).jiveHitExpScript = Explosion<JiveExplosion>("EnemyExplosion", enemy.transform.parent).GetComponent<JiveExplosion>();

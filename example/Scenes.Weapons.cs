@@ -7,10 +7,12 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-	/// <summary>Builds the alt weapons under the player's Weapons node and returns them in slot order (keys 1-4).
-	/// The player goes under a parent tagged "PrefabPlayer" beside its mines and grenade, which look there for
-	/// its move controller; the ammo does not collide with the player (a layer setting in the engine).</summary>
-	public static GameObject[] AltWeapons(GameObject frobot, Transform weapons)
+	/// <summary>Builds the alt weapons under the player's Weapons node and returns them in slot order (keys 1-4):
+	/// the missiles (or with guided the guided jive launcher), mines, grenade, shield. Both rocket launchers are
+	/// built, as CeaseFireScript and ReturnFireScript find them by their tags "MissileLauncher" and "Guided".
+	/// The player goes under a parent tagged "PrefabPlayer" beside its ammo, which looks there for its move
+	/// controller; the ammo does not collide with the player (a layer setting in the engine).</summary>
+	public static GameObject[] AltWeapons(GameObject frobot, Transform weapons, bool guided = false)
 	{
 		GameObject prefab = Obj("PrefabPlayer", null, frobot.transform.position);
 		prefab.tag = "PrefabPlayer";
@@ -26,6 +28,11 @@ public static partial class Scenes
 		AltRocketLauncher missileLauncher = Add<AltRocketLauncher>(missiles);
 		missileLauncher.rocketArray = Enumerable.Range(0, 3).Select(i => Missile("Missile" + i, prefab.transform, park + new Vector3(2 + i, 0, 0))).ToArray();
 
+		GameObject jive = Obj("GuidedLauncher", weapons);
+		jive.tag = "Guided";
+		AltRocketLauncher jiveLauncher = Add<AltRocketLauncher>(jive);
+		jiveLauncher.rocketArray = new[] { Jive("JiveRocket", prefab.transform, park + new Vector3(5, 0, 0)) };
+
 		GameObject mines = Obj("MineLauncher", weapons);
 		Emitter("mineBlink", mines.transform);
 		Emitter("minePulse", mines.transform);
@@ -38,7 +45,7 @@ public static partial class Scenes
 
 		GameObject shield = Obj("ShieldLauncher", weapons);
 		Add<ShieldLauncher>(shield).ShieldScript = frobot.GetComponentInChildren<Shield>();
-		return new[] { missiles, mines, grenades, shield };
+		return new[] { guided ? jive : missiles, mines, grenades, shield };
 	}
 
 	static ParticleEmitter Emitter(string name, Transform parent)
@@ -60,6 +67,7 @@ public static partial class Scenes
 		Add<AudioSource>(go);
 		Add<MeshRenderer>(go);
 		Rocket rocket = Add<Rocket>(go);
+		rocket.turnedOn = true;
 		rocket.isMissle = true;
 		rocket.explosion = Explosion<MissileExplosion>(name + "Explosion");
 		return rocket;
@@ -83,6 +91,7 @@ public static partial class Scenes
 		Add<AudioSource>(go);
 		Add<MeshRenderer>(go);
 		Mine mine = Add<Mine>(go);
+		mine.turnedOn = true;
 		mine.remoteMine = remote;
 		mine.explodeTime = 3;
 		mine.blinkStartTime = 2;
@@ -90,16 +99,40 @@ public static partial class Scenes
 		return mine;
 	}
 
+	/// <summary>The guided jive shot: a sphere tagged Projectile that steers to the mouse, with the jive effects
+	/// that Rocket finds by name (jiveSparkles, jiveSwirlRoc, jiveTrail, the spinning jiveStalker) and a jive
+	/// blast, whose red ball grows, for a hit and for a time-out.</summary>
+	public static Rocket Jive(string name, Transform parent, Vector3 park)
+	{
+		GameObject go = Obj(name, parent, park);
+		go.tag = "Projectile";
+		Add<SphereCollider>(go).radius = 0.2f;
+		Add<Rigidbody>(go).useGravity = false;
+		Add<AudioSource>(go);
+		Add<MeshRenderer>(go);
+		foreach (string effect in new[] { "jiveSparkles", "jiveSwirlRoc", "jiveTrail" }) Emitter(effect, go.transform);
+		GameObject stalker = Obj("jiveStalker", go.transform, park);
+		Add<MeshRenderer>(stalker).sharedMaterial = new Material();
+		Add<AnimatedTexture>(stalker);
+		Rocket rocket = Add<Rocket>(go);
+		rocket.turnedOn = true;
+		rocket.isGuideable = true;
+		rocket.explosion = Explosion<JiveExplosion>(name + "Explosion");
+		particleEffectManager blast = rocket.explosion.GetComponent<particleEffectManager>();
+		redBall ball = Add<redBall>(Obj("RedBall", blast.transform));
+		Add<MeshRenderer>(ball.gameObject);
+		GameObject texture = Obj("BallTexture", ball.transform);
+		Add<MeshRenderer>(texture).sharedMaterial = new Material();
+		Add<AnimatedTexture>(texture);
+		blast.effects = blast.effects.Concat(new[] { new Effects { ballScript = ball, length = 0.5f } }).ToArray();
+		rocket.timeOutExplosion = Explosion<JiveExplosion>(name + "TimeOut");
+		return rocket;
+	}
+
 	/// <summary>A CeaseFireScript or ReturnFireScript zone. The scripts look up the player's launchers by the
-	/// tags "Gun", "Guided" and "MissileLauncher"; the player gets an empty guided launcher if it has none.</summary>
+	/// tags "Gun", "Guided" and "MissileLauncher".</summary>
 	public static T FireZone<T>(string name, Vector3 position, Vector3 size) where T : Component
 	{
-		if (!GameObject.FindWithTag("Guided"))
-		{
-			GameObject guided = Obj("GuidedLauncher", GameObject.FindWithTag("MissileLauncher").transform.parent);
-			guided.tag = "Guided";
-			Add<AltRocketLauncher>(guided);
-		}
 		return Add<T>(Box(Obj(name, null, position), size, true).gameObject);
 	}
 }
