@@ -192,13 +192,20 @@ public static partial class Scenes
 		Add<AudioSource>(enemy);
 		// The explosion sits in the enemy's group, which its death tells "Dead".
 		Add<EnemyHealthController>(enemy).jiveHitExpScript = Explosion<JiveExplosion>("EnemyExplosion", enemy.transform.parent).GetComponent<JiveExplosion>();
-		GameObject door = Obj("EnemyDoor", room.transform, new Vector3(0, 0, 16));
+		Door(room.transform, new Vector3(0, 0, 16));
+	}
+
+	/// <summary>A room's EnemyDoor: two halves (DoorObj/TrigObjPos, TrigObjNeg) that slide 3 apart when it opens.</summary>
+	public static EnemyDoor Door(Transform room, Vector3 at)
+	{
+		GameObject door = Obj("EnemyDoor", room, at);
 		Add<AudioSource>(door);
 		EnemyDoor doorScript = Add<EnemyDoor>(door);
 		doorScript.doorDistance = new Vector3(3, 0, 0);
-		Transform doorObj = Obj("DoorObj", door.transform, new Vector3(0, 0, 16)).transform;
-		Box(Obj("TrigObjPos", doorObj, new Vector3(-1.5f, 1, 16)), new Vector3(3, 2, 0.5f), false);
-		Box(Obj("TrigObjNeg", doorObj, new Vector3(1.5f, 1, 16)), new Vector3(3, 2, 0.5f), false);
+		Transform doorObj = Obj("DoorObj", door.transform, at).transform;
+		Box(Obj("TrigObjPos", doorObj, at + new Vector3(-1.5f, 1, 0)), new Vector3(3, 2, 0.5f), false);
+		Box(Obj("TrigObjNeg", doorObj, at + new Vector3(1.5f, 1, 0)), new Vector3(3, 2, 0.5f), false);
+		return doorScript;
 	}
 
 	/// <summary>A crate on the carry layer.</summary>

@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// level1's own parts. Room1 lies ahead of the spawn (+z) with its enemy, its Lock and its door, the exit
+/// level1's own parts. Room1 lies ahead of the spawn (+z) with its enemy and its door, the exit
 /// beyond it at the end of the level. East of the spawn a door leads into the tutorial Classroom, a second
 /// door into the Hall whose contents sleep until entered; north of it the switch rooms, then the pickups.
-/// South of the spawn the firing range with its pit, south-west the cease-fire corridor, west the Yard of
+/// South of the spawn the firing range with its pit, south-west the cease-fire corridor, south-east the Vault whose Lock takes the Depot's key, west the Yard of
 /// moving parts, north-west the Works of pads and machines, south-east the Depot of props that take damage.
 /// </summary>
 public static partial class Scenes
@@ -15,11 +15,6 @@ public static partial class Scenes
 		Room();
 		Crate(new Vector3(2, 0.5f, 0));
 		Exit(new Vector3(0, 0, 24));
-		Transform rooms = GameObject.Find("Rooms").transform;
-
-		// Room1's door also waits for its Lock, which takes the key from the Depot.
-		GameObject lockObj = Box(Obj("Lock", rooms.Find("Room1"), new Vector3(-4, 0.25f, 10)), new Vector3(1, 0.5f, 1), false).gameObject;
-		Add<Lock>(lockObj);
 
 		// East wing: the spawn's door into the Classroom, its door into the Hall.
 		DoorTrigger(new Vector3(16, 1, -1), new Vector3(16, 0, 4), new Vector3(0, 0, 4)).name = "ClassroomDoor";
@@ -35,8 +30,9 @@ public static partial class Scenes
 		Range(new Vector3(0, 0, -12));
 		FireZone<CeaseFireScript>("CeaseFire", new Vector3(-18, 1, -10), new Vector3(6, 2, 0.5f));
 		FireZone<ReturnFireScript>("ReturnFire", new Vector3(-18, 1, -12.5f), new Vector3(6, 2, 0.5f));
-		Yard(new Vector3(-20, 0, 6));
-		Works(new Vector3(-20, 0, 32));
+		Yard(new Vector3(-22, 0, 14));
+		Works(new Vector3(-20, 0, 36));
+		Vault(new Vector3(8, 0, -14));
 		Depot(new Vector3(18, 0, -12));
 	}
 
@@ -59,6 +55,14 @@ public static partial class Scenes
 			s.trigObjPositive = room.Find("DoorObj/TrigObjPos").gameObject;
 			s.trigObjNegative = room.Find("DoorObj/TrigObjNeg").gameObject;
 		}
+	}
+
+	/// <summary>The Vault: a room whose EnemyDoor opens once its Lock at the spot at takes the Depot's key.</summary>
+	static void Vault(Vector3 at)
+	{
+		GameObject vault = Obj("Vault", GameObject.Find("Rooms").transform, at);
+		Add<Lock>(Box(Obj("Lock", vault.transform, at + new Vector3(0, 0.25f, 0)), new Vector3(1, 0.5f, 1), false).gameObject);
+		Door(vault.transform, at + new Vector3(0, 0, -3));
 	}
 
 	/// <summary>The firing range ahead of the spot at: two walls that a rocket bounces between, a far wall for
@@ -116,7 +120,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The Depot around the spot at: a crate that respawns (BoxHealthController), a piston, a wreck
-	/// with its debris and a second one, a half wall, the key for Room1's Lock, a walking bomb (DestroyDrone
+	/// with its debris and a second one, a half wall, the key for the Vault's Lock, a walking bomb (DestroyDrone
 	/// blast), a personal drone bomb (DestroyPersonalDrone blast) and a parked mine blast (MineExplosion).</summary>
 	static void Depot(Vector3 at)
 	{
