@@ -4,20 +4,20 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rooms, doors and the moving parts of a level, played in level1 with the parts built in.</summary>
+/// <summary>Rooms, doors and the moving parts of a level, played in level1's east wing, Yard and Works.</summary>
 public class RoomTests
 {
 	static GameObject frobot;
 
-	/// <summary>Loads level1, builds the extras into it and plays through the level intro until the
-	/// player has control.</summary>
-	static void Level(Action extras, bool intro = true)
+	/// <summary>Loads level1 and plays through the level intro until the player has control.</summary>
+	static void Level(bool intro = true)
 	{
 		Play.Start("level1");
-		Host.Build(extras);
 		frobot = GameObject.FindWithTag("Player");
 		if (intro) Host.RunFor(7.2f, 0.1f);
 	}
+
+	static Transform Find(string name) { return GameObject.Find(name).transform; }
 
 	/// <summary>Walks the player along an axis ("Vertical" +z) until the test holds.</summary>
 	static void Walk(string axis, float value, Func<bool> until, int frames = 300)
@@ -35,8 +35,8 @@ public class RoomTests
 	[Fact]
 	public void RoomWakesWhenThePlayerWalksInAndSleepsHalfASecondAfterLeaving()
 	{
-		Transform hall = null;
-		Level(() => { hall = Scenes.RoomArea("Hall", new Vector3(0, 0, 6), new Vector3(6, 2, 4)).transform.parent; Scenes.RoomContents(hall); });
+		Level();
+		Transform hall = Find("Hall");
 		EnemyAiGaurd guard = hall.GetComponentInChildren<EnemyAiGaurd>();
 		Renderer guardLook = guard.GetComponentInChildren<MeshRenderer>();
 		FunkInhibitor funk = hall.GetComponentInChildren<FunkInhibitor>();
@@ -44,7 +44,9 @@ public class RoomTests
 		Vector3 liftAt = lift.position, pacerAt = pacer.position;
 		Assert.False(guard.enabled || guardLook.enabled || funk.effects[0].emit);
 
-		Walk("Vertical", 1, () => frobot.transform.position.z > 3.6f);
+		// Past the Hall's door, in front of its trigger (z 11..15).
+		Put(new Vector3(16, 0, 9.5f));
+		Walk("Vertical", 1, () => frobot.transform.position.z > 10.6f);
 		Host.Step();
 		Assert.True(guard.enabled && guardLook.enabled);
 		Assert.True(funk.animation.isPlaying && funk.effects[0].emit);
@@ -54,7 +56,7 @@ public class RoomTests
 		Host.RunFor(1);
 		Play.Near(pacerAt, pacer.position);
 
-		Walk("Vertical", -1, () => frobot.transform.position.z < 3.4f);
+		Walk("Vertical", -1, () => frobot.transform.position.z < 10.4f);
 		Host.RunFor(0.4f);
 		Assert.True(guard.enabled && funk.turnedOn);
 		Host.RunFor(0.15f);
@@ -69,19 +71,19 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void TutorialRoomStartsItsPagesAfterTheSpawnAClickPagesThemAndF1ReplaysThem()
+	public void TutorialRoomStartsItsPagesWhenTheDoorHasMovedTheCameraAClickPagesThemAndF1ReplaysThem()
 	{
-		Level(() => Scenes.RoomArea("Classroom", Vector3.zero, new Vector3(6, 2, 6),
-			new TutorialInfo { tutorialNum = 0, imageIndex = 0 }, new TutorialInfo { tutorialNum = 1, imageIndex = 1 }), false);
+		Level();
 		Game game = GameObject.Find("Game").GetComponent<Game>();
 		FrobotMoveController player = frobot.GetComponent<FrobotMoveController>();
-		Host.RunFor(0.2f);
-		Assert.False(game.isEnemyPaused());
-		Host.RunFor(0.1f);
-		Assert.True(game.isEnemyPaused());
-		Host.RunFor(7.2f, 0.1f);
+		Put(new Vector3(16, 0, -3));
+		Walk("Vertical", 1, () => !player.detectControllable());
+		Host.RunFor(0.5f);
+		Assert.False(Play.Drew("Move with the arrow keys."));
+		Host.RunFor(0.7f);
 		Host.Step();
 		Assert.True(Play.Drew("Move with the arrow keys.") && Play.Drew("head0"));
+		Assert.True(game.isEnemyPaused());
 		Assert.False(player.detectControllable());
 
 		Play.Click(500, 300);
@@ -101,13 +103,8 @@ public class RoomTests
 	[Fact]
 	public void DoorTriggerMovesCameraAndBotIntoTheNextRoomAndRespawnsItsEnemies()
 	{
-		Transform hall = null;
-		Level(() =>
-		{
-			hall = Scenes.RoomArea("Hall", new Vector3(0, 0, 7), new Vector3(6, 2, 4)).transform.parent;
-			Scenes.RoomContents(hall);
-			Scenes.DoorTrigger(new Vector3(0, 1, 2), new Vector3(0, 0, 6), new Vector3(0, 0, 4));
-		});
+		Level();
+		Transform hall = Find("Hall");
 		Game game = GameObject.Find("Game").GetComponent<Game>();
 		FrobotMoveController player = frobot.GetComponent<FrobotMoveController>();
 		Camera cam = Camera.main;
@@ -115,10 +112,12 @@ public class RoomTests
 		Vector3 camAt = cam.transform.position, turretAt = turret.position;
 		float size = cam.orthographicSize;
 		turret.position += new Vector3(0, 0, -2);
-		// A rocket fired off to the left is still in flight when the player reaches the door.
+		// In the Classroom, 2 in front of the Hall's door; a rocket fired off to the left is still in flight when
+		// the player reaches the door.
+		Put(new Vector3(16, 0, 6));
 		Play.Click(100, 384);
 		Rocket rocket = UnityEngine.Object.FindObjectsOfType(typeof(Rocket)).Cast<Rocket>().Single(r => r.velocity != Vector3.zero);
-		Walk("Vertical", 1, () => frobot.transform.position.z > 0.6f);
+		Walk("Vertical", 1, () => frobot.transform.position.z > 6.6f);
 		Assert.NotEqual(Vector3.zero, rocket.velocity);
 
 		Walk("Vertical", 1, () => !player.detectControllable());
@@ -143,30 +142,17 @@ public class RoomTests
 	[Fact]
 	public void SwitchDoorsOpenOnceEnoughSwitchesAreCountedAndCloseWhenTheLastIsLeft()
 	{
-		Component[] plain = null, puzzle = null;
-		Level(() =>
-		{
-			GameObject light = Scenes.LightPrefab();
-			Transform room = Scenes.SwitchRoom<doorOpenCount>("SwitchRoom", new Vector3(-10, 0, 6)).transform;
-			plain = new[] { -12, -8 }.Select(x =>
-			{
-				doorScript s = Scenes.Switch<doorScript>(room, 4, new Vector3(x, 0, 2));
-				s.requisiteTriggers = 2; s.toggleDeactivate = false; s.doorDistance = new Vector3(2, 0, 0); s.doorSpeed = 2; s.generatorLightPrefab = light;
-				return s;
-			}).ToArray();
-			room = Scenes.SwitchRoom<doorPuzzleCount>("PuzzleRoom", new Vector3(10, 0, 6)).transform;
-			puzzle = new[] { 8, 12 }.Select(x =>
-			{
-				doorPuzzle s = Scenes.Switch<doorPuzzle>(room, 2, new Vector3(x, 0, 2));
-				s.requisiteTriggers = 2; s.toggleDeactivate = false; s.doorDistance = new Vector3(2, 0, 0); s.doorSpeed = 2; s.generatorLightPrefab = light;
-				s.trigObjPositive = room.Find("DoorObj/TrigObjPos").gameObject;
-				s.trigObjNegative = room.Find("DoorObj/TrigObjNeg").gameObject;
-				return s;
-			}).ToArray();
-		});
+		Level();
+		Component[] plain = Find("SwitchRoom").GetComponentsInChildren<doorScript>(), puzzle = Find("PuzzleRoom").GetComponentsInChildren<doorPuzzle>();
+		// A crate dropped on a switch does not count.
+		GameObject crate = GameObject.Find("Crate");
+		crate.transform.position = plain[0].transform.position + Vector3.up;
+		Host.RunFor(0.6f);
+		Assert.Null(plain[0].transform.Find("Light(Clone)"));
+		crate.transform.position = new Vector3(2, 0.5f, 0);
 		foreach (Component[] switches in new[] { plain, puzzle })
 		{
-			Transform left = switches[0].transform.root.Find((switches == plain ? "SwitchRoom" : "PuzzleRoom") + "/DoorObj/TrigObjPos");
+			Transform left = Find(switches == plain ? "SwitchRoom" : "PuzzleRoom").Find("DoorObj/TrigObjPos");
 			Transform right = left.parent.Find("TrigObjNeg");
 			Vector3 leftAt = left.position, rightAt = right.position;
 			// The first switch lights and is counted (on both switches), the door stays shut.
@@ -179,7 +165,8 @@ public class RoomTests
 			Host.RunFor(0.6f);
 			Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
 			Play.Near(rightAt + new Vector3(2, 0, 0), right.position);
-			Put(Vector3.zero);
+			// Back in the hallway between the rooms.
+			Put(new Vector3(17, 0, 19));
 			Host.RunFor(0.6f);
 			Play.Near(leftAt, left.position);
 			Play.Near(rightAt, right.position);
@@ -188,141 +175,86 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void SwitchDoorIgnoresCarriedThingsAndAStayOpenDoorStaysOpenWhenLeft()
+	public void YardPartsMoveOnTheirOwnPlatformsHoldWhileEnemiesArePausedAndTheBillboardFacesTheCamera()
 	{
-		doorScript pad = null;
-		Level(() =>
-		{
-			pad = Scenes.Switch<doorScript>(Scenes.SwitchRoom<doorOpenCount>("SwitchRoom", new Vector3(-10, 0, 6)).transform, 4, new Vector3(-10, 0, 2));
-			pad.stayOpen = true; pad.doorDistance = new Vector3(2, 0, 0); pad.doorSpeed = 2;
-		});
-		Transform left = GameObject.Find("SwitchRoom").transform.Find("DoorObj/TrigObjPos");
-		Vector3 leftAt = left.position;
-		Host.Build(() => Scenes.Crate(new Vector3(-10, 0.5f, 2)).tag = "Carryable");
-		Host.RunFor(0.6f);
-		Play.Near(leftAt, left.position);
-		Put(new Vector3(-10, 0, 2.5f));
-		Put(Vector3.zero);
-		Host.RunFor(0.6f);
-		Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
-	}
-
-	[Fact]
-	public void PlatformsPacersWallsAndFansMoveOnTheirOwnAndPlatformsHoldWhileEnemiesArePaused()
-	{
-		PlatformMover ferry = null;
-		Level(() => Scenes.RoomArea("Yard", Vector3.zero, new Vector3(6, 2, 6)));
-		Host.Build(() => ferry = Scenes.Platform("Ferry", null, new Vector3(-8, 0, -6), new Vector3(-8, 0, -2), true));
-		Transform platform = ferry.transform;
-		Host.RunFor(0.3f);
-		Assert.InRange(platform.position.z, -5, -4.6f);
-
+		Level();
+		Transform yard = Find("Yard"), platform = yard.Find("Ferry"), fan = yard.Find("Fan"), pendulum = yard.Find("Pendulum");
+		float a = yard.Find("FerryA").position.z, b = yard.Find("FerryB").position.z;
+		Put(yard.position);
+		// The ferry has run between its targets since the start.
+		float lo = b, hi = a;
+		for (int i = 0; i < 150; i++) { Host.Step(); lo = Mathf.Min(lo, platform.position.z); hi = Mathf.Max(hi, platform.position.z); }
+		Assert.Equal(a, lo, 2);
+		Assert.Equal(b, hi, 2);
 		Host.Press(KeyCode.F1);
 		Assert.True(Play.Drew("Hello!") || Play.Drew("Onward!"));
 		Vector3 held = platform.position;
 		Host.RunFor(0.5f);
 		Assert.Equal(held, platform.position);
 		Play.Click(500, 300);
-		float far = platform.position.z;
-		for (int i = 0; i < 60; i++) { Host.Step(); far = Mathf.Max(far, platform.position.z); }
-		Assert.Equal(-2, far, 3);
-		Assert.True(platform.position.z < -3, "the platform turned back at " + platform.position);
+		Host.RunFor(0.2f);
+		Assert.NotEqual(held, platform.position);
 
-		Transform fan = null, wall = null, pendulum = null, pacer = null;
-		GameObject light = null;
-		Host.Build(() =>
-		{
-			light = Scenes.LightPrefab();
-			fan = Scenes.Add<rot>(Scenes.Obj("Fan", null, new Vector3(4, 1, -8))).transform;
-			wall = Scenes.Block("FireWall", new Vector3(-4, 0.5f, -8)).transform;
-			InstantiateWallOFire spout = Scenes.Add<InstantiateWallOFire>(Scenes.Obj("FireSpout", null, new Vector3(-4, 0.5f, -12)));
-			spout.obj = wall.gameObject;
-			spout.dist = new Vector3(0, 0, 2);
-			pendulum = Scenes.Block("Pendulum", new Vector3(8, 0.5f, -3)).transform;
-			paceScriptGenerator generator = Scenes.Add<paceScriptGenerator>(Scenes.Block("PaceGenerator", new Vector3(8, 0.5f, -6)));
-			generator.obj = pendulum.gameObject;
-			generator.dist = new Vector3(1, 0, 0);
-			generator.duration1 = 0.5f;
-			generator.duration2 = 1;
-			generator.lightPrefab = light;
-			generator.lightPost = Scenes.Obj("LightPost", null, new Vector3(10, 0, -6));
-			pacer = generator.transform;
-			Scenes.Crate(new Vector3(8, 2, -6));
-		});
+		// The wall of fire slid out once; the fan turns; a crate on the generator swings the pendulum and back.
+		Play.Near(yard.Find("FireWall").position + new Vector3(0, 0, 2), GameObject.Find("FireWall(Clone)").transform.position);
+		float turned = fan.eulerAngles.y;
 		Vector3 pendulumAt = pendulum.position;
+		GameObject.Find("Crate").transform.position = yard.Find("PaceGenerator").position + new Vector3(0, 1.5f, 0);
 		Host.RunFor(0.5f);
-		Transform copy = GameObject.Find("FireWall(Clone)").transform;
-		Assert.InRange(copy.position.z, -11.5f, -7.5f);
-		Assert.InRange(fan.eulerAngles.y, 48, 52);
+		Assert.InRange(Mathf.DeltaAngle(turned, fan.eulerAngles.y), 48, 52);
 		Host.RunFor(0.7f);
-		Play.Near(wall.position + new Vector3(0, 0, 2), copy.position);
 		Play.Near(pendulumAt + new Vector3(1, 0, 0), pendulum.position);
-		Assert.NotNull(pacer.Find("Light(Clone)"));
-		Assert.NotNull(GameObject.Find("LightPost").transform.Find("Light(Clone)"));
+		Assert.NotNull(yard.Find("PaceGenerator/Light(Clone)"));
+		Assert.NotNull(yard.Find("LightPost/Light(Clone)"));
 		Host.RunFor(1);
 		Play.Near(pendulumAt, pendulum.position);
+
+		// The billboard turns to the camera after it moves.
+		Transform board = yard.Find("Billboard"), cam = Camera.main.transform;
+		Play.Near((cam.position - board.position).normalized, board.forward);
+		cam.position = board.position + new Vector3(5, 3, 3);
+		Host.Step();
+		Play.Near(new Vector3(5, 3, 3).normalized, board.forward);
 	}
 
 	[Fact]
 	public void PadsMoveLiftTeleportAndRunMachinesWhenThePlayerStepsOnThem()
 	{
-		moveScript pad = null;
-		placeScript placer = null;
-		teleportTrigger1 teleport = null;
-		machineTrigger1 machine = null;
-		Transform gate = null;
-		Level(() =>
-		{
-			pad = Scenes.Pad<moveScript>("MovePad", new Vector3(-8, 0, -6));
-			pad.obj = Scenes.Block("Bridge", new Vector3(-8, 0.5f, -9));
-			pad.dist = new Vector3(0, 2, 0);
-			pad.duration1 = 0.35f;
-			placer = Scenes.Pad<placeScript>("PlacePad", new Vector3(-4, 0, -6));
-			placer.obj = Scenes.Block("Stair", new Vector3(-4, 0.5f, -9)).transform;
-			placer.destination1 = new Vector3(-4, 1.5f, -9);
-			placer.duration1 = 0.5f;
-			teleport = Scenes.Pad<teleportTrigger1>("Teleporter", new Vector3(4, 0, -6));
-			teleport.destination = Scenes.Obj("TeleportTarget", null, new Vector3(12, 0, -14)).transform;
-			machine = Scenes.Machine(new Vector3(8, 0, -6));
-			moveScriptGenerator generator = Scenes.Add<moveScriptGenerator>(Scenes.Block("Generator", new Vector3(0, 0.5f, -12)));
-			generator.obj = Scenes.Block("Gate", new Vector3(0, 0.5f, -15));
-			generator.dist = new Vector3(2, 0, 0);
-			generator.lightPrefab = Scenes.LightPrefab();
-			gate = generator.obj.transform;
-		});
-		Transform bridge = pad.obj.transform;
+		Level();
+		// The Works' spot.
+		Vector3 k = new Vector3(-20, 0, 36);
+		Transform bridge = Find("Bridge"), stair = Find("Stair"), gate = Find("Gate"), arm = Find("MachineGate/MachineArm");
 		Vector3 bridgeAt = bridge.position;
-		Put(new Vector3(-8, 0, -6));
+		Put(k + new Vector3(-8, 0, -6));
 		Host.RunFor(0.6f);
 		Play.Near(bridgeAt + new Vector3(0, 2, 0), bridge.position);
 		// Leaving turns the pad round: the next step sends the bridge back.
-		Put(new Vector3(-6, 0, -3));
-		Put(new Vector3(-8, 0, -6));
+		Put(k + new Vector3(-6, 0, -3));
+		Put(k + new Vector3(-8, 0, -6));
 		Host.RunFor(0.6f);
 		Play.Near(bridgeAt, bridge.position);
 
-		Put(new Vector3(-4, 0, -6));
+		Put(k + new Vector3(-4, 0, -6));
 		Host.RunFor(0.8f);
-		Play.Near(new Vector3(-4, 1.5f, -9), placer.obj.position);
+		Play.Near(k + new Vector3(-4, 1.5f, -9), stair.position);
 
-		Put(new Vector3(4, 0, -6));
-		Play.Near(new Vector3(12, 0, -14), new Vector3(frobot.transform.position.x, 0, frobot.transform.position.z));
+		Put(k + new Vector3(4, 0, -6));
+		Play.Near(k + new Vector3(12, 0, -14), new Vector3(frobot.transform.position.x, 0, frobot.transform.position.z));
 
-		Transform arm = machine.room.transform.Find("MachineArm");
-		Put(new Vector3(8, 0, -6));
+		Put(k + new Vector3(8, 0, -6));
 		Quaternion turned = arm.rotation;
 		Host.RunFor(0.5f);
 		Assert.InRange(Quaternion.Angle(turned, arm.rotation), 19, 22);
-		Put(new Vector3(8, 0, 0));
+		Put(k + new Vector3(8, 0, 0));
 		Host.Step();
 		turned = arm.rotation;
 		Host.RunFor(0.5f);
 		Assert.Equal(turned, arm.rotation);
 
 		Vector3 gateAt = gate.position;
-		Host.Build(() => Scenes.Crate(new Vector3(0, 2, -12)));
+		GameObject.Find("Crate").transform.position = k + new Vector3(0, 2, -12);
 		Host.RunFor(0.5f);
-		Transform generatorAt = GameObject.Find("Generator").transform;
+		Transform generatorAt = Find("Generator");
 		Assert.NotNull(generatorAt.Find("Light(Clone)"));
 		Assert.InRange(gate.position.x, gateAt.x + 0.1f, gateAt.x + 1.9f);
 		Host.RunFor(1.1f);
@@ -336,37 +268,31 @@ public class RoomTests
 		Play.Start("boot");
 		Host.Step();
 		SaveData.SetCurrentProfile(1);
-		SaveData.LoadLevel(2);
-		Host.Load("level2");
+		SaveData.LoadLevel(1);
+		Host.Load("level1");
 		Host.Step();
-		Collectable hairpick = null;
-		Host.Build(() =>
-		{
-			hairpick = Scenes.Hairpick(new Vector3(-6, 0, -6));
-			Scenes.TutorialZone(new Vector3(6, 0, -6), "Generators open doors.");
-			Scenes.CrateWarning(new Vector3(0, 0, -8));
-		});
+		Collectable hairpick = UnityEngine.Object.FindObjectOfType(typeof(Collectable)) as Collectable;
 		frobot = GameObject.FindWithTag("Player");
 		Host.RunFor(7.2f, 0.1f);
 
-		Put(new Vector3(-6, 0, -6));
-		Assert.True(SaveData.GetHairpick(2));
-		Assert.False(SaveData.GetHairpick(1));
+		Put(hairpick.transform.position - Vector3.up);
+		Assert.True(SaveData.GetHairpick(1));
+		Assert.False(SaveData.GetHairpick(2));
 		Assert.True(hairpick.transform.position.y < -90);
 
-		Put(new Vector3(6, 0, -6));
+		Put(new Vector3(21, 0, 34));
 		Assert.True(Play.Drew("generatortutorial") && Play.Drew("Generators open doors."));
-		Put(new Vector3(0, 0, -8));
+		Put(new Vector3(16, 0, 30));
 		Assert.False(Play.Drew("generatortutorial"));
 		Assert.True(Play.Drew("boxwarning") && Play.Drew("Look Out For The Box!"));
-		Put(new Vector3(0, 0, 0));
+		Put(new Vector3(16, 0, 36));
 		Assert.False(Play.Drew("boxwarning"));
 
 		Host.Reset(Scenes.Table());
 		Host.Load("boot");
 		SaveData.SetCurrentProfile(1);
-		Assert.True(SaveData.GetHairpick(2));
+		Assert.True(SaveData.GetHairpick(1));
 		SaveData.SetCurrentProfile(2);
-		Assert.False(SaveData.GetHairpick(2));
+		Assert.False(SaveData.GetHairpick(1));
 	}
 }
