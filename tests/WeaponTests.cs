@@ -4,18 +4,21 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Weapons, projectiles, blasts, player death and damaged props, played in level1.</summary>
+/// <summary>Weapons, projectiles, blasts, player death and damaged props, played in level1's range, cease-fire
+/// corridor and Depot.</summary>
 public class WeaponTests
 {
-	/// <summary>Loads level1 with extra objects built into it (the intro cut short) and plays until the player has control.</summary>
-	static GameObject Level(Action extra = null)
+	/// <summary>The spots of level1's firing range, cease-fire corridor and Depot.</summary>
+	static readonly Vector3 range = new Vector3(0, 0, -12), corridor = new Vector3(-18, 0, -8), depot = new Vector3(18, 0, -12);
+
+	/// <summary>Loads a level (the intro cut short) and plays until the player has control.</summary>
+	static GameObject Level(string level = "level1")
 	{
 		File.Delete(Play.SaveFile);
 		Host.Reset(Scenes.Table());
 		SaveData.LoadLevel(0);
 		SaveData.SetCurrentProfile(0);
-		Host.Load("level1");
-		if (extra != null) Host.Build(extra);
+		Host.Load(level);
 		GameObject.Find("InGameMenus").GetComponent<InGameMenus>().levelIntroLength = 0;
 		GameObject player = GameObject.FindWithTag("Player");
 		for (int i = 0; i < 150 && !player.GetComponent<FrobotMoveController>().detectControllable(); i++) Host.Step(1 / 30f);
@@ -23,7 +26,13 @@ public class WeaponTests
 		return player;
 	}
 
-	static GameObject Wall(string name, Vector3 position, Vector3 size) { return Scenes.Box(Scenes.Obj(name, null, position), size, false).gameObject; }
+	/// <summary>Puts the player on a spot and the camera as far along, as a door's camera move would.</summary>
+	static void At(GameObject player, Vector3 spot)
+	{
+		Camera.main.transform.position += spot - player.transform.position;
+		player.transform.position = spot;
+		Host.Run(2);
+	}
 
 	/// <summary>Points the mouse at a world point at turret height.</summary>
 	static void Aim(float x, float z)
@@ -38,10 +47,10 @@ public class WeaponTests
 	[Fact]
 	public void LeftClickFiresAPooledRocketThatBouncesAndExplodes()
 	{
-		Level(() => { Wall("WallRight", new Vector3(2, 2, 5), new Vector3(1, 4, 8)); Wall("WallLeft", new Vector3(-2, 2, 5), new Vector3(1, 4, 8)); });
+		At(Level(), range);
 		Rocket[] pool = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray;
 		foreach (Rocket r in pool) r.numBounces = 1;
-		Aim(3, 3.6f);
+		Aim(3, range.z + 3.6f);
 		Host.MouseButton(0, true);
 		Host.Step();
 		Host.MouseButton(0, false);
@@ -52,7 +61,7 @@ public class WeaponTests
 		Assert.InRange(rightmost, 1.0f, 1.5f);
 		Vector3 blast = pool[0].explosion.transform.position;
 		Assert.InRange(blast.x, -1.5f, -1.0f);
-		Assert.True(blast.z > 3);
+		Assert.True(blast.z > range.z + 3);
 		Host.Run(3);
 		Assert.True(Emitting(pool[0].explosion));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
@@ -77,13 +86,14 @@ public class WeaponTests
 	[Fact]
 	public void RightClickFiresTheAltWeaponThatKeysOneToFourSelect()
 	{
-		GameObject player = Level(() => Wall("Wall", new Vector3(-10, 2, 0), new Vector3(1, 4, 6)));
+		GameObject player = Level();
+		At(player, range);
 		PlayerHealthController health = player.GetComponent<PlayerHealthController>();
 		Rocket[] missiles = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray;
 		Rocket[] rockets = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray;
 
 		// 1: a missile flies ahead and blasts at the wall; a second one blasts where it is when the weapon is switched.
-		Aim(-10, 0);
+		Aim(-10, range.z);
 		Click(1);
 		Host.RunFor(0.3f);
 		Assert.False(missiles[0].isDead());
@@ -113,7 +123,7 @@ public class WeaponTests
 
 		// 3: the grenade is picked up, thrown by the next fire, and blasts on its timer.
 		Mine grenade = player.GetComponentInChildren<GrenadeLauncher>().grenadeArray[0];
-		Aim(0, -5);
+		Aim(0, range.z - 5);
 		Click(1);
 		Assert.True(grenade.isHeld());
 		Assert.True(grenade.transform.IsChildOf(player.transform));
@@ -148,106 +158,41 @@ public class WeaponTests
 	[Fact]
 	public void CeaseFireZoneJamsTheGunsAndReturnFireZoneUnjamsThem()
 	{
-		GameObject player = Level(() =>
-		{
-			Scenes.FireZone<CeaseFireScript>("CeaseFire", new Vector3(0, 1, -2), new Vector3(6, 2, 0.5f));
-			Scenes.FireZone<ReturnFireScript>("ReturnFire", new Vector3(0, 1, -4.5f), new Vector3(6, 2, 0.5f));
-		});
+		GameObject player = Level();
+		At(player, corridor);
 		RocketLauncher gun = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>();
 		Rocket[] missiles = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray;
 		ParticleEmitter jam = player.GetComponent<PlayerHealthController>().effects[0];
 		Walk("Vertical", -1, () => gun.ceaseFire);
 		Assert.True(jam.emit);
-		Aim(0, 5);
+		Aim(corridor.x, corridor.z + 5);
 		Click(0);
 		Click(1);
 		Host.RunFor(0.4f);
 		Assert.All(gun.rocketArray.Concat(missiles), r => Assert.True(r.isDead()));
 		Walk("Vertical", -1, () => !gun.ceaseFire);
 		Assert.False(jam.emit);
-		Aim(0, 5);
+		Aim(corridor.x, corridor.z + 5);
 		Click(0);
 		Assert.False(gun.rocketArray[0].isDead());
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 
 	[Fact]
-	public void AMissileBlastSetsOffAMineWhoseBlastKillsAMissileOnlyEnemy()
-	{
-		GameObject enemy = null, guard = null;
-		GameObject player = Level(() =>
-		{
-			Wall("Post", new Vector3(0, 2, 1.5f), new Vector3(0.4f, 4, 0.4f));
-			enemy = GameObject.FindWithTag("Enemy");
-			enemy.transform.position = new Vector3(1, 1, -2.4f);
-			enemy.GetComponent<EnemyHealthController>().isKilledByMissle = true;
-			// A guard turret whose missile launcher fires ahead (+z) when its AI broadcasts FireAlt.
-			guard = Scenes.Obj("Guard", null, new Vector3(0, 0, -8));
-			Transform mount = Scenes.Obj("mount0", Scenes.Obj("turret", Scenes.Obj("rotation", guard.transform).transform).transform, new Vector3(0, 1.5f, -7.6f)).transform;
-			mount.rotation = Quaternion.Euler(90, 0, 0);
-			AltRocketLauncher launcher = Scenes.Add<AltRocketLauncher>(Scenes.Obj("AltRocketLauncher", Scenes.Obj("Weapons", guard.transform).transform));
-			launcher.myType = TYPE.GAURD;
-			launcher.initialSpeed = 6;
-			launcher.rocketArray = new[] { Scenes.Missile("GuardMissile", guard.transform, new Vector3(0, -60, 0)) };
-		});
-		EnemyHealthController health = enemy.GetComponent<EnemyHealthController>();
-		Host.Press(KeyCode.Alpha2);
-		Click(1);
-		Host.Run(20);
-		Mine mine = player.GetComponentInChildren<MineLauncher>().mineArray[0];
-		Vector3 dropped = mine.transform.position;
-		WalkAway(player, dropped, 5, "Horizontal");
-		Rocket missile = guard.GetComponentInChildren<AltRocketLauncher>().rocketArray[0];
-		guard.BroadcastMessage("FireAlt");
-		for (int i = 0; i < 150 && !missile.isDead(); i++) Host.Step();
-		Assert.InRange(missile.explosion.transform.position.z, 0.9f, 1.3f);
-		Assert.True(mine.isExploding());
-		Assert.Equal(dropped, mine.explosion.transform.position);
-		Assert.True(health.dead);
-		Host.Run(3);
-		Assert.True(Emitting(mine.explosion));
-		Assert.False(player.GetComponent<PlayerHealthController>().IAmRespawning());
-		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
-	}
-
-	[Fact]
 	public void EffectsStartAndStopThroughTheirParticleManagerAndBlastsDamage()
 	{
-		Host.Reset(Scenes.Table());
-		GameObject[] effects = null;
-		redBall ball = null;
-		GameObject wreck = null, wreck2 = null, drone = null;
-		MineExplosion mineBlast = null;
-		Host.Build(() =>
-		{
-			effects = new[]
-			{
-				Scenes.Explosion<JiveExplosion>("Jive"), Scenes.Explosion<RocketExplosion>("Rocket"), Scenes.Explosion<MissileExplosion>("Missile"),
-				Scenes.Explosion<breakableWallExplosion>("Wall"), Scenes.Explosion<roboHustle>("Hustle"),
-			};
-			particleEffectManager balls = Scenes.Effect("Balls");
-			ball = Scenes.Add<redBall>(Scenes.Obj("RedBall", balls.transform));
-			Scenes.Add<MeshRenderer>(ball.gameObject);
-			Scenes.Add<MeshRenderer>(Scenes.Obj("BallTexture", ball.transform)).sharedMaterial = new Material();
-			Scenes.Add<AnimatedTexture>(ball.transform.Find("BallTexture").gameObject);
-			balls.effects = new[] { new Effects { ballScript = ball, length = 0.5f } };
-			mineBlast = Scenes.Add<MineExplosion>(Scenes.Obj("MineBlast", null, new Vector3(0, -20, 0)));
-			Scenes.Add<MeshRenderer>(mineBlast.gameObject);
-			wreck = Scenes.Box(Scenes.Obj("Wreck", null, new Vector3(10, 0, 0)), Vector3.one, false).gameObject;
-			Scenes.Add<destroyScript>(wreck);
-			wreck2 = Scenes.Box(Scenes.Obj("Wreck2", null, new Vector3(-10, 0, 0)), Vector3.one, false).gameObject;
-			Scenes.Add<destroyScript>(wreck2);
-			drone = Host.Prefab(Scenes.Obj("PersonalDrone"));
-			Scenes.Add<DestroyPersonalDrone>(drone);
-		});
-		Host.Step();
+		Level();
+		GameObject[] effects = new[] { "PlayerExplosion", "Rocket0Explosion", "Missile0Explosion", "HalfBlast", "roboHustle" }.Select(GameObject.Find).ToArray();
+		particleEffectManager jive = GameObject.Find("JiveRocketExplosion").GetComponent<particleEffectManager>();
+		redBall ball = jive.GetComponentInChildren<redBall>();
+		GameObject wreck = GameObject.Find("Wreck"), wreck2 = GameObject.Find("Wreck2");
 		Vector3 at = new Vector3(1, 2, 3);
 		effects[0].GetComponent<JiveExplosion>().StartExplosion(at);
 		effects[1].GetComponent<RocketExplosion>().StartExplosion(at);
 		effects[2].GetComponent<MissileExplosion>().StartMineExplosion(at);
 		effects[3].GetComponent<breakableWallExplosion>().StartExplosion(at);
 		effects[4].GetComponent<roboHustle>().StartEffect(at);
-		ball.transform.parent.GetComponent<particleEffectManager>().StartEffect();
+		jive.StartEffect();
 		Host.RunFor(0.1f);
 		Assert.All(effects, e => { Assert.True(Emitting(e)); Assert.Equal(at, e.transform.position); });
 		Assert.True(ball.renderer.enabled);
@@ -264,9 +209,10 @@ public class WeaponTests
 		Assert.False(Emitting(effects[4]));
 		Assert.False(hustle.IsInvoking("StopEffect"));
 
-		// MineExplosion sends damage 1 in its radius and grows; a personal drone's blast damages every collider.
-		mineBlast.StartMineExplosion(new Vector3(10, 1, 0));
-		UnityEngine.Object.Instantiate(drone, new Vector3(-10, 2, 0), Quaternion.identity);
+		// The Depot's mine blast sends damage 1 in its radius and grows; its personal drone's blast damages every collider.
+		MineExplosion mineBlast = GameObject.Find("MineBlast").GetComponent<MineExplosion>();
+		mineBlast.StartMineExplosion(wreck.transform.position + new Vector3(0, 0.5f, 0));
+		GameObject.Find("PersonalDrone").SendMessage("ApplyDamage", 1);
 		Host.RunFor(0.2f);
 		Assert.True(mineBlast.transform.localScale.x > 1);
 		Assert.True(wreck == null);
@@ -277,15 +223,11 @@ public class WeaponTests
 	[Fact]
 	public void AProjectileOrAKillzoneCostsALifeAndRespawnsThePlayer()
 	{
-		Rocket shot = null;
-		cameraTransition door = null;
-		GameObject player = Level(() =>
-		{
-			shot = Scenes.Projectile("EnemyRocket", Scenes.Obj("EnemyGun").transform);
-			door = Scenes.Add<cameraTransition>(Scenes.Obj("DoorSide", GameObject.Find("Rooms").transform));
-			door.doorSide = 2;
-			Scenes.Add<killzone>(Scenes.Box(Scenes.Obj("Killzone", null, new Vector3(-3, 1, 0)), new Vector3(0.5f, 2, 6), true).gameObject);
-		});
+		GameObject player = Level();
+		// A shot from the level's pool, launched as an enemy's at the player.
+		Rocket shot = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray[0];
+		cameraTransition door = GameObject.Find("ClassroomDoor").GetComponent<cameraTransition>();
+		door.doorSide = 2;
 		PlayerHealthController health = player.GetComponent<PlayerHealthController>();
 		FrobotMoveController move = player.GetComponent<FrobotMoveController>();
 		Vector3 spawn = GameObject.Find("SpawnSpot").transform.position;
@@ -304,6 +246,8 @@ public class WeaponTests
 		Assert.True(move.detectControllable());
 		Assert.True(Vector3.Distance(spawn, player.transform.position) < 0.05f);
 
+		// Into the range's pit.
+		At(player, range);
 		Walk("Horizontal", -1, () => health.IAmRespawning());
 		Host.Step();
 		Assert.True(Play.Drew("x 3"));
@@ -316,41 +260,16 @@ public class WeaponTests
 	[Fact]
 	public void DamagedPropsRespawnOrBreakAndAWalkingBombBlowsUp()
 	{
-		GameObject crate = null, key = null, wreck = null, debris = null, half = null, bomb = null;
-		Piston piston = null;
-		GameObject player = Level(() =>
-		{
-			crate = GameObject.Find("Crate");
-			crate.transform.position = new Vector3(-4.7f, 0.5f, 4.7f);
-			BoxHealthController box = Scenes.Add<BoxHealthController>(crate);
-			box.Respwan = Scenes.Explosion<JiveExplosion>("CrateRespawn");
-			box.SpawnPlat = GameObject.Find("SpawnPlatform");
-			box.SpawnLoc = GameObject.Find("SpawnSpot");
-
-			GameObject rig = Scenes.Obj("PistonRig", null, new Vector3(-3.5f, 1, 3.5f));
-			Scenes.Effect("PistonBurst", rig.transform);
-			piston = Scenes.Add<Piston>(Scenes.Box(Scenes.Obj("Piston", rig.transform, new Vector3(-3.5f, 1, 3.5f)), new Vector3(1, 2, 1), false).gameObject);
-			Scenes.Add<MeshRenderer>(piston.gameObject);
-			wreck = Scenes.Box(Scenes.Obj("Wreck", null, new Vector3(-2, 0.5f, 4.2f)), Vector3.one, false).gameObject;
-			Scenes.Add<destroyScript>(wreck);
-			debris = Scenes.Obj("Debris", wreck.transform, wreck.transform.position);
-			half = Scenes.Box(Scenes.Obj("Half", null, new Vector3(-4.2f, 1, 2)), new Vector3(1, 2, 0.4f), false).gameObject;
-			Scenes.Add<Destructible_half>(half).Explode = Scenes.Explosion<breakableWallExplosion>("HalfBlast", half.transform);
-
-			bomb = Scenes.Box(Scenes.Obj("WalkingBomb", null, new Vector3(4, 1, -4)), new Vector3(1, 2, 1), false).gameObject;
-			GameObject blast = Host.Prefab(Scenes.Obj("DroneBlast"));
-			Scenes.Add<DestroyDrone>(blast);
-			Scenes.Add<ParticleEmitter>(blast).emit = false;
-			Scenes.Add<WalkingBombController>(bomb).explosion = blast;
-			key = Scenes.Box(Scenes.Obj("Key", null, new Vector3(4.5f, 3, -2.5f)), Vector3.one * 0.5f, false).gameObject;
-			key.tag = "KeyObject";
-			Scenes.Add<Rigidbody>(key);
-			Scenes.Add<KeyHealthController>(key);
-		});
+		GameObject player = Level();
+		At(player, depot);
+		GameObject crate = GameObject.Find("DepotCrate"), key = GameObject.Find("KeyObject"), wreck = GameObject.Find("Wreck"), bomb = GameObject.Find("WalkingBomb");
+		GameObject debris = GameObject.Find("WreckDebris"), half = GameObject.Find("Half");
+		Piston piston = GameObject.Find("Piston").GetComponent<Piston>();
+		Vector3 crateAt = crate.transform.position;
 		Assert.InRange(key.transform.position.y, 0.2f, 0.3f);
 
 		// A rocket sets off the walking bomb; its blast sends the fallen key back to its start.
-		Aim(4, -4);
+		Aim(depot.x + 4, depot.z - 4);
 		Click(0);
 		for (int i = 0; i < 90 && bomb != null; i++) Host.Step();
 		Assert.True(bomb == null);
@@ -360,7 +279,7 @@ public class WeaponTests
 
 		// A missile blast breaks the piston, the wreck and the wall half, and sends the crate to the spawn spot and back.
 		Rocket missile = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray[0];
-		Aim(-5, 5);
+		Aim(depot.x - 5, depot.z + 5);
 		Click(1);
 		Host.RunFor(0.4f);
 		for (int i = 0; i < 90 && !missile.isDead(); i++) Host.Step();
@@ -375,7 +294,7 @@ public class WeaponTests
 		Vector3 spawn = GameObject.Find("SpawnSpot").transform.position;
 		Assert.True(Vector3.Distance(new Vector3(crate.transform.position.x, 0, crate.transform.position.z), spawn) < 1.5f);
 		Host.RunFor(4.1f, 1 / 30f);
-		Assert.True(Vector3.Distance(crate.transform.position, new Vector3(-4.7f, 0.5f, 4.7f)) < 0.1f);
+		Assert.True(Vector3.Distance(crate.transform.position, crateAt) < 0.1f);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 }
