@@ -231,14 +231,22 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void WalkingIntoTheExitWalksToThePlatformCelebratesTeleportsAndLoadsTheNextLevel()
+	public void ARocketKillsRoom1sEnemyAndTheWalkThroughItsDoorIntoTheExitCelebratesTeleportsAndLoadsTheNextLevel()
 	{
 		FrobotMoveController player = Level(1);
-		// Past the room's door, in front of the exit.
-		Player.transform.position = new Vector3(0, 0, 20);
+		EnemyHealthController enemy = GameObject.Find("Enemy").GetComponent<EnemyHealthController>();
+		Vector3 at = Camera.main.WorldToScreenPoint(enemy.transform.position + new Vector3(0, 1.5f, 0));
+		Host.Mouse(at.x, at.y);
+		Host.Step();
+		Host.MouseButton(0, true);
+		Host.Step();
+		Host.MouseButton(0, false);
+		Host.RunFor(3, 1 / 30f);
+		Assert.True(enemy.dead);
 		Host.Axis("Vertical", 1);
-		Host.RunFor(1.5f);
+		for (int i = 0; i < 900 && !player.IAmExitingLevel(); i++) Host.Step(1 / 30f);
 		Assert.True(player.IAmExitingLevel());
+		Host.RunFor(0.5f);
 		Host.Axis("Vertical", 0);
 		Host.RunFor(0.7f);
 		Assert.True(Vector3.Distance(GameObject.Find("PlatformCentre").transform.position, Player.transform.position) < 1e-3f);

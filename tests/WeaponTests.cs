@@ -55,6 +55,7 @@ public class WeaponTests
 		Host.Step();
 		Host.MouseButton(0, false);
 		Assert.Equal(new[] { false, true, true, true, true }, pool.Select(r => r.isDead()));
+		Assert.True(pool[0].renderer.enabled);
 		float rightmost = 0;
 		for (int i = 0; i < 120 && !pool[0].isDead(); i++) { Host.Step(); rightmost = Mathf.Max(rightmost, pool[0].transform.position.x); }
 		Assert.True(pool[0].isDead());
@@ -97,6 +98,7 @@ public class WeaponTests
 		Click(1);
 		Host.RunFor(0.3f);
 		Assert.False(missiles[0].isDead());
+		Assert.True(missiles[0].renderer.enabled);
 		Host.RunFor(1.5f);
 		Assert.True(missiles[0].isDead());
 		Assert.InRange(missiles[0].explosion.transform.position.x, -9.6f, -9.2f);
@@ -143,6 +145,7 @@ public class WeaponTests
 		Mine mine = player.GetComponentInChildren<MineLauncher>().mineArray[0];
 		Click(1);
 		Assert.True(mine.isReadyToExplode());
+		Assert.True(mine.renderer.enabled);
 		Host.Run(30);
 		Vector3 dropped = mine.transform.position;
 		Assert.InRange(dropped.y, 0.2f, 0.3f);
@@ -152,6 +155,32 @@ public class WeaponTests
 		Assert.True(mine.isExploding());
 		Assert.Equal(dropped, mine.explosion.transform.position);
 		Assert.False(health.IAmRespawning());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void TheGuidedJiveShotOfLevel3SteersToTheMouseWithItsJiveEffectsAndBlastsWithItsRedBall()
+	{
+		GameObject player = Level("level3");
+		Rocket jive = GameObject.FindWithTag("Guided").GetComponent<AltRocketLauncher>().rocketArray[0];
+		GameObject[] effects = new[] { "jiveSparkles", "jiveSwirlRoc", "jiveTrail" }.Select(GameObject.Find).ToArray();
+		Aim(-6, 0);
+		Click(1);
+		Assert.True(player.animation.IsPlaying("discoball"));
+		Host.RunFor(0.35f);
+		Assert.False(jive.isDead());
+		Assert.True(jive.renderer.enabled);
+		Assert.All(effects, e => Assert.True(e.particleEmitter.emit));
+		Assert.True(GameObject.Find("jiveStalker").GetComponent<AnimatedTexture>().enable);
+		Assert.True(jive.transform.position.x < -0.5f);
+		// The mouse moves to Room1's door: the shot turns and flies into it.
+		Aim(1, 16);
+		for (int i = 0; i < 300 && !jive.isDead(); i++) Host.Step();
+		Assert.InRange(jive.explosion.transform.position.z, 15, 16);
+		Assert.All(effects, e => Assert.False(e.particleEmitter.emit));
+		Host.RunFor(0.1f);
+		Assert.True(Emitting(jive.explosion));
+		Assert.True(jive.explosion.GetComponentInChildren<redBall>().renderer.enabled);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 
