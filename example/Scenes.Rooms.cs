@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Room parts a level can hold, built into a loaded level on demand: rooms with their trigger,
+/// Room parts that a level holds (level1 lays them out): rooms with their trigger,
 /// door camera triggers, switch doors, moving parts and pickups. Blank placeholder art.
 /// </summary>
 public static partial class Scenes
