@@ -74,7 +74,7 @@ public static partial class Scenes
 		DoorTrigger(new Vector3(0, 1, 18), new Vector3(0, 0, 25), new Vector3(0, 0, 4)).botSpeed = 2;
 		Transform room = RoomArea("BossRoom", new Vector3(0, 0, 25), new Vector3(14, 2, 10)).transform.parent;
 		Obj("Enemies", room);
-		Level3Wall("CoverWall", new Vector3(0, 1.5f, 22.5f), new Vector3(10, 3, 0.4f));
+		Level3Wall("CoverWall", new Vector3(0, 1.5f, 22.5f), new Vector3(8, 3, 0.4f));
 		BossBrobot(room, new Vector3(-3, 0, 26));
 		// Invincible: only the boss holds the door, and its death stops the guard shooting.
 		GameObject guard = Body("Guard", room, new Vector3(4, 0, 28));
