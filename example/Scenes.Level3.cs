@@ -77,7 +77,7 @@ public static partial class Scenes
 		Level3Wall("CoverWall", new Vector3(0, 1.5f, 22.5f), new Vector3(8, 3, 0.4f));
 		BossBrobot(room, new Vector3(-3, 0, 26));
 		// Invincible: only the boss holds the door, and its death stops the guard shooting.
-		GameObject guard = Body("Guard", room, new Vector3(4, 0, 28));
+		GameObject guard = Body("BossGuard", room, new Vector3(4, 0, 28));
 		guard.GetComponent<EnemyHealthController>().isInvincible = true;
 		Gun(guard);
 		Add<EnemyAiGaurd>(guard);

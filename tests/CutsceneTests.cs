@@ -48,7 +48,7 @@ public class CutsceneTests
 	public void BossPatrolsFiresAnswersEachHitAndDiesOnTheThird()
 	{
 		AfterIntro();
-		GameObject boss = GameObject.Find("brobot"), guard = GameObject.Find("Guard");
+		GameObject boss = GameObject.Find("brobot"), guard = GameObject.Find("BossGuard");
 		Transform doorHalf = GameObject.Find("BossRoom").transform.Find("EnemyDoor/DoorObj/TrigObjPos");
 		float closed = doorHalf.position.x;
 		Assert.False(Shown(boss));
