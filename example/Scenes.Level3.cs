@@ -75,9 +75,9 @@ public static partial class Scenes
 		Transform room = RoomArea("BossRoom", new Vector3(0, 0, 25), new Vector3(14, 2, 10)).transform.parent;
 		Obj("Enemies", room);
 		Level3Wall("CoverWall", new Vector3(0, 1.5f, 22.5f), new Vector3(8, 3, 0.4f));
-		BossBrobot(room, new Vector3(-3, 0, 26));
+		BossBrobot(room, new Vector3(-3, 0, 27.5f));
 		// Invincible: only the boss holds the door, and its death stops the guard shooting.
-		GameObject guard = Body("BossGuard", room, new Vector3(4, 0, 28));
+		GameObject guard = Body("BossGuard", room, new Vector3(-5, 0, 29));
 		guard.GetComponent<EnemyHealthController>().isInvincible = true;
 		Gun(guard);
 		Add<EnemyAiGaurd>(guard);
@@ -102,7 +102,8 @@ public static partial class Scenes
 		// The rotation node is tilted -90 on x: the mounts are turned over so their up runs along the barrel.
 		for (int i = 0; i <= 4; i++)
 			Obj("mount" + i, rotation, rotation.position + new Vector3(i == 0 ? 0 : i - 2.5f, 0, 0)).transform.localRotation = Quaternion.Euler(180, 0, 0);
-		Clips(boss, 0.5f, "shoot", "hit");
+		Clips(boss, 0.5f, "hit");
+		boss.animation.AddClip(Clip("shoot", 2), "shoot");
 		Add<BrobotHealthController>(boss);
 		Missiles(boss, TYPE.GAURD, 6);
 		Brobot ai = Add<Brobot>(boss);

@@ -54,7 +54,7 @@ public class CutsceneTests
 		Assert.False(Shown(boss));
 		// The player steps into the boss room behind the cover wall: the room wakes the boss.
 		Player.transform.position = new Vector3(0, 0, 21);
-		Host.RunFor(1.5f);
+		Host.RunFor(2);
 		Assert.True(Shown(boss));
 		Assert.True(boss.transform.position.x > -2);
 		Assert.Contains("[log] Fire Rocket", Host.Log);
@@ -70,8 +70,11 @@ public class CutsceneTests
 			Assert.True(boss.animation.IsPlaying("hit"));
 			if (hit == 3) break;
 			Assert.Equal("flash", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
-			Host.RunFor(0.9f);
+			// It recovers when the hit clip ends and answers with a multi-shot halfway through its shoot clip.
+			Host.RunFor(0.6f);
 			Assert.Equal("body", boss.GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
+			Assert.Equal(shots, Host.Log.Count(l => l == "[log] FireMultiShot"));
+			Host.RunFor(1);
 			Assert.Equal(shots + 1, Host.Log.Count(l => l == "[log] FireMultiShot"));
 			Assert.True(Host.Log.Count(l => l == "[log] FOUND ROCKET") >= rockets + 3);
 		}
