@@ -67,8 +67,9 @@ public static partial class Scenes
 		return script;
 	}
 
-	/// <summary>The boss room behind a door camera: the boss on a two-point path, an invincible guard, a wall to
-	/// hide behind, and the door the boss's death opens.</summary>
+	/// <summary>The boss room behind a door camera: the boss on a two-point path (blasts hurt it, as the player's
+	/// missiles and mines; a rocket hit does not), an invincible guard, a wall to hide behind, and the door the
+	/// boss's death opens.</summary>
 	static void BossRoom()
 	{
 		DoorTrigger(new Vector3(0, 1, 18), new Vector3(0, 0, 25), new Vector3(0, 0, 4)).botSpeed = 2;
@@ -103,7 +104,8 @@ public static partial class Scenes
 		for (int i = 0; i <= 4; i++)
 			Obj("mount" + i, rotation, rotation.position + new Vector3(i == 0 ? 0 : i - 2.5f, 0, 0)).transform.localRotation = Quaternion.Euler(180, 0, 0);
 		Clips(boss, 0.5f, "hit");
-		boss.animation.AddClip(Clip("shoot", 2), "shoot");
+		// A shot every 3 s: delayFireTime 1 after the 2 s shoot clip.
+		Clips(boss, 2, "shoot");
 		Add<BrobotHealthController>(boss);
 		Missiles(boss, TYPE.GAURD, 6);
 		Brobot ai = Add<Brobot>(boss);
