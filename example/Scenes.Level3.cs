@@ -54,19 +54,6 @@ public static partial class Scenes
 		}
 	}
 
-	/// <summary>An EnemyDoor of two halves (x -3..3) that slide 3 apart when it opens.</summary>
-	static EnemyDoor BossDoor(Transform room, Vector3 at)
-	{
-		GameObject door = Obj("EnemyDoor", room, at);
-		Add<AudioSource>(door);
-		EnemyDoor script = Add<EnemyDoor>(door);
-		script.doorDistance = new Vector3(3, 0, 0);
-		Transform doorObj = Obj("DoorObj", door.transform, at).transform;
-		Box(Obj("TrigObjPos", doorObj, at + new Vector3(-1.5f, 1, 0)), new Vector3(3, 2, 0.5f), false);
-		Box(Obj("TrigObjNeg", doorObj, at + new Vector3(1.5f, 1, 0)), new Vector3(3, 2, 0.5f), false);
-		return script;
-	}
-
 	/// <summary>The boss room behind a door camera: the boss on a two-point path (blasts hurt it, as the player's
 	/// missiles and mines; a rocket hit does not), an invincible guard, a wall to hide behind, and the door the
 	/// boss's death opens.</summary>
@@ -83,7 +70,7 @@ public static partial class Scenes
 		Gun(guard);
 		Add<EnemyAiGaurd>(guard);
 		Add<EnemyDisableControler>(guard);
-		BossDoor(room, new Vector3(0, 0, 30.5f));
+		Door(room, new Vector3(0, 0, 30.5f));
 	}
 
 	/// <summary>The boss "brobot" in its group under the room's Enemies (its health looks three levels up for the

@@ -57,10 +57,11 @@ public static partial class Scenes
 		return emitter;
 	}
 
-	/// <summary>A pooled missile: a sphere tagged Projectile that flies ahead and blasts with a MissileExplosion.</summary>
-	public static Rocket Missile(string name, Transform parent, Vector3 park)
+	/// <summary>A player's shot, shown from the start: a sphere tagged Projectile with a Rocket on it.</summary>
+	static Rocket Shot(string name, Transform parent, Vector3 park) { return Shot(Obj(name, parent, park)); }
+
+	static Rocket Shot(GameObject go)
 	{
-		GameObject go = Obj(name, parent, park);
 		go.tag = "Projectile";
 		Add<SphereCollider>(go).radius = 0.2f;
 		Add<Rigidbody>(go).useGravity = false;
@@ -68,6 +69,13 @@ public static partial class Scenes
 		Add<MeshRenderer>(go);
 		Rocket rocket = Add<Rocket>(go);
 		rocket.turnedOn = true;
+		return rocket;
+	}
+
+	/// <summary>A pooled missile: a sphere tagged Projectile that flies ahead and blasts with a MissileExplosion.</summary>
+	public static Rocket Missile(string name, Transform parent, Vector3 park)
+	{
+		Rocket rocket = Shot(name, parent, park);
 		rocket.isMissle = true;
 		rocket.explosion = Explosion<MissileExplosion>(name + "Explosion");
 		return rocket;
@@ -105,17 +113,11 @@ public static partial class Scenes
 	public static Rocket Jive(string name, Transform parent, Vector3 park)
 	{
 		GameObject go = Obj(name, parent, park);
-		go.tag = "Projectile";
-		Add<SphereCollider>(go).radius = 0.2f;
-		Add<Rigidbody>(go).useGravity = false;
-		Add<AudioSource>(go);
-		Add<MeshRenderer>(go);
 		foreach (string effect in new[] { "jiveSparkles", "jiveSwirlRoc", "jiveTrail" }) Emitter(effect, go.transform);
 		GameObject stalker = Obj("jiveStalker", go.transform, park);
 		Add<MeshRenderer>(stalker).sharedMaterial = new Material();
 		Add<AnimatedTexture>(stalker);
-		Rocket rocket = Add<Rocket>(go);
-		rocket.turnedOn = true;
+		Rocket rocket = Shot(go);
 		rocket.isGuideable = true;
 		rocket.explosion = Explosion<JiveExplosion>(name + "Explosion");
 		particleEffectManager blast = rocket.explosion.GetComponent<particleEffectManager>();
