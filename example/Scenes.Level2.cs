@@ -1,12 +1,92 @@
 using UnityEngine;
 
-/// <summary>level2's own parts: Room1 ahead (+z) with its enemy and door, a crate, the exit beyond.</summary>
+/// <summary>
+/// level2's own parts: a corridor 12 wide of rooms one after another along +z, each with its enemies asleep
+/// until the player walks into its trigger, the EnemyDoor at its far end that opens when they are dead, and a
+/// door camera trigger just past that door. Room1 (8..16, its plain enemy), GuardRoom (16..28, a guard),
+/// MissileGuardRoom (28..54, a missile guard at its far end), PatrolRoom (54..66, a patrol on its waypoints
+/// behind a screen), BallRoom (66..78, the ball hazard; its door opens with the key on the lock),
+/// MissilePatrolRoom (78..90), HunterRoom (90..102, a hunter on the node mesh beyond a wall), WanderRoom
+/// (102..114, a wanderer behind a screen), SentryRoom (114..126, a sentry only missiles destroy), the exit beyond.
+/// </summary>
 public static partial class Scenes
 {
 	static void Level2()
 	{
 		Room();
 		Crate(new Vector3(2, 0.5f, 0));
-		Exit(new Vector3(0, 0, 24));
+		Box(Obj("Floor2", null, new Vector3(0, -0.5f, 90)), new Vector3(16, 1, 100), false);
+		Transform room1 = GameObject.Find("Room1").transform;
+		Partition(room1, -6, -3, 16, 16);
+		Partition(room1, 3, 6, 16, 16);
+		Partition(room1, -6, -6, 8, 16);
+		Partition(room1, 6, 6, 8, 16);
+		// The camera looks at the spawn until the first door takes it to GuardRoom's middle.
+		room1.Find("RoomTrigger").GetComponent<roomTrigger>().doorTriggers = new[] { DoorTrigger(new Vector3(0, 0, 17), new Vector3(0, 0, 22), new Vector3(0, 0, 2.5f)) };
+
+		Guard(EnemyRoom("GuardRoom", 16, 12, 19), new Vector3(4, 0, 24));
+
+		MissileGuard(EnemyRoom("MissileGuardRoom", 28, 26, 19), new Vector3(0, 0, 52));
+
+		Transform patrols = EnemyRoom("PatrolRoom", 54, 12, 12);
+		Partition(patrols, -3, 3, 56, 56);
+		Patrol<EnemyAiPatrol>("Patrol", patrols, new Vector3(-1, 0.5f, 59), new Vector3(1, 0.5f, 59), new Vector3(0, 0.5f, 57.5f));
+
+		Transform balls = EnemyRoom("BallRoom", 66, 12, 12);
+		Ball(balls, new Vector3(-1, 1, 71), new Vector3(1, 1, 71), new Vector3(0, 1, 69.5f));
+		Add<Lock>(Box(Obj("Lock", balls, new Vector3(-4, 0.25f, 70)), new Vector3(1, 0.5f, 1), false).gameObject);
+		GameObject key = Obj("KeyObject", balls, new Vector3(4, 0.25f, 76));
+		key.layer = 10;
+		Box(key, new Vector3(0.5f, 0.5f, 0.5f), false);
+		Add<Rigidbody>(key);
+		Add<Animation>(Obj("KeySpin", key.transform, key.transform.position)).clip = Clip("spin", 0.3f);
+
+		Transform missilePatrols = EnemyRoom("MissilePatrolRoom", 78, 12, 12);
+		Partition(missilePatrols, -3, 3, 80, 80);
+		Patrol<EnemyAiPatrolMissile>("MissilePatrol", missilePatrols, new Vector3(-1, 0.5f, 83), new Vector3(1, 0.5f, 83), new Vector3(0, 0.5f, 81.5f));
+
+		// The wall from the west side to x -1 hides the room's south-west corner; the hunter walks round its east end.
+		Transform hunters = EnemyRoom("HunterRoom", 90, 12, 12);
+		Partition(hunters, -6, -1, 94, 94);
+		Hunter(hunters, new Vector3(-2, 0, 95), NodeMesh(hunters, new Vector3(-5, 0.5f, 90.5f), 11, 12));
+
+		Transform wanderers = EnemyRoom("WanderRoom", 102, 12, 12);
+		Partition(wanderers, -6, 3, 104.5f, 104.5f);
+		Wanderer(wanderers, new Vector3(-2, 0, 108), NodeMesh(wanderers, new Vector3(-5, 0.5f, 105.5f), 11, 9));
+
+		Sentry(EnemyRoom("SentryRoom", 114, 12, 0), new Vector3(-4, 0, 125), Vector3.back, 10);
+		Exit(new Vector3(0, 0, 129));
+	}
+
+	/// <summary>A room from z0, depth long, between side walls, with its Enemies, its EnemyDoor in the wall at its far
+	/// end, and (when camera is not 0) the door camera trigger past it that moves the camera on by camera.</summary>
+	static Transform EnemyRoom(string name, float z0, float depth, float camera)
+	{
+		float z1 = z0 + depth;
+		roomTrigger trigger = RoomArea(name, new Vector3(0, 0, z0 + depth / 2), new Vector3(12, 2, depth));
+		Transform room = trigger.transform.parent;
+		Obj("Enemies", room, room.position);
+		Partition(room, -6, -6, z0, z1);
+		Partition(room, 6, 6, z0, z1);
+		Partition(room, -6, -3, z1, z1);
+		Partition(room, 3, 6, z1, z1);
+		GameObject door = Obj("EnemyDoor", room, new Vector3(0, 0, z1));
+		Add<AudioSource>(door);
+		Add<EnemyDoor>(door).doorDistance = new Vector3(3, 0, 0);
+		Transform doorObj = Obj("DoorObj", door.transform, door.transform.position).transform;
+		Box(Obj("TrigObjPos", doorObj, new Vector3(-1.5f, 1, z1)), new Vector3(3, 2, 0.5f), false);
+		Box(Obj("TrigObjNeg", doorObj, new Vector3(1.5f, 1, z1)), new Vector3(3, 2, 0.5f), false);
+		if (camera != 0) trigger.doorTriggers = new[] { DoorTrigger(new Vector3(0, 0, z1 + 1), new Vector3(0, 0, camera), new Vector3(0, 0, 2.5f)) };
+		return room;
+	}
+
+	/// <summary>A wall 3 high and 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0).</summary>
+	static GameObject Partition(Transform room, float x0, float x1, float z0, float z1)
+	{
+		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, 3, 0.4f) : new Vector3(0.4f, 3, z1 - z0);
+		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), 1.5f, (z0 + z1) / 2));
+		Box(wall, size, false);
+		Add<MeshRenderer>(wall);
+		return wall;
 	}
 }
