@@ -17,6 +17,8 @@ public static partial class Scenes
 		Crate(new Vector3(2, 0.5f, 0));
 		Box(Obj("Floor2", null, new Vector3(0, -0.5f, 90)), new Vector3(16, 1, 100), false);
 		Transform room1 = GameObject.Find("Room1").transform;
+		// Room1's enemy stands on the floor, its box at body height where the player's rockets fly.
+		room1.GetComponentInChildren<EnemyHealthController>().GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
 		Partition(room1, -6, -3, 16, 16);
 		Partition(room1, 3, 6, 16, 16);
 		Partition(room1, -6, -6, 8, 16);
@@ -29,21 +31,22 @@ public static partial class Scenes
 		MissileGuard(EnemyRoom("MissileGuardRoom", 28, 26, 19), new Vector3(0, 0, 52));
 
 		Transform patrols = EnemyRoom("PatrolRoom", 54, 12, 12);
-		Partition(patrols, -3, 3, 56, 56);
-		Patrol<EnemyAiPatrol>("Patrol", patrols, new Vector3(-1, 0.5f, 59), new Vector3(1, 0.5f, 59), new Vector3(0, 0.5f, 57.5f));
+		Partition(patrols, -3, 3, 58, 58, 1);
+		Patrol<EnemyAiPatrol>("Patrol", patrols, new Vector3(-1, 0.5f, 61.5f), new Vector3(1, 0.5f, 61.5f), new Vector3(0, 0.5f, 60));
 
 		Transform balls = EnemyRoom("BallRoom", 66, 12, 12);
-		Ball(balls, new Vector3(-1, 1, 71), new Vector3(1, 1, 71), new Vector3(0, 1, 69.5f));
-		Add<Lock>(Box(Obj("Lock", balls, new Vector3(-4, 0.25f, 70)), new Vector3(1, 0.5f, 1), false).gameObject);
-		GameObject key = Obj("KeyObject", balls, new Vector3(4, 0.25f, 76));
+		Ball(balls, new Vector3(-1, 1, 73), new Vector3(1, 1, 73), new Vector3(0, 1, 71.5f));
+		Add<Lock>(Box(Obj("Lock", balls, new Vector3(-4, 0.25f, 69)), new Vector3(1, 0.5f, 1), false).gameObject);
+		// The key the player carries (E) past the ball and drops on the lock.
+		GameObject key = Obj("KeyObject", balls, new Vector3(4, 0.5f, 76));
 		key.layer = 10;
-		Box(key, new Vector3(0.5f, 0.5f, 0.5f), false);
+		Box(key, new Vector3(0.6f, 1, 0.6f), false);
 		Add<Rigidbody>(key);
 		Add<Animation>(Obj("KeySpin", key.transform, key.transform.position)).clip = Clip("spin", 0.3f);
 
 		Transform missilePatrols = EnemyRoom("MissilePatrolRoom", 78, 12, 12);
-		Partition(missilePatrols, -3, 3, 80, 80);
-		Patrol<EnemyAiPatrolMissile>("MissilePatrol", missilePatrols, new Vector3(-1, 0.5f, 83), new Vector3(1, 0.5f, 83), new Vector3(0, 0.5f, 81.5f));
+		Partition(missilePatrols, -3, 3, 82, 82, 1);
+		Patrol<EnemyAiPatrolMissile>("MissilePatrol", missilePatrols, new Vector3(-1, 0.5f, 85.5f), new Vector3(1, 0.5f, 85.5f), new Vector3(0, 0.5f, 84));
 
 		// The wall from the west side to x -1 hides the room's south-west corner; the hunter walks round its east end.
 		Transform hunters = EnemyRoom("HunterRoom", 90, 12, 12);
@@ -51,8 +54,8 @@ public static partial class Scenes
 		Hunter(hunters, new Vector3(-2, 0, 95), NodeMesh(hunters, new Vector3(-5, 0.5f, 90.5f), 11, 12));
 
 		Transform wanderers = EnemyRoom("WanderRoom", 102, 12, 12);
-		Partition(wanderers, -6, 3, 104.5f, 104.5f);
-		Wanderer(wanderers, new Vector3(-2, 0, 108), NodeMesh(wanderers, new Vector3(-5, 0.5f, 105.5f), 11, 9));
+		Partition(wanderers, -6, 3, 106, 106, 1);
+		Wanderer(wanderers, new Vector3(-2, 0, 109), NodeMesh(wanderers, new Vector3(-5, 0.5f, 107), 11, 7));
 
 		Sentry(EnemyRoom("SentryRoom", 114, 12, 0), new Vector3(-4, 0, 125), Vector3.back, 10);
 		Exit(new Vector3(0, 0, 129));
@@ -80,11 +83,12 @@ public static partial class Scenes
 		return room;
 	}
 
-	/// <summary>A wall 3 high and 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0).</summary>
-	static GameObject Partition(Transform room, float x0, float x1, float z0, float z1)
+	/// <summary>A wall 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0); a screen 1 high hides the player
+	/// from the enemies' sight, which runs half a unit above the floor, but lets rockets fly over it.</summary>
+	static GameObject Partition(Transform room, float x0, float x1, float z0, float z1, float height = 3)
 	{
-		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, 3, 0.4f) : new Vector3(0.4f, 3, z1 - z0);
-		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), 1.5f, (z0 + z1) / 2));
+		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, height, 0.4f) : new Vector3(0.4f, height, z1 - z0);
+		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), height / 2, (z0 + z1) / 2));
 		Box(wall, size, false);
 		Add<MeshRenderer>(wall);
 		return wall;

@@ -186,13 +186,13 @@ public class EnemyTests
 	public void PatrolWalksFromWaypointToWaypointAndPunchesALinedUpPlayer()
 	{
 		// Behind the screen at PatrolRoom's door the player is out of the patrol's sight.
-		Level2(new Vector3(2.7f, 0, 55.3f));
+		Level2(new Vector3(2.5f, 0, 57));
 		GameObject patrol = Find("Patrol");
 		Assert.Equal(new[] { 0, 1, 2 }, Walk(patrol, 3, Waypoints("PatrolRoom")).Take(3));
 		Assert.False(PlayerHit);
 
 		// Stepping out beside the screen, the player is lined up and punched.
-		Put(new Vector3(-4.5f, 0, 57));
+		Put(new Vector3(-4.5f, 0, 59));
 		Host.RunFor(0.4f);
 		Assert.True(patrol.animation.IsPlaying("fistsmash"));
 		Host.RunFor(0.4f);
@@ -210,11 +210,11 @@ public class EnemyTests
 		Assert.False(Shown(patrol));
 		Assert.Equal(start, patrol.transform.position);
 
-		Put(new Vector3(2.7f, 0, 79.3f));
+		Put(new Vector3(2.5f, 0, 81));
 		Assert.Equal(new[] { 0, 1 }, Walk(patrol, 1.5f, Waypoints("MissilePatrolRoom")).Take(2));
 		Assert.True(Shown(patrol));
 
-		Put(new Vector3(-4.5f, 0, 81));
+		Put(new Vector3(-4.5f, 0, 83));
 		Host.RunFor(0.7f);
 		Assert.Contains("[log] FireAlt", Host.Log);
 		Assert.True(PlayerHit);
@@ -264,7 +264,7 @@ public class EnemyTests
 	public void WandererWandersOutOfSightThenEngagesAndFiresAtTheSeenPlayer()
 	{
 		// Behind the screen at WanderRoom's door.
-		Level2(new Vector3(-3, 0, 103));
+		Level2(new Vector3(-3, 0, 104));
 		GameObject wanderer = Find("Wanderer");
 		Vector3 start = wanderer.transform.position;
 		Host.RunFor(1.5f);
@@ -272,7 +272,7 @@ public class EnemyTests
 		Assert.Equal(1, wanderer.GetComponent<EnemyWander>().state);
 		Assert.False(PlayerHit);
 
-		Put(new Vector3(4.5f, 0, 104.5f));
+		Put(new Vector3(4.5f, 0, 106));
 		Host.RunFor(1.5f);
 		Assert.Equal(2, wanderer.GetComponent<EnemyWander>().state);
 		Assert.True(PlayerHit);
