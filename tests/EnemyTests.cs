@@ -302,4 +302,67 @@ public class EnemyTests
 		Assert.True(PlayerHit);
 		NoErrors();
 	}
+
+	[Fact]
+	public void KilledPatrolsStayWhereTheyWereParkedAndFireNoMore()
+	{
+		// Each patrol is killed awake in its room, with the player still there behind the screen.
+		Level2(new Vector3(2.5f, 0, 57));
+		foreach (string name in new[] { "Patrol", "MissilePatrol" })
+		{
+			GameObject patrol = Find(name);
+			if (name == "MissilePatrol") Put(new Vector3(2.5f, 0, 81));
+			Host.RunFor(0.5f);
+			patrol.SendMessage("ApplyDamage", 1);
+			int shots = Host.Log.Count;
+			float aim = Aim(patrol);
+			Host.RunFor(4);
+			Assert.Equal(Vector3.zero, patrol.transform.position);
+			Assert.Equal(aim, Aim(patrol));
+			Assert.Equal(shots, Host.Log.Count);
+		}
+		NoErrors();
+	}
+
+	static int HunterState(GameObject hunter) { return (int)typeof(EnemyAiHunter).GetField("state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(hunter.GetComponent<EnemyAiHunter>()); }
+
+	[Fact]
+	public void KilledHunterHidesAndStopsAlsoWhenItsRoomIsEnteredAgain()
+	{
+		Level2(new Vector3(-4.5f, 0, 92));
+		GameObject hunter = Find("Hunter");
+		Rocket[] rockets = hunter.GetComponentInChildren<RocketLauncher>().rocketArray;
+		Host.RunFor(1);
+		hunter.SendMessage("ApplyDamage", 1);
+		Host.RunFor(2);
+		Assert.False(Shown(hunter));
+		Assert.Equal(Vector3.zero, hunter.transform.position);
+
+		// The player leaves the room and comes back: its TurnOn does not bring the hunter back.
+		Put(new Vector3(4, 0, 68));
+		Host.RunFor(1);
+		Put(new Vector3(-4.5f, 0, 92));
+		Host.RunFor(3);
+		Assert.False(Shown(hunter));
+		Assert.Equal(Vector3.zero, hunter.transform.position);
+		Assert.False(Flying(rockets));
+		Assert.False(PlayerHit);
+		NoErrors();
+	}
+
+	[Fact]
+	public void HunterTurnsOnARocketFiredAtItFromWithinItsReach()
+	{
+		// The player stands in sight of the hunter, 5 units east of it, and fires at it.
+		Level2(new Vector3(3, 0, 95));
+		GameObject hunter = Find("Hunter");
+		Vector3 sight = Camera.main.WorldToScreenPoint(hunter.transform.position + new Vector3(0, 1.5f, 0));
+		Host.Mouse(sight.x, sight.y);
+		Host.RunFor(0.2f);
+		Player.SendMessage("Fire");
+		List<int> states = new List<int>();
+		for (float t = 0; t < 1; t += 1 / 60f) { Host.Step(); states.Add(HunterState(hunter)); }
+		Assert.Contains(states, s => s == 3 || s == 4);
+		NoErrors();
+	}
 }

@@ -44,6 +44,8 @@ public class EnemyAiHunter : MonoBehaviour {
 	
 	private Vector3 evadePosition;
 	
+	private bool isDead = false;
+	
 	
 	private CharacterController controller;
 	private SkinnedMeshRenderer skinRender;
@@ -404,7 +406,7 @@ public class EnemyAiHunter : MonoBehaviour {
 
 			// The ray starts 0.1 s ahead of the projectile along its velocity and reaches 5 units,
 			// so only shots about to hit this enemy count.
-			if(Physics.Raycast(projectiles[i].transform.position + (projectiles[i].rigidbody.velocity * 0.1f),projectiles[i].rigidbody.velocity, out hit, 5.0f, layer) && hit.transform == transform) {
+			if(Physics.Raycast(projectiles[i].transform.position + (((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity * 0.1f),((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity, out hit, 5.0f, layer) && hit.transform == transform) {
 				
 				// An evade or projectile tracking already running is not replaced by a second
 				// threat.
@@ -457,6 +459,10 @@ public class EnemyAiHunter : MonoBehaviour {
 	
 	public void TurnOn() {
 		
+		// A dead hunter stays hidden and still.
+		if(isDead)
+			return;
+		
 		skinRender.enabled = true;
 		
 		meshRender.enabled = true;
@@ -471,6 +477,13 @@ public class EnemyAiHunter : MonoBehaviour {
 		meshRender.enabled = false;
 	
 		CancelInvoke("Hunt");
+	}
+	
+	public void Dead() {
+		
+		isDead = true;
+		
+		TurnOff();
 	}
 	
 	public void MoveTowards(Vector3 position) {

@@ -156,7 +156,7 @@ public class EnemyAiPatrol : MonoBehaviour {
 	}
 	
 	public void Update () {
-		if(game.isEnemyPaused()){
+		if(isDead || game.isEnemyPaused()){
 			return;
 		}
 		if (Vector3.Distance(curWayPoint.transform.position, transform.position) < pickNextWaypointDistance) {
@@ -173,6 +173,7 @@ public class EnemyAiPatrol : MonoBehaviour {
 	}
 	
 	public void LateUpdate() {
+		if(isDead) return;
 		if(game.isEnemyPaused()){
 			// Moving nextSearch forward with the paused time keeps (Time.time - nextSearch) fixed,
 			// so the turret's lerp does not advance.

@@ -146,8 +146,8 @@ public class EnemyAiPatrolMissile : MonoBehaviour {
 
 
 	public void Update () {
-		// While paused the enemy neither moves nor switches waypoint.
-		if(game.isEnemyPaused()) return;
+		// While paused or dead the enemy neither moves nor switches waypoint.
+		if(isDead || game.isEnemyPaused()) return;
 		
 		    // give the enemy a waypoint to wander around, between its chase states down the hall
 		    if(Vector3.Distance(curWayPoint.transform.position, transform.position) < pickNextWaypointDistance){
@@ -160,6 +160,7 @@ public class EnemyAiPatrolMissile : MonoBehaviour {
 	
 	
 	public void LateUpdate () {
+		if(isDead) return;
 		if(game.isEnemyPaused()) {
 			// Pushing nextSearch forward keeps the elapsed time in the lerp factor frozen during
 			// the pause.
