@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// level2's own parts: a corridor 12 wide of rooms one after another along +z, each with its enemies asleep
-/// until the player walks into its trigger, the EnemyDoor at its far end that opens when they are dead, and a
-/// door camera trigger just past that door. Room1 (8..16, its plain enemy), GuardRoom (16..28, a guard),
-/// MissileGuardRoom (28..54, a missile guard at its far end), PatrolRoom (54..66, a patrol on its waypoints
-/// behind a screen), BallRoom (66..78, the ball hazard; its door opens with the key on the lock),
-/// MissilePatrolRoom (78..90), HunterRoom (90..102, a hunter on the node mesh beyond a wall), WanderRoom
-/// (102..114, a wanderer behind a screen), SentryRoom (114..126, a sentry only missiles destroy), the exit beyond.
+/// level2's own parts: a corridor 12 wide of rooms one after another along +z, each with its enemies asleep until
+/// the player walks into its trigger, the EnemyDoor at its far end that opens when they are dead, and past that
+/// door the camera trigger that pans to the next room and walks the bot in. Room1 (z 8..16, its plain enemy),
+/// GuardRoom (16..28, a guard), MissileGuardRoom (28..54, a missile guard at its far end), PatrolRoom (54..66, a
+/// patrol on its waypoints beyond a low screen), BallRoom (66..78, the invincible ball; its door opens once the key
+/// is carried to the lock), MissilePatrolRoom (78..90, as PatrolRoom), HunterRoom (90..102, a hunter beyond a wall
+/// it walks round), WanderRoom (102..114, a wanderer beyond a low screen), SentryRoom (114..126, a sentry that only
+/// missiles destroy), the exit beyond.
 /// </summary>
 public static partial class Scenes
 {
@@ -55,7 +56,7 @@ public static partial class Scenes
 
 		Transform wanderers = EnemyRoom("WanderRoom", 102, 12, 12);
 		Partition(wanderers, -6, 3, 106, 106, 1);
-		Wanderer(wanderers, new Vector3(-2, 0, 109), NodeMesh(wanderers, new Vector3(-5, 0.5f, 107), 11, 7));
+		Wanderer(wanderers, new Vector3(-2, 0, 109), NodeMesh(wanderers, new Vector3(-5, 0.5f, 102.5f), 11, 12));
 
 		Sentry(EnemyRoom("SentryRoom", 114, 12, 0), new Vector3(-4, 0, 125), Vector3.back, 10);
 		Exit(new Vector3(0, 0, 129));
@@ -85,12 +86,11 @@ public static partial class Scenes
 
 	/// <summary>A wall 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0); a screen 1 high hides the player
 	/// from the enemies' sight, which runs half a unit above the floor, but lets rockets fly over it.</summary>
-	static GameObject Partition(Transform room, float x0, float x1, float z0, float z1, float height = 3)
+	static void Partition(Transform room, float x0, float x1, float z0, float z1, float height = 3)
 	{
 		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, height, 0.4f) : new Vector3(0.4f, height, z1 - z0);
 		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), height / 2, (z0 + z1) / 2));
 		Box(wall, size, false);
 		Add<MeshRenderer>(wall);
-		return wall;
 	}
 }

@@ -10,7 +10,8 @@ public class EnemyTests
 {
 	internal static Transform room;
 
-	/// <summary>level1 with the player standing at `player` and what `build` adds, built as one scene; then its first frame.</summary>
+	/// <summary>level1 with the player standing at `player` and what `build` adds, built as one scene; then its first frame.
+	/// Left, with Guard and Wall, for CutsceneTests' boss test alone until the boss stands in level3.</summary>
 	internal static void Level(Vector3 player, Action build)
 	{
 		File.Delete(Play.SaveFile);
