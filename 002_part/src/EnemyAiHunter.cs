@@ -405,8 +405,10 @@ public class EnemyAiHunter : MonoBehaviour {
 		for(int i = 0; i < projectiles.Length; i++) {
 
 			// The ray starts 0.1 s ahead of the projectile along its velocity and reaches 5 units,
-			// so only shots about to hit this enemy count.
-			if(Physics.Raycast(projectiles[i].transform.position + (((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity * 0.1f),((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity, out hit, 5.0f, layer) && hit.transform == transform) {
+			// so only shots about to hit this enemy count. A Rocket moves itself and keeps its
+			// heading in its own velocity.
+			Vector3 velocity = ((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity;
+			if(Physics.Raycast(projectiles[i].transform.position + (velocity * 0.1f),velocity, out hit, 5.0f, layer) && hit.transform == transform) {
 				
 				// An evade or projectile tracking already running is not replaced by a second
 				// threat.
