@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,47 +7,14 @@ using Xunit;
 /// <summary>The enemies of level2's rooms: death and doors, guards, patrols, ball, hunter, wanderer, sentry.</summary>
 public class EnemyTests
 {
-	internal static Transform room;
-
-	/// <summary>level1 with the player standing at `player` and what `build` adds, built as one scene; then its first frame.
-	/// Left, with Guard and Wall, for CutsceneTests' boss test alone until the boss stands in level3.</summary>
-	internal static void Level(Vector3 player, Action build)
-	{
-		File.Delete(Play.SaveFile);
-		List<KeyValuePair<string, Action>> table = Scenes.Table().ToList();
-		table.Add(new KeyValuePair<string, Action>("enemies", () =>
-		{
-			Scenes.Level(1);
-			room = GameObject.Find("Room1").transform;
-			GameObject.Find("SpawnSpot").transform.position = player;
-			Player.transform.position = player;
-			build();
-		}));
-		Host.Reset(table.ToArray());
-		// The wanderer's paths are random: the same seed gives every run the same ones.
-		UnityEngine.Random.seed = 7;
-		SaveData.LoadLevel(0);
-		Host.Load("enemies");
-		Host.Step();
-	}
-
-	internal static GameObject Guard(Vector3 at) { return Scenes.Guard(room, at); }
-
-	/// <summary>A wall across the room at z, from x0 to x1.</summary>
-	internal static GameObject Wall(float z, float x0 = -6, float x1 = 6)
-	{
-		return Scenes.Box(Scenes.Obj("Wall", room, new Vector3((x0 + x1) / 2, 1.5f, z)), new Vector3(x1 - x0, 3, 0.4f), false).gameObject;
-	}
-
-	internal static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
+	static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 	static bool PlayerHit { get { return Player.GetComponent<PlayerHealthController>().IAmRespawning(); } }
-	internal static bool Shown(GameObject enemy) { return enemy.GetComponentInChildren<MeshRenderer>().enabled; }
+	static bool Shown(GameObject enemy) { return enemy.GetComponentInChildren<MeshRenderer>().enabled; }
 	static bool Flying(Rocket[] rockets) { return rockets.Any(r => !r.isDead()); }
 	/// <summary>The compass bearing of the barrel, and of a point seen from it.</summary>
-	internal static float Aim(GameObject enemy) { Vector3 up = Mount(enemy).up; return Mathf.Atan2(up.x, up.z) * Mathf.Rad2Deg; }
-	internal static float Bearing(GameObject enemy, Vector3 to) { Vector3 d = to - Mount(enemy).position; return Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg; }
-	internal static Transform Mount(GameObject enemy) { return enemy.GetComponentsInChildren<Transform>().First(t => t.name == "mount0"); }
-	internal static float DoorHalfX { get { return room.Find("EnemyDoor/DoorObj/TrigObjPos").position.x; } }
+	static float Aim(GameObject enemy) { Vector3 up = Mount(enemy).up; return Mathf.Atan2(up.x, up.z) * Mathf.Rad2Deg; }
+	static float Bearing(GameObject enemy, Vector3 to) { Vector3 d = to - Mount(enemy).position; return Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg; }
+	static Transform Mount(GameObject enemy) { return enemy.GetComponentsInChildren<Transform>().First(t => t.name == "mount0"); }
 	static float DoorOf(string room) { return GameObject.Find(room).transform.Find("EnemyDoor/DoorObj/TrigObjPos").position.x; }
 	static GameObject Find(string name) { return GameObject.Find(name); }
 
@@ -64,7 +30,7 @@ public class EnemyTests
 
 	/// <summary>Puts the player at `at` for the next frame.</summary>
 	static void Put(Vector3 at) { Player.transform.position = at; Host.Step(); }
-	internal static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]")); }
+	static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]")); }
 
 	[Fact]
 	public void GuardTurnsToTheRocketFiredAtItWhichKillsItAndOpensItsDoorLockedAndMissileOnlyDoorsWait()
