@@ -65,11 +65,9 @@ public static partial class Scenes
 		Level3Wall("CoverWall", new Vector3(0, 1.5f, 22.5f), new Vector3(8, 3, 0.4f));
 		BossBrobot(room, new Vector3(-3, 0, 27.5f));
 		// Invincible: only the boss holds the door, and its death stops the guard shooting.
-		GameObject guard = Body("BossGuard", room, new Vector3(-5, 0, 29));
+		GameObject guard = Guard(room, new Vector3(-5, 0, 29));
+		guard.name = "BossGuard";
 		guard.GetComponent<EnemyHealthController>().isInvincible = true;
-		Gun(guard);
-		Add<EnemyAiGaurd>(guard);
-		Add<EnemyDisableControler>(guard);
 		Door(room, new Vector3(0, 0, 30.5f));
 	}
 
