@@ -38,6 +38,11 @@ public class MultiplayerTests
 		Assert.Equal(new[] { "x 20", "x 20", "x 20", "x 20" }, Lives());
 		Assert.Equal(4, Host.Draws.Count(d => d.texture == "mpweapon0"));
 
+		// The round has no pause menu: Escape, pressed once and twice, leaves it running.
+		Host.Press(KeyCode.Escape);
+		Assert.Equal(1, Time.timeScale);
+		Host.Press(KeyCode.Escape);
+
 		// Every robot has control from the start and answers the same input: all walk right, 0 and 3 turning
 		// right, 1 and 2 walking backwards facing left; key 2 sets each robot's own icon.
 		Host.Axis("Horizontal", 1);
@@ -79,15 +84,13 @@ public class MultiplayerTests
 		Assert.True(Out(players[3]));
 		Assert.Equal("frobots_MP_1", Application.loadedLevelName);
 
-		// A shot in flight and the mine are put away when the third player is out, Escape's pause throwing
-		// nothing on the way; the round goes on to the next scene, scene 0 after the last.
+		// A shot in flight and the mine are put away when the third player is out; the round goes on to the
+		// next scene, scene 0 after the last.
 		Play.Click(500, 300);
 		Fall(players[1]);
 		Host.RunFor(2.1f, Frame);
 		Assert.Contains(shots, s => !s.isDead());
 		Assert.Contains(mines, m => m.isReadyToExplode());
-		Host.Press(KeyCode.Escape);
-		Assert.Equal(0, Time.timeScale);
 		Fall(players[1]);
 		Assert.True(shots.All(s => s.isDead()));
 		Assert.DoesNotContain(mines, m => m.isReadyToExplode());

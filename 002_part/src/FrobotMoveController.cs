@@ -668,7 +668,7 @@ public	void  Update (  ) {
 						}
 						
 	
-						if (UnityEngine.Input.GetKeyUp (KeyCode.Escape)) {
+						if (Hud != null && UnityEngine.Input.GetKeyUp (KeyCode.Escape)) {
 							gameScript.PauseGame(true);
 						}
 						
