@@ -131,6 +131,8 @@ public static partial class Scenes
 		RocketLauncher launcher = Add<RocketLauncher>(Obj("RocketLauncher", weapons));
 		launcher.initialSpeed = -5;
 		launcher.rocketArray = Enumerable.Range(0, 5).Select(i => Projectile("Rocket" + i, projectiles.transform, true)).ToArray();
+		// The main rockets bounce off one wall (not off enemies or players), as the firing range shows.
+		foreach (Rocket rocket in launcher.rocketArray) rocket.numBounces = 1;
 
 		FrobotMoveController move = Add<FrobotMoveController>(frobot);
 		GameObject crossHair = Obj("crosshair", null, new Vector3(0.5f, 0.5f, 0));
@@ -174,7 +176,7 @@ public static partial class Scenes
 		return rocket;
 	}
 
-	/// <summary>Rooms (ResetDoors) with one room: its trigger, one enemy and the door that opens when it dies.</summary>
+	/// <summary>Rooms (ResetDoors) with one room: its trigger, one enemy with a blast sheet and the door that opens when it dies.</summary>
 	public static void Room()
 	{
 		GameObject rooms = Obj("Rooms");
@@ -192,6 +194,10 @@ public static partial class Scenes
 		Add<AudioSource>(enemy);
 		// The explosion sits in the enemy's group, which its death tells "Dead".
 		Add<EnemyHealthController>(enemy).jiveHitExpScript = Explosion<JiveExplosion>("EnemyExplosion", enemy.transform.parent).GetComponent<JiveExplosion>();
+		// Beside it a looping blast sheet, shown while the room is awake until the enemy's death.
+		MeshRenderer blast = Add<MeshRenderer>(Obj("EnemyBlast", enemy.transform.parent, new Vector3(-3, 1, 14)));
+		blast.material = new Material { name = "blastsheet" };
+		Add<frobotExplode>(blast.gameObject);
 		Door(room.transform, new Vector3(0, 0, 16));
 	}
 
@@ -215,6 +221,19 @@ public static partial class Scenes
 		crate.layer = 10;
 		Box(crate, Vector3.one, false);
 		Add<Rigidbody>(crate);
+		return crate;
+	}
+
+	/// <summary>A crate that respawns (BoxHealthController): damage sends it to spawnSpot over spawnPlatform, then
+	/// back to its start. Tagged Carryable, so killzone and killzoneMP send it back too.</summary>
+	public static GameObject RespawningCrate(Vector3 position, GameObject spawnPlatform, GameObject spawnSpot)
+	{
+		GameObject crate = Crate(position);
+		crate.tag = "Carryable";
+		BoxHealthController box = Add<BoxHealthController>(crate);
+		box.Respwan = Explosion<JiveExplosion>("CrateRespawn");
+		box.SpawnPlat = spawnPlatform;
+		box.SpawnLoc = spawnSpot;
 		return crate;
 	}
 

@@ -15,6 +15,13 @@ public static partial class Scenes
 		Room();
 		Crate(new Vector3(2, 0.5f, 0));
 		Exit(new Vector3(0, 0, 24));
+		// Walls beside Room1's door close the exit off, so the way there is through the door.
+		Transform room1 = GameObject.Find("Room1").transform;
+		Partition(room1, -6, -3, 16, 16);
+		Partition(room1, 3, 6, 16, 16);
+		Partition(room1, -6, -6, 16, 28);
+		Partition(room1, 6, 6, 16, 28);
+		Partition(room1, -6, 6, 28, 28);
 
 		// East wing: the spawn's door into the Classroom, its door into the Hall.
 		DoorTrigger(new Vector3(16, 1, -1), new Vector3(16, 0, 4), new Vector3(0, 0, 4)).name = "ClassroomDoor";
@@ -76,12 +83,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>The Yard, a room with its moving parts around the spot at: a ferry platform running from the
-	/// start, a fan (rot), a wall of fire, a paceScriptGenerator that swings a pendulum once a crate lands on
+	/// start beside it, a fan (rot), a wall of fire, a paceScriptGenerator that swings a pendulum once a crate lands on
 	/// it, and a billboard.</summary>
 	static void Yard(Vector3 at)
 	{
 		Transform yard = RoomArea("Yard", at, new Vector3(6, 2, 6)).transform.parent;
-		Platform("Ferry", yard, at + new Vector3(-8, 0, -6), at + new Vector3(-8, 0, -2), true);
+		// Outside the room, so the room's TurnOn starts no second run.
+		Platform("Ferry", null, at + new Vector3(-8, 0, -6), at + new Vector3(-8, 0, -2), true);
 		Add<rot>(Obj("Fan", yard, at + new Vector3(4, 1, -8)));
 		GameObject wall = Block("FireWall", at + new Vector3(-4, 0.5f, -8), yard);
 		InstantiateWallOFire spout = Add<InstantiateWallOFire>(Obj("FireSpout", yard, at + new Vector3(-4, 0.5f, -12)));
@@ -124,12 +132,7 @@ public static partial class Scenes
 	/// blast), a personal drone bomb (DestroyPersonalDrone blast) and a parked mine blast (MineExplosion).</summary>
 	static void Depot(Vector3 at)
 	{
-		GameObject crate = Crate(at + new Vector3(-4.7f, 0.5f, 4.7f));
-		crate.name = "DepotCrate";
-		BoxHealthController box = Add<BoxHealthController>(crate);
-		box.Respwan = Explosion<JiveExplosion>("CrateRespawn");
-		box.SpawnPlat = GameObject.Find("SpawnPlatform");
-		box.SpawnLoc = GameObject.Find("SpawnSpot");
+		RespawningCrate(at + new Vector3(-4.7f, 0.5f, 4.7f), GameObject.Find("SpawnPlatform"), GameObject.Find("SpawnSpot")).name = "DepotCrate";
 
 		GameObject rig = Obj("PistonRig", null, at + new Vector3(-3.5f, 1, 3.5f));
 		Effect("PistonBurst", rig.transform);
@@ -144,7 +147,7 @@ public static partial class Scenes
 		GameObject half = Box(Obj("Half", null, at + new Vector3(-4.2f, 1, 2)), new Vector3(1, 2, 0.4f), false).gameObject;
 		Add<Destructible_half>(half).Explode = Explosion<breakableWallExplosion>("HalfBlast", half.transform);
 
-		GameObject key = Box(Obj("KeyObject", null, at + new Vector3(4.5f, 3, -2.5f)), Vector3.one * 0.5f, false).gameObject;
+		GameObject key = Box(Obj("KeyObject", null, at + new Vector3(4.5f, 3, -2.5f)), new Vector3(0.6f, 1, 0.6f), false).gameObject;
 		key.tag = "KeyObject";
 		key.layer = 10;
 		Clips(key, 1, "unlock");

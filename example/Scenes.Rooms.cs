@@ -10,7 +10,7 @@ public static partial class Scenes
 	public static roomTrigger RoomArea(string name, Vector3 centre, Vector3 size, params TutorialInfo[] pages)
 	{
 		GameObject room = Obj(name, GameObject.Find("Rooms").transform, centre);
-		GameObject area = Obj(name + "Trigger", room.transform, centre + Vector3.up);
+		GameObject area = Obj("RoomTrigger", room.transform, centre + Vector3.up);
 		// Layer 8, as Room1's trigger: the enemies' clear-shot checks and the node mesh leave it out.
 		area.layer = 8;
 		roomTrigger trigger = Add<roomTrigger>(Box(area, size, true).gameObject);

@@ -235,6 +235,16 @@ public class LevelTests
 	{
 		FrobotMoveController player = Level(1);
 		EnemyHealthController enemy = GameObject.Find("Enemy").GetComponent<EnemyHealthController>();
+		Renderer blast = GameObject.Find("EnemyBlast").renderer;
+		Assert.False(blast.enabled);
+		// West of the door, in Room1: the room wakes and shows its blast, and the wall beside the door holds the player.
+		Player.transform.position = new Vector3(-5.5f, 0, 15);
+		Host.Axis("Vertical", 1);
+		Host.RunFor(2, 1 / 30f);
+		Host.Axis("Vertical", 0);
+		Assert.InRange(Player.transform.position.z, 15, 16);
+		Assert.True(blast.enabled);
+		Player.transform.position = new Vector3(0, 0, 12);
 		Vector3 at = Camera.main.WorldToScreenPoint(enemy.transform.position + new Vector3(0, 1.5f, 0));
 		Host.Mouse(at.x, at.y);
 		Host.Step();
@@ -243,6 +253,7 @@ public class LevelTests
 		Host.MouseButton(0, false);
 		Host.RunFor(3, 1 / 30f);
 		Assert.True(enemy.dead);
+		Assert.False(blast.enabled);
 		Host.Axis("Vertical", 1);
 		for (int i = 0; i < 900 && !player.IAmExitingLevel(); i++) Host.Step(1 / 30f);
 		Assert.True(player.IAmExitingLevel());

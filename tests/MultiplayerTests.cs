@@ -38,6 +38,13 @@ public class MultiplayerTests
 		Assert.Equal(new[] { "x 20", "x 20", "x 20", "x 20" }, Lives());
 		Assert.Equal(4, Host.Draws.Count(d => d.texture == "mpweapon0"));
 
+		// A crate dropped into the strip comes back to its start.
+		Transform crate = GameObject.Find("Crate").transform;
+		Vector3 crateAt = crate.position;
+		crate.position = Pit + Vector3.up;
+		Host.RunFor(2.1f, Frame);
+		Play.Near(crateAt, crate.position);
+
 		// The round has no pause menu: Escape, pressed once and twice, leaves it running.
 		Host.Press(KeyCode.Escape);
 		Assert.Equal(1, Time.timeScale);

@@ -32,6 +32,54 @@ public class RoomTests
 	/// next frame shows what that did.</summary>
 	static void Put(Vector3 position) { frobot.transform.position = position; Host.Run(2); }
 
+	/// <summary>Puts the camera over the player and points the mouse at a world point; the turret turns to it.</summary>
+	static void Face(Vector3 point)
+	{
+		Camera.main.transform.position = frobot.transform.position + new Vector3(0, 12, -8);
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(point.x, 1.5f, point.z));
+		Host.Mouse(s.x, s.y);
+		Host.Run(10);
+	}
+
+	[Fact]
+	public void AShotFiredInARoomEndsAtTheRoomsEdge()
+	{
+		Level();
+		Rocket rocket = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray[0];
+		// In the Hall (x 13..19), fired east.
+		Put(new Vector3(16, 0, 13));
+		Face(new Vector3(24, 0, 13));
+		Host.MouseButton(0, true);
+		Host.Step();
+		Host.MouseButton(0, false);
+		float farthest = 0;
+		for (int i = 0; i < 120 && !rocket.isDead(); i++) { Host.Step(); farthest = Mathf.Max(farthest, rocket.transform.position.x); }
+		Assert.True(rocket.isDead());
+		Assert.InRange(farthest, 18.5f, 19.5f);
+	}
+
+	[Fact]
+	public void TheDepotsKeyPickedUpWithECarriedAndDroppedOnTheVaultsLockOpensTheVaultsDoor()
+	{
+		Level();
+		Transform key = Find("KeyObject"), vault = Find("Vault"), lockAt = vault.Find("Lock"), door = vault.Find("EnemyDoor/DoorObj/TrigObjPos");
+		Vector3 doorAt = door.position;
+		// West of the key, facing it: mount0 is in reach.
+		Put(new Vector3(key.position.x - 0.85f, 0, key.position.z));
+		Face(key.position);
+		Host.Press(KeyCode.E);
+		Assert.Equal(frobot.transform.Find("controller/rotation/mount0"), key.parent);
+		// Carried to 1.2 west of the Lock, facing east, and dropped: it falls onto the Lock, which opens the door.
+		Put(new Vector3(lockAt.position.x - 1.2f, 0, lockAt.position.z));
+		Face(lockAt.position + new Vector3(3, 0, 0));
+		Host.Press(KeyCode.E);
+		Assert.Null(key.parent);
+		Host.RunFor(1);
+		Play.Near(lockAt.position, key.position);
+		Host.RunFor(1.5f);
+		Assert.True(door.position.x < doorAt.x - 1, "door at " + door.position);
+	}
+
 	[Fact]
 	public void RoomWakesWhenThePlayerWalksInAndSleepsHalfASecondAfterLeaving()
 	{
@@ -178,14 +226,19 @@ public class RoomTests
 	public void YardPartsMoveOnTheirOwnPlatformsHoldWhileEnemiesArePausedAndTheBillboardFacesTheCamera()
 	{
 		Level();
-		Transform yard = Find("Yard"), platform = yard.Find("Ferry"), fan = yard.Find("Fan"), pendulum = yard.Find("Pendulum");
-		float a = yard.Find("FerryA").position.z, b = yard.Find("FerryB").position.z;
+		Transform yard = Find("Yard"), platform = Find("Ferry"), fan = yard.Find("Fan"), pendulum = yard.Find("Pendulum");
+		float a = Find("FerryA").position.z, b = Find("FerryB").position.z;
 		Put(yard.position);
 		// The ferry has run between its targets since the start.
 		float lo = b, hi = a;
 		for (int i = 0; i < 150; i++) { Host.Step(); lo = Mathf.Min(lo, platform.position.z); hi = Mathf.Max(hi, platform.position.z); }
 		Assert.Equal(a, lo, 2);
 		Assert.Equal(b, hi, 2);
+		// Entering the Yard starts no second run beside it: a leg from A to B still takes a second.
+		for (int i = 0; i < 150 && Mathf.Abs(platform.position.z - a) > 0.01f; i++) Host.Step();
+		float leg = 0;
+		for (; leg < 3 && Mathf.Abs(platform.position.z - b) > 0.01f; leg += Time.deltaTime) Host.Step();
+		Assert.InRange(leg, 0.95f, 1.1f);
 		Host.Press(KeyCode.F1);
 		Assert.True(Play.Drew("Hello!") || Play.Drew("Onward!"));
 		Vector3 held = platform.position;

@@ -49,7 +49,6 @@ public class WeaponTests
 	{
 		At(Level(), range);
 		Rocket[] pool = GameObject.FindWithTag("Gun").GetComponent<RocketLauncher>().rocketArray;
-		foreach (Rocket r in pool) r.numBounces = 1;
 		Aim(3, range.z + 3.6f);
 		Host.MouseButton(0, true);
 		Host.Step();
@@ -295,7 +294,7 @@ public class WeaponTests
 		GameObject debris = GameObject.Find("WreckDebris"), half = GameObject.Find("Half");
 		Piston piston = GameObject.Find("Piston").GetComponent<Piston>();
 		Vector3 crateAt = crate.transform.position;
-		Assert.InRange(key.transform.position.y, 0.2f, 0.3f);
+		Assert.InRange(key.transform.position.y, 0.45f, 0.55f);
 
 		// A rocket sets off the walking bomb; its blast sends the fallen key back to its start.
 		Aim(depot.x + 4, depot.z - 4);
@@ -323,6 +322,11 @@ public class WeaponTests
 		Vector3 spawn = GameObject.Find("SpawnSpot").transform.position;
 		Assert.True(Vector3.Distance(new Vector3(crate.transform.position.x, 0, crate.transform.position.z), spawn) < 1.5f);
 		Host.RunFor(4.1f, 1 / 30f);
+		Assert.True(Vector3.Distance(crate.transform.position, crateAt) < 0.1f);
+
+		// Dropped into the firing range's pit, it comes back to its start too.
+		crate.transform.position = GameObject.Find("Killzone").transform.position;
+		Host.RunFor(2.1f, 1 / 30f);
 		Assert.True(Vector3.Distance(crate.transform.position, crateAt) < 0.1f);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
