@@ -72,23 +72,8 @@ public static partial class Scenes
 		Partition(room, 6, 6, z0, z1);
 		Partition(room, -6, -3, z1, z1);
 		Partition(room, 3, 6, z1, z1);
-		GameObject door = Obj("EnemyDoor", room, new Vector3(0, 0, z1));
-		Add<AudioSource>(door);
-		Add<EnemyDoor>(door).doorDistance = new Vector3(3, 0, 0);
-		Transform doorObj = Obj("DoorObj", door.transform, door.transform.position).transform;
-		Box(Obj("TrigObjPos", doorObj, new Vector3(-1.5f, 1, z1)), new Vector3(3, 2, 0.5f), false);
-		Box(Obj("TrigObjNeg", doorObj, new Vector3(1.5f, 1, z1)), new Vector3(3, 2, 0.5f), false);
+		Door(room, new Vector3(0, 0, z1));
 		if (camera != 0) trigger.doorTriggers = new[] { DoorTrigger(new Vector3(0, 0, z1 + 1), new Vector3(0, 0, camera), new Vector3(0, 0, 2.5f)) };
 		return room;
-	}
-
-	/// <summary>A wall 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0); a screen 1 high hides the player
-	/// from the enemies' sight, which runs half a unit above the floor, but lets rockets fly over it.</summary>
-	static void Partition(Transform room, float x0, float x1, float z0, float z1, float height = 3)
-	{
-		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, height, 0.4f) : new Vector3(0.4f, height, z1 - z0);
-		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), height / 2, (z0 + z1) / 2));
-		Box(wall, size, false);
-		Add<MeshRenderer>(wall);
 	}
 }

@@ -76,6 +76,16 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A wall 0.4 thick along x (x0..x1 at z0) or along z (z0..z1 at x0); a screen 1 high hides the player
+	/// from the enemies' sight, which runs half a unit above the floor, but lets rockets fly over it.</summary>
+	static void Partition(Transform room, float x0, float x1, float z0, float z1, float height = 3)
+	{
+		Vector3 size = z0 == z1 ? new Vector3(x1 - x0, height, 0.4f) : new Vector3(0.4f, height, z1 - z0);
+		GameObject wall = Obj("Wall", room, new Vector3((x0 + x1) / 2 + (x0 == x1 ? Mathf.Sign(x0) * 0.2f : 0), height / 2, (z0 + z1) / 2));
+		Box(wall, size, false);
+		Add<MeshRenderer>(wall);
+	}
+
 	/// <summary>A floor pad trigger with the script T.</summary>
 	public static T Pad<T>(string name, Vector3 position) where T : Component
 	{
