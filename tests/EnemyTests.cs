@@ -40,8 +40,7 @@ public class EnemyTests
 		float closed = DoorOf("GuardRoom");
 		Assert.True(Shown(guard));
 		// The player aims at the guard, fires and steps aside: the guard turns to the incoming rocket, not to the player.
-		Vector3 sight = Camera.main.WorldToScreenPoint(guard.transform.position + new Vector3(0, 1.5f, 0));
-		Host.Mouse(sight.x, sight.y);
+		Play.PointAt(guard.transform.position);
 		Host.RunFor(0.2f);
 		Player.SendMessage("Fire");
 		Put(new Vector3(-4, 0, 19));
@@ -323,8 +322,7 @@ public class EnemyTests
 		// The player stands in sight of the hunter, 5 units east of it, and fires at it.
 		Level2(new Vector3(3, 0, 95));
 		GameObject hunter = Find("Hunter");
-		Vector3 sight = Camera.main.WorldToScreenPoint(hunter.transform.position + new Vector3(0, 1.5f, 0));
-		Host.Mouse(sight.x, sight.y);
+		Play.PointAt(hunter.transform.position);
 		Host.RunFor(0.2f);
 		Player.SendMessage("Fire");
 		List<int> states = new List<int>();

@@ -206,8 +206,7 @@ public class LevelTests
 		Level(1);
 		Transform turret = Player.transform.Find("controller/rotation");
 		Transform mount = turret.Find("mount0");
-		Vector3 right = Camera.main.WorldToScreenPoint(turret.position + new Vector3(4, 0, 0));
-		Host.Mouse(right.x, right.y);
+		Play.PointAt(turret.position + new Vector3(4, 0, 0));
 		Host.Run(10);
 		Assert.Equal(90, turret.eulerAngles.y, 0);
 
@@ -245,8 +244,7 @@ public class LevelTests
 		Assert.InRange(Player.transform.position.z, 15, 16);
 		Assert.True(blast.enabled);
 		Player.transform.position = new Vector3(0, 0, 12);
-		Vector3 at = Camera.main.WorldToScreenPoint(enemy.transform.position + new Vector3(0, 1.5f, 0));
-		Host.Mouse(at.x, at.y);
+		Play.PointAt(enemy.transform.position);
 		Host.Step();
 		Host.MouseButton(0, true);
 		Host.Step();

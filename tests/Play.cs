@@ -31,6 +31,13 @@ static class Play
 		Click(r.x + r.width / 2, r.y + r.height / 2, button);
 	}
 
+	/// <summary>Points the mouse at a world point's spot at turret height (1.5).</summary>
+	public static void PointAt(Vector3 point)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(point.x, 1.5f, point.z));
+		Host.Mouse(s.x, s.y);
+	}
+
 	public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
 	{
 		Xunit.Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but got " + actual);

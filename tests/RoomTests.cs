@@ -36,8 +36,7 @@ public class RoomTests
 	static void Face(Vector3 point)
 	{
 		Camera.main.transform.position = frobot.transform.position + new Vector3(0, 12, -8);
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(point.x, 1.5f, point.z));
-		Host.Mouse(s.x, s.y);
+		Play.PointAt(point);
 		Host.Run(10);
 	}
 

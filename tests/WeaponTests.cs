@@ -37,8 +37,7 @@ public class WeaponTests
 	/// <summary>Points the mouse at a world point at turret height.</summary>
 	static void Aim(float x, float z)
 	{
-		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 1.5f, z));
-		Host.Mouse(s.x, s.y);
+		Play.PointAt(new Vector3(x, 0, z));
 		Host.Step();
 	}
 
