@@ -99,6 +99,31 @@ public class CutsceneTests
 	}
 
 	[Fact]
+	public void BossWithoutItsBrobotScriptStillOpensItsDoorAndStopsTheGuardOnTheThirdHit()
+	{
+		// The boss's health tolerates a boss object without its Brobot script.
+		GameObject boss = null;
+		Level3(() => { boss = GameObject.Find("brobot"); UnityEngine.Object.DestroyImmediate(boss.GetComponent<Brobot>()); });
+		Host.RunFor(7.5f, 0.1f);
+		GameObject guard = GameObject.Find("BossGuard");
+		Transform doorHalf = GameObject.Find("BossRoom").transform.Find("EnemyDoor/DoorObj/TrigObjPos");
+		float closed = doorHalf.position.x;
+		Player.transform.position = new Vector3(0, 0, 21);
+		Host.RunFor(1);
+		for (int hit = 1; hit <= 3; hit++)
+		{
+			boss.SendMessage("ApplyDamage", 42);
+			Host.RunFor(0.6f);
+		}
+		Assert.True(boss.GetComponent<BrobotHealthController>().dead);
+		float aim = Aim(guard);
+		Host.RunFor(1.5f);
+		Assert.True(doorHalf.position.x < closed - 1);
+		Assert.Equal(aim, Aim(guard));
+		NoErrors();
+	}
+
+	[Fact]
 	public void CutsceneWaitsWalksPlaysAClipTalksWalksAgainAndTurnsToLookAndTheCutsceneEnemyFires()
 	{
 		Level3();

@@ -245,6 +245,35 @@ public class EnemyTests
 		NoErrors();
 	}
 
+	static int[] WanderPath(EnemyWander wanderer) { return (int[])typeof(EnemyWander).GetField("path", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wanderer); }
+
+	[Fact]
+	public void WandererTurnsInPlaceToANodeBehindItAndWalksEachPathToItsEnd()
+	{
+		// Behind the screen at WanderRoom's door, out of its sight.
+		Level2(new Vector3(-3, 0, 104));
+		EnemyWander wanderer = Find("Wanderer").GetComponent<EnemyWander>();
+		NavNode[] nodes = Find("WanderRoom").GetComponentInChildren<NodeMesh>().getNavNodeList();
+		int[] path = null;
+		int walked = 0;
+		for (float t = 0; t < 5; t += 1 / 60f)
+		{
+			Host.Step();
+			int[] now = WanderPath(wanderer);
+			if (now == path) continue;
+			// A path is given up only at its last node.
+			if (path != null)
+			{
+				Vector3 end = nodes[path[path.Length - 1]].position, at = wanderer.transform.position;
+				Assert.True(new Vector2(end.x - at.x, end.z - at.z).magnitude < wanderer.moveTolerance, "path left at " + at + " short of its end " + end);
+				walked++;
+			}
+			path = now;
+		}
+		Assert.True(walked >= 3, walked + " paths walked");
+		NoErrors();
+	}
+
 	[Fact]
 	public void SentryTurnsToThePlayerInRangeAndFiresWhenAimed()
 	{

@@ -33,6 +33,28 @@ public class NavigationTests
 		Assert.Equal(5, path.Length);
 	}
 
+	[Fact]
+	public void CoverSearchWithTheThreatOffDiagonallyTellsAHiddenStartFromOnePeekingPastTheWallsEnd()
+	{
+		Play.Start("level2");
+		Transform room = GameObject.Find("HunterRoom").transform;
+		NodeMesh mesh = room.GetComponentInChildren<NodeMesh>();
+		AStar aStar = room.GetComponentInChildren<AStar>();
+		aStar.Init(mesh.getNumNodes(), mesh.getNavNodeList(), mesh.getNumEdges(), mesh.getNavEdgeList());
+		// The threat 4 east and 4 north of the start (45 degrees): deep behind the wall (z 94, x -6..-1) the start is
+		// hidden, and the answer is its start node twice.
+		int[] hidden = aStar.findCoverPath(new Vector3(-4, 0.5f, 92.5f), new Vector3(0, 0.5f, 96.5f));
+		Play.Near(new Vector3(-4, 0.5f, 92.5f), mesh.getNavNodeList()[hidden[0]].position);
+		Assert.Equal(new[] { hidden[0], hidden[0] }, hidden);
+		// Near the wall's end the line to the threat just crosses the wall, but the side point 0.7 to the south-east
+		// sees past its end: the start is not hidden yet.
+		Vector3 start = new Vector3(-2.5f, 0.5f, 93), threat = new Vector3(1.5f, 0.5f, 97);
+		Assert.True(Physics.Linecast(start + Vector3.up * 0.6f, threat + Vector3.up * 0.6f, ~(1 << 8)));
+		Assert.False(Physics.Linecast(start + new Vector3(0.707f, 0.6f, -0.707f), threat + Vector3.up * 0.6f, ~(1 << 8)));
+		int[] peeking = aStar.findCoverPath(start, threat);
+		Assert.False(peeking.Length == 2 && peeking[0] == peeking[1], "answered as already hidden");
+	}
+
 	static AutoWayPoint[] Waypoints(string room) { return GameObject.Find(room).GetComponentsInChildren<AutoWayPoint>(); }
 
 	[Fact]

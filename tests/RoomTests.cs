@@ -118,6 +118,22 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void RoomStaysAwakeWhenThePlayerStepsOutAndBackInWithinHalfASecond()
+	{
+		Level();
+		Transform hall = Find("Hall");
+		EnemyAiGaurd guard = hall.GetComponentInChildren<EnemyAiGaurd>();
+		Put(new Vector3(16, 0, 13));
+		Assert.True(guard.enabled);
+		// Out of the Hall's trigger (z 11..15) and back in 0.2 s later.
+		Put(new Vector3(16, 0, 9.5f));
+		Host.RunFor(0.2f);
+		Put(new Vector3(16, 0, 13));
+		Host.RunFor(1);
+		Assert.True(guard.enabled && guard.GetComponentInChildren<MeshRenderer>().enabled);
+	}
+
+	[Fact]
 	public void TutorialRoomStartsItsPagesWhenTheDoorHasMovedTheCameraAClickPagesThemAndF1ReplaysThem()
 	{
 		Level();

@@ -344,13 +344,14 @@ public class AStar : MonoBehaviour
 		// Raised by 0.6 so the rays run above ground level rather than along the floor.
 		Vector3 vector = startVec + new Vector3(0, 0.6f, 0);
 		Vector3 vector2 = hideFromPos + new Vector3(0, 0.6f, 0);
-		// Horizontal vector built from the start-to-threat offset with x and z swapped, giving two
-		// side points either side of the start.
-		Vector3 normalized = new Vector3(vector.z - vector2.z, 0, vector.x - vector2.x).normalized;
+		// Horizontal vector perpendicular to the start-to-threat offset (x and z swapped, one negated),
+		// giving two side points either side of the start.
+		Vector3 normalized = new Vector3(vector.z - vector2.z, 0, vector2.x - vector.x).normalized;
 		// When both side rays are blocked the character is already hidden, so it gets a two-entry
-		// path that stays on its start node.
+		// path that stays on its start node, which is then also its end node.
 		if (Physics.Linecast(vector + normalized, vector2, num) && Physics.Linecast(vector - normalized, vector2, num))
 		{
+			endNodeID = startNodeID;
 			int[] array = new int[2];
 			array[0] = startNodeID;
 			array[1] = startNodeID;

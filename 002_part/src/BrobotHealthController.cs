@@ -79,8 +79,11 @@ public class BrobotHealthController : UnityEngine.MonoBehaviour
 		this.dead = true;
 		((UnityEngine.GameObject)((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Component)this).gameObject).transform.parent).gameObject).BroadcastMessage("Dead");
 		// ExitLevel pauses enemies and starts the tutorial before the doors open and shooting
-		// stops.
-		this.BossScript.ExitLevel();
+		// stops; without a Brobot component the doors open and shooting stops all the same.
+		if ((UnityEngine.Object)this.BossScript != (UnityEngine.Object)null)
+		{
+			this.BossScript.ExitLevel();
+		}
 		if (this.enemyDoor != null)
 		{
 			int i = 0;

@@ -98,9 +98,8 @@ public class EnemyAiGaurd : MonoBehaviour
         layerMask1 = ~layerMask1;
 
         // The shot runs along mount0's local up axis, because the rotation node is tilted -90 on x
-        // and up then points forward. This ray ignores layerMask1, so any collider on any layer
-        // can block it.
-        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, System.Single.PositiveInfinity))
+        // and up then points forward. Colliders on layers 9 to 11 (layerMask1) do not block it.
+        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, System.Single.PositiveInfinity, layerMask1))
             if (hitObject.transform == curTarget)
             {
                 // The mask drops layers 8 to 11, so projectiles and those other layers never count

@@ -88,7 +88,7 @@ public class EnemyAiGaurdMissile : MonoBehaviour
         layerMask1 = layer9 | layer11 | layer10;
         layerMask1 = ~layerMask1;
         // The 20-unit range means a player further away is seen and tracked but never fired on.
-        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, 20f))
+        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, 20f, layerMask1))
             if (hitObject.transform == curTarget)
             {
                 int layer = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;

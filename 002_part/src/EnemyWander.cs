@@ -428,6 +428,9 @@ public class EnemyWander : MonoBehaviour
 		// Speed scales with how well the body faces the goal; facing away gives zero, so it turns
 		// in place first.
 		num2 = Mathf.Clamp01(num2);
+		// A frame spent turning in place makes no progress, so the next progress check starts afresh.
+		if (num2 == 0)
+			lastDistance = 10;
 		vector = vector2 * speed * num2;
 		myCharController.SimpleMove(vector);
 	}

@@ -51,9 +51,10 @@ public class machineTrigger1 : MonoBehaviour {
 			// count negative.
 			if (counter <=0) {
 				counter =0;
-				// The stop waits for stopDelay without rechecking the counter, so an agent
-				// entering during the delay is still stopped on.
+				// The stop waits for stopDelay; an agent entering during the delay keeps the
+				// machine running.
 				yield return new WaitForSeconds(stopDelay);
+				if (counter > 0) yield break;
 				hinge.stopMachine();
 				Debug.Log("*should cause stop*");
 			}

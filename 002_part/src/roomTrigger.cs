@@ -57,6 +57,8 @@ public class roomTrigger : MonoBehaviour {
 	public void OnTriggerEnter(Collider other) {
 		if (other.CompareTag("Player"))
 		{
+			 // A turn-off still pending from leaving a moment ago is cancelled.
+			 CancelInvoke("SendMessageTurnOff");
 			 // TurnOn reaches every sibling under the parent; receivers are optional.
 			 transform.parent.gameObject.BroadcastMessage("TurnOn", null, SendMessageOptions.DontRequireReceiver);
 			 moveScript.SetRoom(gameObject);
