@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The player's alt weapons: missiles (AltRocketLauncher), remote mines (MineLauncher), a grenade
+/// The player's alt weapons: missiles (AltRocketLauncher), remote mines (MineLauncher), grenades
 /// (GrenadeLauncher) and the shield (ShieldLauncher), with their pooled ammo parked below the floor.
 /// </summary>
 public static partial class Scenes
 {
 	/// <summary>Builds the alt weapons under the player's Weapons node and returns them in slot order (keys 1-4):
-	/// the missiles (or with guided the guided jive launcher), mines, grenade, shield. Both rocket launchers are
+	/// the missiles (or with guided the guided jive launcher), mines, grenades, shield. Both rocket launchers are
 	/// built, as CeaseFireScript and ReturnFireScript find them by their tags "MissileLauncher" and "Guided".
 	/// The player goes under a parent tagged "PrefabPlayer" beside its ammo, which looks there for its move
 	/// controller; the ammo does not collide with the player (a layer setting in the engine).</summary>
@@ -41,7 +41,7 @@ public static partial class Scenes
 		GameObject grenades = Obj("GrenadeLauncher", weapons);
 		Emitter("grenadePulse", grenades.transform);
 		Emitter("grenadeWarning", grenades.transform);
-		Add<GrenadeLauncher>(grenades).grenadeArray = new[] { Ammo("Grenade", prefab.transform, park + new Vector3(9, 0, 0), false, body) };
+		Add<GrenadeLauncher>(grenades).grenadeArray = Enumerable.Range(0, 2).Select(i => Ammo("Grenade" + i, prefab.transform, park + new Vector3(9 + i, 0, 0), false, body)).ToArray();
 
 		GameObject shield = Obj("ShieldLauncher", weapons);
 		Add<ShieldLauncher>(shield).ShieldScript = frobot.GetComponentInChildren<Shield>();

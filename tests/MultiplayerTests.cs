@@ -104,4 +104,18 @@ public class MultiplayerTests
 		Assert.Equal("boot", Application.loadedLevelName);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
+
+	[Fact]
+	public void AMineBlastCostsAPlayerALife()
+	{
+		StartRound();
+		// Every robot drops a remote mine at its feet, then sets it off.
+		Host.Press(KeyCode.Alpha2);
+		Play.Click(500, 300, 1);
+		Host.RunFor(0.6f, Frame);
+		Play.Click(500, 300, 1);
+		Host.Step();
+		Assert.Equal(new[] { "x 19", "x 19", "x 19", "x 19" }, Lives());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
 }

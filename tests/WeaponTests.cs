@@ -111,7 +111,7 @@ public class WeaponTests
 		// 4: the shield rises, blocks the gun, and goes down when the weapon is switched.
 		Shield shield = player.GetComponentInChildren<Shield>();
 		Click(1);
-		Host.RunFor(1);
+		Host.RunFor(2.1f);
 		Assert.Equal(Vector3.one, shield.transform.localScale);
 		Assert.False(shield.collider.isTrigger);
 		Click(0);
@@ -153,6 +153,66 @@ public class WeaponTests
 		Assert.True(mine.isExploding());
 		Assert.Equal(dropped, mine.explosion.transform.position);
 		Assert.False(health.IAmRespawning());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void AMissileFiredJustBeforeAWeaponSwitchStillLeaves()
+	{
+		At(Level(), range);
+		Rocket[] missiles = GameObject.FindWithTag("MissileLauncher").GetComponent<AltRocketLauncher>().rocketArray;
+		Aim(-10, range.z);
+		Click(1);
+		Host.Press(KeyCode.Alpha2);
+		Host.RunFor(0.3f);
+		Assert.False(missiles[0].isDead());
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void TheShieldGrowsAndShrinksOverTime()
+	{
+		GameObject player = Level();
+		At(player, range);
+		Shield shield = player.GetComponentInChildren<Shield>();
+		Host.Press(KeyCode.Alpha4);
+		Click(1);
+		Host.RunFor(0.2f);
+		Assert.InRange(shield.transform.localScale.x, 0.01f, 0.25f);
+		Host.RunFor(2);
+		Assert.Equal(Vector3.one, shield.transform.localScale);
+		// Fired again, it goes down.
+		Click(1);
+		Host.RunFor(0.2f);
+		Assert.InRange(shield.transform.localScale.x, 0.75f, 0.99f);
+		Host.RunFor(2);
+		Assert.Equal(Vector3.zero, shield.transform.localScale);
+		Assert.False(shield.isShieldUp());
+	}
+
+	[Fact]
+	public void AHeldGrenadeIsThrownWhileAnEarlierOneHasBlown()
+	{
+		GameObject player = Level();
+		At(player, range);
+		Mine[] grenades = player.GetComponentInChildren<GrenadeLauncher>().grenadeArray;
+		Host.Press(KeyCode.Alpha3);
+		Aim(0, range.z - 5);
+		// The first is picked up and thrown, the second picked up while the first flies.
+		Click(1);
+		Host.RunFor(0.6f);
+		Click(1);
+		Host.RunFor(0.6f);
+		Click(1);
+		Assert.True(grenades[1].isHeld());
+		for (int i = 0; i < 240 && !grenades[0].isExploding(); i++) Host.Step();
+		Assert.True(grenades[0].isExploding());
+		Host.RunFor(0.6f);
+		Click(1);
+		Host.RunFor(0.5f);
+		Assert.False(grenades[1].isHeld());
+		Assert.Null(grenades[1].transform.parent);
+		Assert.True(Vector3.Distance(grenades[1].transform.position, player.transform.position) > 2);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 
@@ -244,6 +304,27 @@ public class WeaponTests
 		Assert.True(mineBlast.transform.localScale.x > 1);
 		Assert.True(wreck == null);
 		Assert.True(wreck2 == null);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void GrowingBlastsKeepGrowingWithASlowerFrameDelay()
+	{
+		Level();
+		particleEffectManager jive = GameObject.Find("JiveRocketExplosion").GetComponent<particleEffectManager>();
+		redBall ball = jive.GetComponentInChildren<redBall>();
+		MineExplosion mineBlast = GameObject.Find("MineBlast").GetComponent<MineExplosion>();
+		Vector3 parked = mineBlast.transform.position;
+		ball.frameDelay = 0.05f;
+		mineBlast.frameDelay = 0.05f;
+		jive.StartEffect();
+		mineBlast.StartMineExplosion(new Vector3(0, -10, 0));
+		Host.RunFor(0.3f);
+		Assert.True(ball.transform.localScale.x > 2);
+		Assert.True(mineBlast.transform.localScale.x > 2);
+		Host.RunFor(0.5f);
+		Assert.False(ball.renderer.enabled);
+		Assert.Equal(parked, mineBlast.transform.position);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 

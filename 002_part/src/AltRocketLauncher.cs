@@ -56,18 +56,24 @@ public class AltRocketLauncher : MonoBehaviour
 		muzzle2Trans = transform.parent.parent.Find("controller/rotation/mount2");
 		muzzle3Trans = transform.parent.parent.Find("controller/rotation/mount3");
 		muzzle4Trans = transform.parent.parent.Find("controller/rotation/mount4");
+		if( muzzle1Trans == null ) muzzle1Trans = transform.parent.parent.Find("rotation/turret/mount1");
+		if( muzzle2Trans == null ) muzzle2Trans = transform.parent.parent.Find("rotation/turret/mount2");
+		if( muzzle3Trans == null ) muzzle3Trans = transform.parent.parent.Find("rotation/turret/mount3");
+		if( muzzle4Trans == null ) muzzle4Trans = transform.parent.parent.Find("rotation/turret/mount4");
 	}
 	
 	public IEnumerator FireAlt()
 	{
 		rocketFound = false;
+		// A local, so a SwitchWeapon, FireMultiShot or FireAlt during the wait below can't move it.
+		int curRocket = 0;
 		
 		// Only a player launcher respects ceaseFire. Other launcher types fire regardless of it.
 		if(ceaseFire == false || myType != TYPE.PLAYER)
 		{
 			print("FireAlt");
-			// curRocket is a field, so after the break it holds the first free rocket. If no
-			// rocket is dead, nothing fires.
+			// After the break curRocket holds the first free rocket. If no rocket is dead,
+			// nothing fires.
 			for( curRocket = 0; curRocket < rocketArray.Length; curRocket++ )
 			{
 				if( rocketScript[curRocket].isDead() == true )

@@ -30,7 +30,7 @@ public class GrenadeLauncher : MonoBehaviour
 	{
 		grenadeFound = false;
 		// Once reloaded, every ready mine before the first exploding or held one is detonated, and
-		// that one is then fired.
+		// a held mine, else that one, is then fired.
 		if( Time.time > reloadTime + lastShot )
 		{	
 			for( curGrenade = 0; curGrenade < grenadeArray.Length; curGrenade++ )
@@ -54,6 +54,9 @@ public class GrenadeLauncher : MonoBehaviour
 			// If no mine was exploding or held, this call only detonates.
 			if(grenadeFound == false )
 				return;
+			for( var i = 0; i < grenadeArray.Length; i++ )
+				if(grenadeScript[i].isHeld())
+					curGrenade = i;
 			
 				// The mine is fired from the vehicle position with no rotation, and the vehicle is
 				// its owner.

@@ -18,7 +18,9 @@ public class JiveExplosion : MonoBehaviour
 	{
 		transform.position = pos;
 		particleManager.StartEffect();
-		// The stop is scheduled for the effect's length after the start.
+		// The stop is scheduled for the effect's length after the start; an earlier run's pending
+		// stop is cancelled so it doesn't end this one.
+		CancelInvoke("StopExplosion");
 		Invoke("StopExplosion", particleManager.EffectLength());
 	}
 

@@ -96,7 +96,7 @@ public class MineExplosion : MonoBehaviour {
                 scale.z = scale.z + 0.5f;
                 transform.localScale = scale;
                 transform.Rotate(0,35,0);
-                Invoke("UpdateMineExplosion", 0.033f);
+                Invoke("UpdateMineExplosion", frameDelay);
             }else{
 				transform.position = startPos;
 				transform.localScale = startScale; 

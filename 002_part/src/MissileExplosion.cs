@@ -24,7 +24,8 @@ public class MissileExplosion : MonoBehaviour {
 		transform.position = pos;
 		particleManager.StartEffect();
 		audio.PlayOneShot(soundFX);
-		// The effect is stopped after its own length.
+		// The effect is stopped after its own length; an earlier run's pending stop is cancelled.
+		CancelInvoke("StopExplosion");
 		Invoke("StopExplosion",particleManager.EffectLength());
 		//Apply damage to anything in the explosion radius
 		

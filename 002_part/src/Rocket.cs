@@ -233,9 +233,9 @@ public class Rocket : MonoBehaviour
 				if(moveControllerScript)
 				{
 					Vector3 moveVec = moveControllerScript.mousePoint - transform.position;
-					// Slerp's factor is Time.time, which is above 1 after the first second, so the
-					// velocity swings straight onto the pointer direction.
-					velocity = Vector3.Slerp(velocity, moveVec, Time.time);
+					// Slerp's factor is the frame time, so the velocity turns toward the pointer
+					// direction gradually.
+					velocity = Vector3.Slerp(velocity, moveVec, Time.deltaTime);
 					// Only the direction of velocity is used; speed is always the absolute initial
 					// speed.
 					transform.Translate(velocity.normalized * Mathf.Abs(initialSpeed) * Time.deltaTime);

@@ -27,7 +27,9 @@ public class RocketExplosion : MonoBehaviour
 		
 		audio.PlayOneShot(soundFX);
 		
-		// Particles are stopped once the effect's own length has passed.
+		// Particles are stopped once the effect's own length has passed; an earlier run's pending
+		// stop is cancelled so it doesn't end this one.
+		CancelInvoke("StopExplosion");
 		Invoke("StopExplosion", particleManager.EffectLength());
 		
 	} // StartExplosion

@@ -110,9 +110,8 @@ public class RocketExplosionOLD : MonoBehaviour
 		renderer.material.SetTextureOffset("_MainTex", uvOffset);
         renderer.material.SetTextureScale("_MainTex", uvAnimationTile);
  		
-		// Schedules itself again after a tiny delay, so frames advance about once per frame update
-		// until maxFrames.
-		Invoke("UpdateRocketExplosion", .001f);
+		// Schedules itself again after frameDelay, so frames advance at that rate until maxFrames.
+		Invoke("UpdateRocketExplosion", frameDelay);
 		}
 		else
 		{

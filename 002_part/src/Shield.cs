@@ -53,8 +53,13 @@ public class Shield : MonoBehaviour
 			CancelInvoke("TurnOnShield");
 			turnOn = false;
 		}
-		// Already lowered: nothing to shrink, but a pending raise was still cancelled above.
-		if (transform.localScale == Vector3.zero) return;
+		// Already lowered: nothing to shrink, but a pending raise was still cancelled above and
+		// shooting is allowed again.
+		if (transform.localScale == Vector3.zero)
+		{
+			NoShooting = false;
+			return;
+		}
 			
 		collider.isTrigger = true;		
 		turnOff = true;
@@ -89,7 +94,7 @@ public class Shield : MonoBehaviour
 			// Shooting is blocked from the moment raising starts until lowering completes.
 			NoShooting = true;
 			turnOn = true;
-			curTime = 0;
+			curTime = mainAnimation["mirror"].length;
 			// Self-rescheduling every 0.025 s stands in for Update; each call advances one step.
 			Invoke("TurnOnShield", 0.025f);
 		}
@@ -125,7 +130,7 @@ public class Shield : MonoBehaviour
 				// Trigger again so the shield stops blocking as soon as lowering begins.
 				collider.isTrigger = true;
 				turnOff = true;
-				curTime = 0;
+				curTime = mainAnimation["mirror"].length;
 				mainAnimation["mirror"].speed = -1;
 				Invoke("TurnOffShield", 0.025f);
 			}

@@ -25,8 +25,9 @@ public class breakableWallExplosion : MonoBehaviour{
 	{
 	    transform.position = pos;
 		particleManager.StartEffect();
-		// Auto-stop after one effect length; StopExplosion cancels this Invoke so an early call
-		// doesn't end a later run.
+		// Auto-stop after one effect length; an earlier run's pending stop is cancelled first so
+		// it doesn't end this run.
+		CancelInvoke("StopExplosion");
 		Invoke("StopExplosion", particleManager.EffectLength());
 	}
 	

@@ -57,8 +57,7 @@ public class redBall : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// With a 0.033 s frameDelay and Invoke at 0.033 s, a tick can arrive before NextFrame and
-	/// nothing reschedules, so growth stops.
+	/// Each step reschedules itself frameDelay later, when NextFrame is reached.
 	/// </summary>
 	public void UpdateEffect()
 	{				
@@ -77,7 +76,7 @@ public class redBall : MonoBehaviour
 				transform.localScale = scale;
 				// Spins about world Y, so it ignores parent rotation.
 				transform.Rotate(0, rotateAmount, 0, Space.World);
-				Invoke("UpdateEffect", 0.033f);
+				Invoke("UpdateEffect", frameDelay);
 			}
 			else EndEffect();
 		}

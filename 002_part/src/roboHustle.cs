@@ -17,7 +17,9 @@ public class roboHustle : MonoBehaviour {
 	public void StartEffect(Vector3 pos){
 		this.transform.position = pos;
 		particleManager.StartEffect();	
-		// The scheduled stop uses the manager's own effect length.
+		// The scheduled stop uses the manager's own effect length; an earlier run's pending stop is
+		// cancelled so it doesn't end this one.
+		CancelInvoke("StopEffect");
 		Invoke("StopEffect", particleManager.EffectLength());		
 	}
 		
