@@ -24,8 +24,10 @@ public class FrontEndTests
 		Host.Build(() => Scenes.Logo());
 		Host.RunFor(0.9f);
 		Assert.True(Play.Drew("logo1"));
-		Assert.Null(Application.loadedLevelName);
 		Host.RunFor(0.2f);
+		Assert.True(Play.Drew("logo2"));
+		Assert.Null(Application.loadedLevelName);
+		Host.RunFor(1.0f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 
 		Host.Reset(Scenes.Table());
@@ -74,6 +76,21 @@ public class FrontEndTests
 		Host.Run(3);
 		Assert.Equal(2, SaveData.GetLoadLevel());
 		Assert.Contains(Host.Log, l => l.Contains("level2"));
+	}
+
+	[Theory]
+	[InlineData(5, "Page 1")]
+	[InlineData(25, "Page 5")]
+	public void LevelSelectOpensOnThePageHoldingTheCurrentLevel(int level, string page)
+	{
+		Play.Start("boot");
+		Host.Step();
+		SaveData.SetCurrentProfile(1);
+		SaveData.SetCurrentLevel(level);
+		Play.ClickOn("main0");
+		Play.ClickOn("profile0");
+		Assert.True(Play.Drew(page));
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
 	}
 
 	[Fact]

@@ -261,12 +261,12 @@ public class RoomTests
 		Host.RunFor(1);
 		Play.Near(pendulumAt, pendulum.position);
 
-		// The billboard turns to the camera after it moves.
+		// The billboard turns its front face (forward pointing away) to the camera after it moves.
 		Transform board = yard.Find("Billboard"), cam = Camera.main.transform;
-		Play.Near((cam.position - board.position).normalized, board.forward);
+		Play.Near((board.position - cam.position).normalized, board.forward);
 		cam.position = board.position + new Vector3(5, 3, 3);
 		Host.Step();
-		Play.Near(new Vector3(5, 3, 3).normalized, board.forward);
+		Play.Near(-new Vector3(5, 3, 3).normalized, board.forward);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ public partial class billboard : MonoBehaviour {
 
 	void Update ()     
     {
-		// LookAt points forward at the camera; passing camera up keeps roll matched.
-		this.transform.LookAt( m_Camera.transform.position, m_Camera.transform.up);
+		// LookAt points forward away from the camera, so the front face is seen; passing camera up keeps roll matched.
+		this.transform.LookAt( 2 * transform.position - m_Camera.transform.position, m_Camera.transform.up);
 	}
 }

@@ -7,7 +7,7 @@ public class FrobotAnimation : MonoBehaviour {
 	public void Start () {
 	animation.wrapMode = WrapMode.Loop;
 	animation["idle"].layer = -1;
-	animation["move"].layer = -2;
+	animation["move"].layer = -1;
 	animation.SyncLayer(-1);
 	
 			// We are in full control here - don't let any other animations play when we start

@@ -40,8 +40,11 @@ using UnityEngine;
 			// Apply gravity
 			if (isControllable) {	
 				
-		        // Accumulates every frame without a ground reset, so fall speed keeps growing.
-		        verticalSpeed -= gravity * Time.deltaTime;
+		        // Reset on the ground, so fall speed only grows while airborne.
+		        if (IsGrounded ())
+		        	verticalSpeed = 0.0f;
+		        else
+		        	verticalSpeed -= gravity * Time.deltaTime;
 		    }
 		}
 
@@ -118,11 +121,11 @@ using UnityEngine;
         ApplyGravity ();
 
 CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
-// Move takes a per-call displacement, not a velocity; these values are not scaled by deltaTime
-// here, so distance per second depends on frame rate.
-collisionFlags  = controller.Move(moveDirection * moveSpeed + new Vector3 (0, verticalSpeed, 0) );
-        // moveDirection starts at zero, so this warns until input first sets a heading.
-        transform.rotation = Quaternion.LookRotation (moveDirection);
+// Move takes a per-call displacement, not a velocity, so the velocity is scaled by deltaTime here.
+collisionFlags  = controller.Move((moveDirection * moveSpeed + new Vector3 (0, verticalSpeed, 0)) * Time.deltaTime);
+        // moveDirection starts at zero, so the authored facing is kept until input first sets a heading.
+        if (moveDirection != Vector3.zero)
+            transform.rotation = Quaternion.LookRotation (moveDirection);
 		
 		}
 		

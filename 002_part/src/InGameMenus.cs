@@ -183,9 +183,9 @@ public class InGameMenus : MonoBehaviour
 		{			
 			if (introState == 0)
 			{
-				// The left side reduces to levelIntroFadeDelay, so the title fade begins once
-				// Time.time passes that delay (1 by default), not relative to the intro's end.
-				if (levelIntroTime - (levelIntroTime - levelIntroFadeDelay) < Time.time)
+				// The left side is the intro's start plus levelIntroFadeDelay, so the title fade
+				// begins that delay (1 by default) into the intro.
+				if (levelIntroTime - (levelIntroLength - levelIntroFadeDelay) < Time.time)
 				{
 					// Fade is per frame, not per second: at 0.005 per frame the title reaches full
 					// alpha after 200 frames, so its speed depends on frame rate.
@@ -222,10 +222,10 @@ public class InGameMenus : MonoBehaviour
 			{
 				moveControl.HideCursor(false);
 				
-				// A tutorial queued before the first frame is started only now, with the arguments
-				// stored by StartTutorial; it takes over control handling instead of
-				// toggleControl.
-				if (isTutorial)
+				// A tutorial or random dialog queued before the first frame is started only now,
+				// with the arguments stored by StartTutorial; it takes over control handling
+				// instead of toggleControl.
+				if (shouldDisplayTutorial)
 					StartTutorial(isTutorial, tutorialNum, curImage, isIcon, iconNum, iconPos, forcePosition);
 				else
 					moveControl.toggleControl(true);
@@ -301,6 +301,7 @@ public class InGameMenus : MonoBehaviour
 			iconPos = nIconPos;
 			
 			forcePosition = bForcePosition;
+			shouldDisplayTutorial = true;
 			
 			return;	//we want to do this later, since it wouldn't work
 		}
@@ -332,8 +333,8 @@ public class InGameMenus : MonoBehaviour
 		//determine where the tutorial will start at
 		if (forcePosition)
 			isTop = forceTopPosition;
-		else if (moveControl.isInBottom())
-			isTop = true;
+		else
+			isTop = moveControl.isInBottom();
 		
 		if (isTop)
 		{
@@ -388,8 +389,8 @@ public class InGameMenus : MonoBehaviour
 		//determine where the tutorial will start at
 		if (forcePosition)
 			isTop = forceTopPosition;
-		else if (moveControl.isInBottom())
-			isTop = true;
+		else
+			isTop = moveControl.isInBottom();
 		
 		if (isTop)
 		{
@@ -428,8 +429,8 @@ public class InGameMenus : MonoBehaviour
 		//determine where the tutorial will start at
 		if (forcePosition)
 			isTop = forceTopPosition;
-		else if (moveControl.isInBottom())
-			isTop = true;
+		else
+			isTop = moveControl.isInBottom();
 		
 		if (isTop)
 		{

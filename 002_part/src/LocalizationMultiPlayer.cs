@@ -42,7 +42,7 @@ public class LocalizationMultiPlayer : MonoBehaviour
 		
 		
 		top_left = new Rect( Screen.width- frobotIcon[2].width-32, 16, frobotIcon[2].width,
-				frobotIcon[0].height);
+				frobotIcon[2].height);
 		life_left = new Rect(top_left.x+top_left.width,
 				top_left.y+32, 32, 24);
 		icons_left = new Rect(top_left.x, top_left.y+top_left.height, 64,64);

@@ -43,12 +43,12 @@ public class LogosMenu : MonoBehaviour
 	{
 		switch (menuState)
 		{
-			// In either state the timeout or a click loads the main menu, so the second logo is
-			// never reached from state 1.
+			// The first logo's timeout shows the second logo; a click in either state, or the
+			// second logo's timeout, loads the main menu.
 			case 1:
 				if (waitTime < Time.time)
 				{
-					Application.LoadLevel("MainMenu");
+					EnterState(2);
 				}
 				else if (UnityEngine.Input.GetMouseButtonDown(0))
 				{

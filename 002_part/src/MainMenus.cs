@@ -126,7 +126,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 					// The picker opens on the page holding the current level, with five levels per
 					// page, so level 7 opens page 1. The page must stay within 0 to 4, because it
 					// also selects text[3 + page] and the comText and LevelTimes ranges.
-					this.curLevelSelectPage = (SaveData.GetCurrentLevel() / 5);
+					this.curLevelSelectPage = ((SaveData.GetCurrentLevel() - 1) / 5);
 				}
 				this.curBackground = this.backgroundList[2];
 				this.offsetX = (UnityEngine.Screen.width / 2) - (this.curBackground.width / 2);

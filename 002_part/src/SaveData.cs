@@ -165,13 +165,13 @@ public class SaveData : MonoBehaviour
 		// SetLevelUnlocked only writes for the current profile, so each profile is selected in
 		// turn and then 0 is restored.
 		currentProfile = 1;
-		SetLevelUnlocked(1);
+		SetLevelUnlocked(0);
 		
 		currentProfile = 2;
-		SetLevelUnlocked(1);
+		SetLevelUnlocked(0);
 		
 		currentProfile = 3;
-		SetLevelUnlocked(1);
+		SetLevelUnlocked(0);
 		
 		currentProfile = 0;
 	}
@@ -284,17 +284,16 @@ public class SaveData : MonoBehaviour
 	{
 		if (currentProfile == 1)
 		{
-			// The bit set comes from curLoadedLevel+1, not from levelNum. Level 0 loaded sets bit
-			// 1 (value 2).
-			intSaveData[82] = intSaveData[82] | (1 << (curLoadedLevel+1)); 
+			// Unlocks the level after levelNum: level 0 sets bit 1 (value 2).
+			intSaveData[82] = intSaveData[82] | (1 << (levelNum+1)); 
 		}
 		else if (currentProfile == 2)
 		{
-			intSaveData[83] = intSaveData[83] | (1 << (curLoadedLevel+1)); 
+			intSaveData[83] = intSaveData[83] | (1 << (levelNum+1)); 
 		}
 		else if (currentProfile == 3)
 		{
-			intSaveData[84] = intSaveData[84] | (1 << (curLoadedLevel+1)); 
+			intSaveData[84] = intSaveData[84] | (1 << (levelNum+1)); 
 		}
 	}
 	
