@@ -273,6 +273,26 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void Room1sBlastSheetAnimatesAgainWhenThePlayerComesBackIntoTheRoom()
+	{
+		Level(1);
+		Renderer blast = GameObject.Find("EnemyBlast").renderer;
+		// In Room1, out of it until the room sleeps, and back in.
+		Player.transform.position = new Vector3(-4, 0, 10);
+		Host.RunFor(0.5f);
+		Player.transform.position = new Vector3(-4, 0, 4);
+		Host.RunFor(0.8f);
+		Assert.False(blast.enabled);
+		Player.transform.position = new Vector3(-4, 0, 10);
+		Host.Run(2);
+		Assert.True(blast.enabled);
+		Vector2 frame = blast.material.GetTextureOffset("_MainTex");
+		Host.RunFor(0.1f);
+		Assert.NotEqual(frame, blast.material.GetTextureOffset("_MainTex"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void GuiTestShowsItsLoadingTextureOnAClickThenGoesOnAfterLevel3ToTheEndMenu()
 	{
 		Level(3, 1, () => Host.Build(() =>

@@ -97,7 +97,7 @@ public class RoomTests
 		Host.Step();
 		Assert.True(guard.enabled && guardLook.enabled);
 		Assert.True(funk.animation.isPlaying && funk.effects[0].emit);
-		Host.RunFor(0.6f);
+		Host.RunFor(0.8f);
 		Assert.True(lift.position.y > liftAt.y + 0.4f, "lift at " + lift.position);
 		Play.Near(pacerAt + new Vector3(0, 0, 1), pacer.position);
 		Host.RunFor(1);
@@ -280,10 +280,10 @@ public class RoomTests
 		Put(k + new Vector3(-8, 0, -6));
 		Host.RunFor(0.6f);
 		Play.Near(bridgeAt + new Vector3(0, 2, 0), bridge.position);
-		// Leaving turns the pad round: the next step sends the bridge back.
+		// Leaving turns the pad round: the next step sends the bridge back, in duration2 (0.7 s, 63 steps a frame each).
 		Put(k + new Vector3(-6, 0, -3));
 		Put(k + new Vector3(-8, 0, -6));
-		Host.RunFor(0.6f);
+		Host.RunFor(1.1f);
 		Play.Near(bridgeAt, bridge.position);
 
 		Put(k + new Vector3(-4, 0, -6));
@@ -303,8 +303,9 @@ public class RoomTests
 		Host.RunFor(0.5f);
 		Assert.Equal(turned, arm.rotation);
 
+		// The Depot's crate is Carryable, so it counts; an untagged one would not.
 		Vector3 gateAt = gate.position;
-		GameObject.Find("Crate").transform.position = k + new Vector3(0, 2, -12);
+		GameObject.Find("DepotCrate").transform.position = k + new Vector3(0, 2, -12);
 		Host.RunFor(0.5f);
 		Transform generatorAt = Find("Generator");
 		Assert.NotNull(generatorAt.Find("Light(Clone)"));
@@ -312,6 +313,141 @@ public class RoomTests
 		Host.RunFor(1.1f);
 		Play.Near(gateAt + new Vector3(2, 0, 0), gate.position);
 		Assert.Null(generatorAt.Find("Light(Clone)"));
+	}
+
+	[Fact]
+	public void PacersTakeTheirWholeDurationPerLegAndTheHallsLiftKeepsItsSpeedWhenThePlayerStepsBackIn()
+	{
+		Level();
+		Transform hall = Find("Hall"), lift = hall.Find("Lift"), pacer = hall.Find("Pacer"), pendulum = Find("Yard/Pendulum");
+		Vector3 pacerAt = pacer.position, pendulumAt = pendulum.position;
+		// A 0.5 s pace steps 45 times, a frame each: after 0.4 s it is about half way.
+		Put(new Vector3(16, 0, 13));
+		Host.RunFor(0.4f);
+		Assert.InRange(pacer.position.z - pacerAt.z, 0.3f, 0.8f);
+		// Out of the Hall and straight back in: the lift goes on at one leg (2 units) a second.
+		Put(new Vector3(16, 0, 9.5f));
+		Put(new Vector3(16, 0, 13));
+		float y = lift.position.y;
+		Host.Run(12);
+		Assert.InRange(lift.position.y - y, 0.3f, 0.5f);
+
+		// The Yard's pendulum, swung by a crate on its generator, paces the same way.
+		GameObject.Find("Crate").transform.position = Find("Yard/PaceGenerator").position + new Vector3(0, 1.5f, 0);
+		for (int i = 0; i < 60 && pendulum.position == pendulumAt; i++) Host.Step();
+		Host.RunFor(0.4f);
+		Assert.InRange(pendulum.position.x - pendulumAt.x, 0.3f, 0.8f);
+	}
+
+	[Fact]
+	public void WorksPartsTakeNoOrdersFromNonAgentsAndASecondAgentOnAPadDoesNotFightTheMove()
+	{
+		Level();
+		Vector3 k = new Vector3(-20, 0, 36);
+		Transform bridge = Find("Bridge"), gate = Find("Gate"), generator = Find("Generator"), crate = GameObject.Find("Crate").transform;
+		Vector3 bridgeAt = bridge.position, gateAt = gate.position;
+		// The Depot's (Carryable) crate lands on the pad while the bridge is lifting: its move takes over from
+		// there, a step a frame (32 for 0.35 s), alone.
+		Put(k + new Vector3(-8, 0, -6));
+		Host.Run(8);
+		GameObject.Find("DepotCrate").transform.position = k + new Vector3(-8, 0.6f, -5.5f);
+		Host.Run(20);
+		Assert.InRange(bridge.position.y - bridgeAt.y, 1.2f, 1.8f);
+		Host.Run(20);
+		Play.Near(bridgeAt + new Vector3(0, 2, 0), bridge.position);
+
+		// An untagged crate, a non-agent, landing on the generator and taken off again does nothing ...
+		crate.position = generator.position + new Vector3(0, 1.5f, 0);
+		Host.RunFor(0.8f);
+		Assert.Null(generator.Find("Light(Clone)"));
+		Assert.Equal(gateAt, gate.position);
+		crate.position = k + new Vector3(3, 0.5f, -8);
+		Host.RunFor(0.3f);
+		// ... and the player bumping into it still slides the gate.
+		Put(generator.position + new Vector3(0, -0.5f, -0.9f));
+		Put(k + new Vector3(0, 0, -9));
+		Host.RunFor(1.2f);
+		Play.Near(gateAt + new Vector3(2, 0, 0), gate.position);
+	}
+
+	[Fact]
+	public void SwitchDoorsWithCameraMovesAlwaysHandControlBack()
+	{
+		// A puzzle door held open by the key on its second switch: stepping on and off the first switch again.
+		Level();
+		FrobotMoveController player = frobot.GetComponent<FrobotMoveController>();
+		Transform key = Find("KeyObject");
+		doorPuzzle[] puzzle = Find("PuzzleRoom").GetComponentsInChildren<doorPuzzle>();
+		foreach (doorPuzzle s in puzzle) s.moveToActivation = true;
+		Transform left = Find("PuzzleRoom/DoorObj/TrigObjPos");
+		Vector3 leftAt = left.position, hallway = new Vector3(17, 0, 19);
+		Put(puzzle[0].transform.position);
+		Put(hallway);
+		key.position = puzzle[1].transform.position + new Vector3(0, 0.3f, 0);
+		Host.RunFor(4);
+		Assert.True(left.position.x < leftAt.x - 1.5f, "door at " + left.position);
+		Assert.True(player.detectControllable());
+		Put(puzzle[0].transform.position);
+		Put(hallway);
+		Host.RunFor(4);
+		Assert.True(player.detectControllable());
+		Assert.True(left.position.x < leftAt.x - 1.5f, "door at " + left.position);
+
+		// A plain door of one switch: the player opens it, drops the key beside him on the switch and walks off.
+		Level();
+		player = frobot.GetComponent<FrobotMoveController>();
+		doorScript[] plain = Find("SwitchRoom").GetComponentsInChildren<doorScript>();
+		foreach (doorScript s in plain) { s.requisiteTriggers = 1; s.moveToActivation = true; }
+		left = Find("SwitchRoom/DoorObj/TrigObjPos");
+		leftAt = left.position;
+		Put(plain[0].transform.position);
+		Host.RunFor(6);
+		Assert.True(player.detectControllable());
+		Find("KeyObject").position = plain[0].transform.position + new Vector3(0.2f, 0.3f, 0);
+		Host.RunFor(0.3f);
+		Put(hallway);
+		Host.RunFor(6);
+		Assert.True(player.detectControllable());
+		Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
+
+		// A puzzle switch with a remote light and only its positive door half: the camera goes there and back.
+		Level();
+		player = frobot.GetComponent<FrobotMoveController>();
+		doorPuzzle first = Find("PuzzleRoom").GetComponentsInChildren<doorPuzzle>()[0];
+		first.moveToActivation = true;
+		first.remoteLightPrefab = first.generatorLightPrefab;
+		first.lightPostL = Find("PuzzleRoom/DoorObj").gameObject;
+		first.trigObjNegative = null;
+		Vector3 camAt = Camera.main.transform.position;
+		Put(first.transform.position);
+		Host.RunFor(2);
+		Assert.NotNull(Find("PuzzleRoom/DoorObj").Find("Light(Clone)"));
+		Host.RunFor(1.5f);
+		Assert.True(player.detectControllable());
+		Play.Near(camAt, Camera.main.transform.position);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("[error]"));
+	}
+
+	[Fact]
+	public void ASelfClosingPuzzleSwitchOpensItsDoorAgainOnTheNextPress()
+	{
+		Level();
+		// The first puzzle switch set as a self-closing one: alone it opens the door, which closes a second later.
+		doorPuzzle first = Find("PuzzleRoom").GetComponentsInChildren<doorPuzzle>()[0];
+		first.requisiteTriggers = 1;
+		first.toggleDeactivate = true;
+		first.waitTime2 = 1;
+		Transform left = Find("PuzzleRoom/DoorObj/TrigObjPos");
+		Vector3 leftAt = left.position;
+		for (int press = 0; press < 2; press++)
+		{
+			Put(first.transform.position);
+			Host.RunFor(0.8f);
+			Play.Near(leftAt - new Vector3(2, 0, 0), left.position);
+			Host.RunFor(1);
+			Play.Near(leftAt, left.position);
+			Put(new Vector3(17, 0, 19));
+		}
 	}
 
 	[Fact]

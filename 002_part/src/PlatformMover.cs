@@ -44,6 +44,7 @@ public class PlatformMover : MonoBehaviour
 	
 	// turns on and off programmable platforms
 	public void TurnOn(){
+		CancelInvoke("MovePlatform");
 		Invoke("MovePlatform", Time.deltaTime);
 	}
 	
@@ -73,8 +74,7 @@ public class PlatformMover : MonoBehaviour
 				this.moveScript.ResetTime();
 			}
 			
-			// Calling TurnOn while the platform is already running starts a second chain, doubling
-			// the speed.
+			// TurnOn cancels this pending step before it starts its own, so only one chain runs.
 			Invoke("MovePlatform", Time.deltaTime);
 		}
 		return false;

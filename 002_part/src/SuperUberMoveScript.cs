@@ -41,7 +41,8 @@ public class SuperUberMoveScript {
 		moveTrans.eulerAngles = Vector3.Lerp(start, end, curTime);
 		
 		curTime += Time.deltaTime * speed;
-		if ( moveTrans.eulerAngles == end )
+		// Compared as rotations, since eulerAngles reads back normalized to 0..360.
+		if ( moveTrans.rotation == Quaternion.Euler(end) )
 			return true;
 		else
 			return false;

@@ -125,10 +125,10 @@ public class doorPuzzle : MonoBehaviour {
 			return;
 
 		// A switch leaves only when the full count was reached; otherwise only this switch's own
-		// toggle is undone.
+		// toggle is undone, if a Deactivate has not already undone it.
 		if (triggerCount == requisiteTriggers)
 			StartCoroutine (Deactivate ());
-		else
+		else if (toggleSwitch > 0)
 			toggleSwitch --;
 }
 
@@ -221,11 +221,10 @@ public class doorPuzzle : MonoBehaviour {
 				
 				if (moveToActivation == true) {
 					
-					controller.toggleControl(false);
-					
 					// Only the switch holding a single toggle closes the door; any other switch
 					// just decrements.
 					if (toggleSwitch == 1) { //will it need to continue to close?
+						controller.toggleControl(false);
 						doorCount.decrement();
 						yield return new WaitForSeconds(waitTime2);
 					
@@ -249,6 +248,8 @@ public class doorPuzzle : MonoBehaviour {
 						yield return new WaitForSeconds(waitTime3);
 						controller.toggleControl(true);
 					}
+					else if (toggleSwitch > 0)
+						toggleSwitch --;
 				}
 				
 				else {	
@@ -356,8 +357,8 @@ public class doorPuzzle : MonoBehaviour {
 			
 			if (moveToActivation == true) {	
 				controller.toggleControl(false);
-				// Uses only the negative door as the focus and reads it without a null check.
-				cameraLoc = trigObjNegative.transform.position + cameraPos;
+				// Focuses on the negative door, or on the positive one when only that is assigned.
+				cameraLoc = (trigObjNegative != null ? trigObjNegative : trigObjPositive).transform.position + cameraPos;
 				cameraAngle = targetCam.transform.eulerAngles + cameraRot;
 				cameraOrigin = targetCam.transform.position;
 				cameraOriginAngle = targetCam.transform.eulerAngles;
@@ -384,7 +385,7 @@ public class doorPuzzle : MonoBehaviour {
 
 			if (moveToActivation == true) {	
 				controller.toggleControl(false);
-				cameraLoc = trigObjNegative.transform.position + cameraPos;
+				cameraLoc = (trigObjNegative != null ? trigObjNegative : trigObjPositive).transform.position + cameraPos;
 				cameraAngle = targetCam.transform.eulerAngles + cameraRot;
 				cameraOrigin = targetCam.transform.position;
 				cameraOriginAngle = targetCam.transform.eulerAngles;				

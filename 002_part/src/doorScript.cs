@@ -209,11 +209,11 @@ using Boo.Lang;
 		{
 			if (moveToActivation == true)
 			{
-				controller.toggleControl(false);
 				// toggleSwitch 1 means this is the last activation still holding the door, so only
 				// that one closes it; a larger count is just decremented.
 				if (toggleSwitch == 1)
 				{
+					controller.toggleControl(false);
 					doorCount.decrement();
 					yield return new WaitForSeconds(waitTime2);
 					if (trigObjPositive != null && trigObjNegative != null) cameraLoc = (trigObjPositive.transform.position + trigObjNegative.transform.position) / 2 + cameraPos;
@@ -244,6 +244,11 @@ using Boo.Lang;
 					if (toggleSwitch < 0) toggleSwitch = 0;
 					yield return new WaitForSeconds(waitTime3+1);
 					controller.toggleControl(true);
+				}
+				else
+				{
+					toggleSwitch-=1;
+					if (toggleSwitch < 0) toggleSwitch = 0;
 				}
 			}
 			else

@@ -38,6 +38,8 @@ public class frobotExplode : MonoBehaviour
             turnedOn = true;
              	    // set renderer same as turnedOn
 		    meshRender.enabled = true;								
+		    // If TurnOff cancelled the loop, start it again.
+		    if (!IsInvoking("UpdateRocketExplosion")) StartRocketExplosion(transform.position, transform.rotation, transform.forward);
         }
 	}
 	
@@ -94,7 +96,8 @@ public class frobotExplode : MonoBehaviour
 			Vector2 uvTextureOffset = new Vector2(u * uvAnimationSize.x, 1.0f - uvAnimationSize.y - v * uvAnimationSize.y);		
 			renderer.material.SetTextureOffset ("_MainTex", uvTextureOffset);
 			renderer.material.SetTextureScale  ("_MainTex", uvAnimationSize);
-			Invoke("UpdateRocketExplosion", 0.025f);
+			Invoke("UpdateRocketExplosion", frameDelay);
+			curFrame++;
 		}
 		else
 		{
@@ -102,10 +105,8 @@ public class frobotExplode : MonoBehaviour
 			transform.rotation = startRot;
 			NextFrame = 0;
 			curFrame = 0;
-			// Restarting at the last frame makes the explosion loop forever; curFrame++ below then
-			// runs after the reset.
+			// Restarting at the last frame makes the explosion loop forever, from frame 0.
 			StartRocketExplosion(transform.position, transform.rotation, transform.forward);
 		}	
-		curFrame++;
 	}	
 }

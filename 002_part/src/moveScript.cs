@@ -39,9 +39,10 @@ public class moveScript : MonoBehaviour {
 		// angles 0-44 and 316-359 pass.
 		if(a < breakAngle || a > 360 - breakAngle){
 			// Moves from the current position, so a move interrupted midway still ends exactly at
-			// the target.
+			// the target; the interrupted move is stopped first.
+			StopAllCoroutines();
 			if(goingTo == going)StartCoroutine(moveObject(obj,obj.transform.position, endLoc, duration1));
-			else StartCoroutine(moveObject(obj,obj.transform.position, startLoc, duration1));
+			else StartCoroutine(moveObject(obj,obj.transform.position, startLoc, duration2));
 		}
 	}
 

@@ -37,10 +37,11 @@ public class moveScriptGenerator : MonoBehaviour {
 		bool going = true;
 		float z = 0f;
 		z = Mathf.Abs(obj.transform.eulerAngles.z);
-		if(collision.Equals(nonAgent1) || collision.Equals(nonAgent2) || collision.Equals(nonAgent3) || collision.Equals(nonAgent4)){ yield break; }
-		// isActive blocks new triggers while a move is in progress; it is cleared when moveObject
-		// finishes.
-		if(!isActive && (z < breakAngle || z > 360 - breakAngle)){
+		if(collision.gameObject.tag == nonAgent1 || collision.gameObject.tag == nonAgent2 || collision.gameObject.tag == nonAgent3 || collision.gameObject.tag == nonAgent4){ yield break; }
+		// isActive blocks new triggers while a move is in progress, opening until the exit logic has
+		// set isActive; both are cleared when moveObject finishes.
+		if(!isActive && !opening && (z < breakAngle || z > 360 - breakAngle)){
+			opening = true;
 			turnLightsOn();
 			if(goingTo == going)StartCoroutine(moveObject(obj,obj.transform.position, endLoc, duration1));
 			else StartCoroutine(moveObject(obj,obj.transform.position, startLoc, duration1));
@@ -53,7 +54,7 @@ public class moveScriptGenerator : MonoBehaviour {
 
 	void OnCollisionExit(Collision collision){
 		bool going = true;
-		if(collision.Equals(nonAgent1) || collision.Equals(nonAgent2) || collision.Equals(nonAgent3) || collision.Equals(nonAgent4)){ return; }
+		if(collision.gameObject.tag == nonAgent1 || collision.gameObject.tag == nonAgent2 || collision.gameObject.tag == nonAgent3 || collision.gameObject.tag == nonAgent4){ return; }
 		if(!isActive){
 			// Setting isActive here as well prevents a second direction flip until the move ends.
 			isActive = true;
@@ -91,6 +92,7 @@ public class moveScriptGenerator : MonoBehaviour {
 		// point.
 		turnLightsOff();
 		isActive = false;
+		opening = false;
 	}
 	
 	public IEnumerator rotateObject (GameObject obj, Vector3 Rot1, Vector3 Rot2, float tDuration) {

@@ -48,11 +48,11 @@ public class paceScript : MonoBehaviour {
 
 	public IEnumerator moveObject (GameObject obj, Vector3 Pos1, Vector3 Pos2, float tDuration)
 	{
-		tSteps = Mathf.Ceil(tDuration * 90);
-		tStepDuration = (tDuration / tSteps);
-		tStepSize = (1 / tSteps);
+		float tSteps = Mathf.Ceil(tDuration * 90);
+		float tStepDuration = (tDuration / tSteps);
+		float tStepSize = (1 / tSteps);
 		
-		for(index = 0; index < tSteps; index++) {
+		for(int index = 0; index < tSteps; index++) {
 			tLerpVal = (index * tStepSize);
 			obj.transform.position = Vector3.Lerp(Pos1, Pos2, tLerpVal);
 			yield return new WaitForSeconds(tStepDuration);
@@ -62,11 +62,11 @@ public class paceScript : MonoBehaviour {
 	}
 
 	public IEnumerator rotateObject (GameObject obj, Vector3 Rot1, Vector3 Rot2, float tDuration) {
-		tSteps = Mathf.Ceil(tDuration * 90);
-		tStepDuration = (tDuration / tSteps);
-		tStepSize = (1 / tSteps);
+		float tSteps = Mathf.Ceil(tDuration * 90);
+		float tStepDuration = (tDuration / tSteps);
+		float tStepSize = (1 / tSteps);
 		
-		for(index = 0; index < tSteps; index++) {
+		for(int index = 0; index < tSteps; index++) {
 			tLerpVal = (index * tStepSize);
 			obj.transform.eulerAngles = Vector3.Lerp(Rot1, Rot2, tLerpVal);
 			yield return new WaitForSeconds(tStepDuration);

@@ -205,10 +205,10 @@ public class paceScriptGenerator : MonoBehaviour {
 		{
 				// Steps at roughly 90 per second: a 0.7 s move gives ceil(63) = 63 steps of about
 				// 0.011 s each.
-				tSteps = Mathf.Ceil((tDuration * 90));
-				tStepDuration = (tDuration / tSteps);
-				tStepSize = (1 / tSteps);
-				index = 0;
+				float tSteps = Mathf.Ceil((tDuration * 90));
+				float tStepDuration = (tDuration / tSteps);
+				float tStepSize = (1 / tSteps);
+				int index = 0;
 				// The loop stops one step short of 1, so the final assignment after it is what
 				// lands exactly on Pos2.
 				while ((index < tSteps))
@@ -218,8 +218,8 @@ public class paceScriptGenerator : MonoBehaviour {
 						yield return new WaitForSeconds(tStepDuration);
 						index = (index + 1);
 				}
-				// tSteps, index and the step fields are shared members, so two of these coroutines
-				// running at once overwrite each other's counters.
+				// tSteps, index and the step sizes are locals, so coroutines running at once keep
+				// their own counters.
 				obj.transform.position = Pos2;
 		}
 
@@ -227,10 +227,10 @@ public class paceScriptGenerator : MonoBehaviour {
 		{
 				// Euler angles are interpolated component by component, so a turn across 0/360
 				// goes the long way round.
-				tSteps = Mathf.Ceil((tDuration * 90));
-				tStepDuration = (tDuration / tSteps);
-				tStepSize = (1 / tSteps);
-				index = 0;
+				float tSteps = Mathf.Ceil((tDuration * 90));
+				float tStepDuration = (tDuration / tSteps);
+				float tStepSize = (1 / tSteps);
+				int index = 0;
 				while ((index < tSteps))
 				{
 						tLerpVal = (index * tStepSize);

@@ -24,9 +24,8 @@ public class placeScript : MonoBehaviour {
 
 	public void OnTriggerEnter(Collider other)
 	{
-			// Starts from the world position but writes localPosition, so the two only agree when
-			// obj has no parent offset.
-			if (other.CompareTag("Player")) StartCoroutine(moveObject(obj.transform.position, destination1, duration1));
+			// Starts from the local position that the slide writes; a slide still running is stopped first.
+			if (other.CompareTag("Player")) { StopAllCoroutines(); StartCoroutine(moveObject(obj.transform.localPosition, destination1, duration1)); }
 	}
 
 	public IEnumerator moveObject(Vector3 Pos1, Vector3 Pos2, float duration1)
@@ -39,8 +38,6 @@ public class placeScript : MonoBehaviour {
 			while ((index < tSteps))
 			{
 				tLerpVal = (index * tStepSize);
-				// Re-entering the trigger starts another coroutine that shares these step fields
-				// with the first one.
 				obj.transform.localPosition = Vector3.Lerp(Pos1, Pos2, tLerpVal);
 				yield return new WaitForSeconds(tStepDuration);
 				index = (index + 1);
