@@ -5,15 +5,22 @@ using Xunit;
 /// <summary>Navigation in level2: the hunter room's probed node mesh and its A* path, the patrols' waypoints.</summary>
 public class NavigationTests
 {
-	[Fact]
-	public void NodeMeshProbesTheFloorAndAStarFindsTheShortestWayRoundAWall()
+	/// <summary>Loads level2 and, as the hunter does in Start, gives the HunterRoom's search its mesh's lists.</summary>
+	static AStar HunterRoomSearch(out NodeMesh mesh)
 	{
 		Play.Start("level2");
 		Transform room = GameObject.Find("HunterRoom").transform;
-		NodeMesh mesh = room.GetComponentInChildren<NodeMesh>();
-		// As the hunter does in Start: the search gets the mesh's lists.
+		mesh = room.GetComponentInChildren<NodeMesh>();
 		AStar aStar = room.GetComponentInChildren<AStar>();
 		aStar.Init(mesh.getNumNodes(), mesh.getNavNodeList(), mesh.getNumEdges(), mesh.getNavEdgeList());
+		return aStar;
+	}
+
+	[Fact]
+	public void NodeMeshProbesTheFloorAndAStarFindsTheShortestWayRoundAWall()
+	{
+		NodeMesh mesh;
+		AStar aStar = HunterRoomSearch(out mesh);
 		// Grid points 1 apart at x -5..5, z 90.5..101.5; left out: the rows at the doors' walls (z 90.5, 101.5), the
 		// points by the wall at z 94 (x -5..-1, z 93.5 and 94.5) and those in the door camera trigger (x -2..2, z 91.5).
 		Assert.Equal(132 - 11 - 11 - 10 - 5, mesh.getNumNodes());
@@ -36,11 +43,8 @@ public class NavigationTests
 	[Fact]
 	public void CoverSearchWithTheThreatOffDiagonallyTellsAHiddenStartFromOnePeekingPastTheWallsEnd()
 	{
-		Play.Start("level2");
-		Transform room = GameObject.Find("HunterRoom").transform;
-		NodeMesh mesh = room.GetComponentInChildren<NodeMesh>();
-		AStar aStar = room.GetComponentInChildren<AStar>();
-		aStar.Init(mesh.getNumNodes(), mesh.getNavNodeList(), mesh.getNumEdges(), mesh.getNavEdgeList());
+		NodeMesh mesh;
+		AStar aStar = HunterRoomSearch(out mesh);
 		// The threat 4 east and 4 north of the start (45 degrees): deep behind the wall (z 94, x -6..-1) the start is
 		// hidden, and the answer is its start node twice.
 		int[] hidden = aStar.findCoverPath(new Vector3(-4, 0.5f, 92.5f), new Vector3(0, 0.5f, 96.5f));

@@ -262,7 +262,7 @@ public class doorPuzzle : MonoBehaviour {
 						toggleSwitch --;
 						StartCoroutine (turnLightsOff());
 					}
-					else {
+					else if (toggleSwitch > 0) {
 						print ("toggleDown1");
 						toggleSwitch--;
 					}

@@ -44,7 +44,7 @@ public class moveScriptGenerator : MonoBehaviour {
 			opening = true;
 			turnLightsOn();
 			if(goingTo == going)StartCoroutine(moveObject(obj,obj.transform.position, endLoc, duration1));
-			else StartCoroutine(moveObject(obj,obj.transform.position, startLoc, duration1));
+			else StartCoroutine(moveObject(obj,obj.transform.position, startLoc, duration2));
 			// After activationTime the exit logic runs itself, so the direction flips even if the
 			// collider never leaves.
 			yield return new WaitForSeconds(activationTime);

@@ -24,7 +24,8 @@ public class paceScript : MonoBehaviour {
 
 	public void TurnOn(){
 		// Calls pace every duration2 seconds after pauseTime; duration1 should not exceed
-		// duration2 or moves overlap.
+		// duration2 or moves overlap. A chain already running is dropped first, so only one paces.
+		CancelInvoke ("pace");
 		InvokeRepeating ("pace",pauseTime,duration2);
 	}
 	
