@@ -245,8 +245,6 @@ public class EnemyTests
 		NoErrors();
 	}
 
-	static int[] WanderPath(EnemyWander wanderer) { return (int[])typeof(EnemyWander).GetField("path", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wanderer); }
-
 	[Fact]
 	public void WandererTurnsInPlaceToANodeBehindItAndWalksEachPathToItsEnd()
 	{
@@ -259,7 +257,7 @@ public class EnemyTests
 		for (float t = 0; t < 5; t += 1 / 60f)
 		{
 			Host.Step();
-			int[] now = WanderPath(wanderer);
+			int[] now = Play.Field<int[]>(wanderer, "path");
 			if (now == path) continue;
 			// A path is given up only at its last node.
 			if (path != null)
@@ -319,8 +317,6 @@ public class EnemyTests
 		NoErrors();
 	}
 
-	static int HunterState(GameObject hunter) { return (int)typeof(EnemyAiHunter).GetField("state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(hunter.GetComponent<EnemyAiHunter>()); }
-
 	[Fact]
 	public void KilledHunterHidesAndStopsAlsoWhenItsRoomIsEnteredAgain()
 	{
@@ -355,7 +351,7 @@ public class EnemyTests
 		Host.RunFor(0.2f);
 		Player.SendMessage("Fire");
 		List<int> states = new List<int>();
-		for (float t = 0; t < 1; t += 1 / 60f) { Host.Step(); states.Add(HunterState(hunter)); }
+		for (float t = 0; t < 1; t += 1 / 60f) { Host.Step(); states.Add(Play.Field<int>(hunter.GetComponent<EnemyAiHunter>(), "state")); }
 		Assert.Contains(states, s => s == 3 || s == 4);
 		NoErrors();
 	}

@@ -45,5 +45,8 @@ static class Play
 
 	public static bool Drew(string textOrTexture) { return Host.Draws.Any(d => d.text == textOrTexture || d.texture == textOrTexture); }
 
+	/// <summary>Reads a script's private instance field, for tests that watch its inner state.</summary>
+	public static T Field<T>(object script, string name) { return (T)script.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script); }
+
 	public static int[] SaveInts() { return (int[])typeof(SaveData).GetField("intSaveData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -196,7 +195,7 @@ public class RoomTests
 		Play.Near(camAt + new Vector3(0, 0, 6), cam.transform.position);
 		Assert.Equal(6.7f, cam.orthographicSize);
 		Play.Near(botAt + new Vector3(0, 0, 4), frobot.transform.position);
-		Assert.Equal(frobot.transform.position, (Vector3)typeof(PlayerHealthController).GetField("respawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frobot.GetComponent<PlayerHealthController>()));
+		Assert.Equal(frobot.transform.position, Play.Field<Vector3>(frobot.GetComponent<PlayerHealthController>(), "respawnPoint"));
 		Assert.Equal(turretAt, turret.position);
 		Assert.False(game.isEnemyPaused());
 		Assert.True(player.detectControllable());
