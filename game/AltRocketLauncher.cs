@@ -122,8 +122,8 @@ public class AltRocketLauncher : MonoBehaviour
 		if(muzzle4Trans == null) print("muzzle4Trans");
 			
 		
-		var rocketSkip=0;
-		Transform myTrans = null;
+		var mountIndex=0;
+		Transform mount = null;
 		print("FireMultiShot");
 	
 		// Each free rocket takes the next mount in order, mount0 to mount4. At most five rockets
@@ -136,30 +136,30 @@ public class AltRocketLauncher : MonoBehaviour
 					print("FOUND ROCKET");
 					Physics.IgnoreCollision(rocketArray[curRocket].collider, parentCollider);
 				
-				if(rocketSkip==0){
+				if(mountIndex==0){
 					print("0");
-					myTrans=muzzleTransform;
+					mount=muzzleTransform;
 					}
-				else if(rocketSkip==1){
+				else if(mountIndex==1){
 					print("1");
-					myTrans=muzzle1Trans;}
-				else if(rocketSkip==2){
+					mount=muzzle1Trans;}
+				else if(mountIndex==2){
 					print("2");
-					myTrans=muzzle2Trans;
+					mount=muzzle2Trans;
 					}
-				else if(rocketSkip==3){
+				else if(mountIndex==3){
 				print("3");
-				myTrans=muzzle3Trans;
+				mount=muzzle3Trans;
 				}
-				else if(rocketSkip==4){
+				else if(mountIndex==4){
 				print("4");
-				myTrans=muzzle4Trans;
+				mount=muzzle4Trans;
 				}
-				rocketScript[curRocket].LaunchRocket(myTrans.TransformDirection(new Vector3(0, initialSpeed, 0)), myTrans.position);
+				rocketScript[curRocket].LaunchRocket(mount.TransformDirection(new Vector3(0, initialSpeed, 0)), mount.position);
 				rocketScript[curRocket].setResetCollider(parentCollider);
-				rocketSkip++;
-				print(rocketSkip);
-				if(rocketSkip>=5)break;
+				mountIndex++;
+				print(mountIndex);
+				if(mountIndex>=5)break;
 				}
 				
 			}
@@ -178,8 +178,7 @@ public class AltRocketLauncher : MonoBehaviour
 	
 	public void UnJamGun()
 	{
-		var tempBool = true;
-		if(ceaseFire == tempBool)
+		if(ceaseFire == true)
 			ceaseFire = false;	
 	}
 	
