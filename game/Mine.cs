@@ -35,7 +35,7 @@ public class Mine : MonoBehaviour {
 
 	private bool isMineHeld = false;
 	private bool isActive = false;
-	private Transform savedparent;
+	private Transform savedParent;
 	private bool readyToExplode = false;
 	private FrobotMoveController moveControllerScript;
 
@@ -83,7 +83,7 @@ public class Mine : MonoBehaviour {
 			grenadeWarning = GameObject.Find("grenadeWarning");
 		}
 		// Kill restores this parent after the mine has been used.
-		savedparent = transform.parent;
+		savedParent = transform.parent;
 	}
 
 	public void TurnOn() {
@@ -173,13 +173,13 @@ public class Mine : MonoBehaviour {
 	public void mineTimer() {
 		
 		// Seconds left before the blast.
-		var temp = timeToExplode - Time.time;
+		var timeLeft = timeToExplode - Time.time;
 
 		if(timeToExplode < Time.time){
 			Explode();
 			return;
 		}
-		else if (temp < blinkTime){
+		else if (timeLeft < blinkTime){
 			grenadePulse.particleEmitter.emit = false;
 			grenadeWarning.particleEmitter.emit = true;
 			audio.PlayOneShot(timerTickSound);
@@ -215,11 +215,11 @@ public class Mine : MonoBehaviour {
     public void Explode() {
 		if(!exploding){
 	    	// The position is taken before Kill moves the mine back to startPos.
-	    	var tempPos = transform.position;
+	    	var minePos = transform.position;
 	    	// Kill sets exploding first, so ApplyDamage from this mine's own blast returns at
 	    	// once.
 	    	Kill();
-	    	mineExpScript.StartMineExplosion(tempPos);
+	    	mineExpScript.StartMineExplosion(minePos);
 			audio.PlayOneShot(explosionSound);
 		}
 		return;
@@ -236,7 +236,7 @@ public class Mine : MonoBehaviour {
         transform.position = startPos;
         gameObject.rigidbody.isKinematic = false;
 		
-		transform.parent = savedparent;
+		transform.parent = savedParent;
 		rigidbody.useGravity = false;
 		rigidbody.velocity = Vector3.zero;
 
