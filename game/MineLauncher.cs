@@ -14,7 +14,7 @@ public class MineLauncher : MonoBehaviour {
 	/// <summary>
 	/// Negative so the first FireAlt passes the reload check.
 	/// </summary>
-	private float lastShot = 10 * -1;
+	private float lastShot = -10;
 
 	public void Start () {
 		
