@@ -20,13 +20,13 @@ public class PlayerWeaponController : MonoBehaviour {
 	/// "MultiPlayerFrobot0".."3", as MultiPlayerGame finds the players.
 	/// </summary>
 	public void Start () {
-		GameObject obj = GameObject.Find("InGameMenus");
-        if(obj != null){
-            weaponGui = (InGameMenus)obj.GetComponent(typeof(InGameMenus));
+		GameObject guiObject = GameObject.Find("InGameMenus");
+        if(guiObject != null){
+            weaponGui = (InGameMenus)guiObject.GetComponent(typeof(InGameMenus));
             if(weaponGui == null){Debug.LogError("weaponGui == null");}
         } else{            
-            obj = GameObject.Find("LocalizationMultiPlayer");
-            multiPlayerWeaponGui = (LocalizationMultiPlayer)obj.GetComponent("LocalizationMultiPlayer");  
+            guiObject = GameObject.Find("LocalizationMultiPlayer");
+            multiPlayerWeaponGui = (LocalizationMultiPlayer)guiObject.GetComponent("LocalizationMultiPlayer");  
             isMultiPlayer = true;          
             playerID = int.Parse(gameObject.name.Substring("MultiPlayerFrobot".Length));
             if(multiPlayerWeaponGui == null){Debug.LogError("multiPlayerWeaponGui == null");}            
