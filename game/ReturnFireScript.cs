@@ -17,9 +17,9 @@ PlayerHealthController health;
 /// </summary>
 public void Start () { 
 	this.player = GameObject.FindWithTag("Player");
-	GameObject gunObj = GameObject.FindWithTag("Gun") as GameObject;
-	GameObject guidedObj = GameObject.FindWithTag("Guided") as GameObject;
-	GameObject missileObj = GameObject.FindWithTag("MissileLauncher") as GameObject;
+	GameObject gunObj = GameObject.FindWithTag("Gun");
+	GameObject guidedObj = GameObject.FindWithTag("Guided");
+	GameObject missileObj = GameObject.FindWithTag("MissileLauncher");
 	
 	this.health = (PlayerHealthController) this.player.GetComponent(typeof (PlayerHealthController));
 	this.gun = (RocketLauncher) gunObj.GetComponent(typeof (RocketLauncher));
