@@ -57,12 +57,12 @@ public class Rocket : MonoBehaviour
 		// shots can steer toward the pointer.
 		if(transform.parent.gameObject.tag == "PrefabPlayer")
 		{
-			moveControllerScript = (FrobotMoveController) transform.parent.GetComponentInChildren(typeof(FrobotMoveController)) as FrobotMoveController;
+			moveControllerScript = (FrobotMoveController) transform.parent.GetComponentInChildren(typeof(FrobotMoveController));
 		
 			if(moveControllerScript == null && Debug.isDebugBuild) Debug.Log("moveControllerScript == null", this);
 		}
 		
-		meshRender = (MeshRenderer) GetComponentInChildren(typeof(MeshRenderer)) as MeshRenderer;
+		meshRender = (MeshRenderer) GetComponentInChildren(typeof(MeshRenderer));
 		
 		if (meshRender == null)
 		{

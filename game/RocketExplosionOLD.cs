@@ -24,7 +24,7 @@ public class RocketExplosionOLD : MonoBehaviour
 		startPos = transform.position;
 		startRot = transform.rotation;
 		
-		meshRender = (MeshRenderer) GetComponentInChildren(typeof(MeshRenderer)) as MeshRenderer;
+		meshRender = (MeshRenderer) GetComponentInChildren(typeof(MeshRenderer));
 		
 		if (meshRender == null)
 		{

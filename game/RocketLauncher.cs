@@ -36,7 +36,7 @@ public class RocketLauncher : MonoBehaviour
 				muzzleTransform = transform.parent.parent.Find("rotation/turret/mount0");
 		}
 		bulletAnimation = transform.parent.parent.gameObject.animation;
-		parentCollider = transform.parent.parent.collider as Collider;
+		parentCollider = transform.parent.parent.collider;
 		
 		rocketScript = new Rocket[rocketArray.Length];
 		
