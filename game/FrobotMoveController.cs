@@ -227,21 +227,21 @@ public	void  Awake (  ) {
 		
 		multiPlayerHealth = (MultiPlayerHealthController)this.gameObject.GetComponent(typeof(MultiPlayerHealthController));
 	
-		GameObject GameController = GameObject.Find("Game");
-		if (GameController != null) {
-			gameScript = (Game)GameController.GetComponent(typeof(Game));
+		GameObject foundObject = GameObject.Find("Game");
+		if (foundObject != null) {
+			gameScript = (Game)foundObject.GetComponent(typeof(Game));
 		}
-		GameController = GameObject.Find("brobot");
-		if (GameController != null) {
-			bossScript = (Brobot)GameController.GetComponent(typeof(Brobot));
+		foundObject = GameObject.Find("brobot");
+		if (foundObject != null) {
+			bossScript = (Brobot)foundObject.GetComponent(typeof(Brobot));
 		}
-		GameController = GameObject.Find("MeetGirl1");
-		if (GameController != null) {
-			meetGirl1Script = (MeetGirl1)GameController.GetComponent(typeof(MeetGirl1));
+		foundObject = GameObject.Find("MeetGirl1");
+		if (foundObject != null) {
+			meetGirl1Script = (MeetGirl1)foundObject.GetComponent(typeof(MeetGirl1));
 		}
-		GameController = GameObject.Find("InGameMenus");
-		if (GameController != null) {
-			Hud = (InGameMenus)GameController.GetComponent(typeof(InGameMenus));
+		foundObject = GameObject.Find("InGameMenus");
+		if (foundObject != null) {
+			Hud = (InGameMenus)foundObject.GetComponent(typeof(InGameMenus));
 		}
 
 	
@@ -408,9 +408,9 @@ public	void  PauseFrobot ( bool pause  ) {
 	/*
 	* @desc - sets bool value that will ALLOW & DISALLOW player character manipulation of MOTION
 	* @param - bool TURN CONTROLLER ON/OFF */
-public	void  toggleControl ( bool  @bool  ) {
+public	void  toggleControl ( bool  controllable  ) {
 			//here is the if else statement that turns on and off control
-			isControllable = @bool;
+			isControllable = controllable;
 	}
 	
 	/*
@@ -776,27 +776,27 @@ public	void  UpdateCursor (  ) {
 				cursorPosition.y = (Screen.height+64)*-1;
 				cursorPosition.z=0;
 				Vector3 crossHairPosition=crossHair.transform.position;
-				crossHairPosition.x= (float)(cursorPosition.x);
-				crossHairPosition.y=(float)(cursorPosition.y);
+				crossHairPosition.x= cursorPosition.x;
+				crossHairPosition.y=cursorPosition.y;
 				crossHair.transform.position=crossHairPosition;
 			} else {
 				Vector3 crossHairPosition=crossHair.transform.position;
 				// The mouse position is converted to 0..1 viewport coordinates and clamped to that
 				// range for the GUITexture.
 				if(UnityEngine.Input.mousePosition.x<=Screen.width && (UnityEngine.Input.mousePosition.x / Screen.width)>=0) {
-					crossHairPosition.x = (float)(UnityEngine.Input.mousePosition.x / Screen.width);
+					crossHairPosition.x = UnityEngine.Input.mousePosition.x / Screen.width;
 				} else if(UnityEngine.Input.mousePosition.x > Screen.width) {
-					crossHairPosition.x = (float) 1;
+					crossHairPosition.x = 1;
 				} else {
-					crossHairPosition.x = (float) 0;
+					crossHairPosition.x = 0;
 				}
 			
 				if(UnityEngine.Input.mousePosition.y <=Screen.height && (UnityEngine.Input.mousePosition.y / Screen.height)>=0) {
-					crossHairPosition.y = (float)(UnityEngine.Input.mousePosition.y / Screen.height);
+					crossHairPosition.y = UnityEngine.Input.mousePosition.y / Screen.height;
 				} else if(UnityEngine.Input.mousePosition.y > Screen.height) {
-					crossHairPosition.y = (float) 1;
+					crossHairPosition.y = 1;
 				} else {
-					crossHairPosition.y = (float) 0;
+					crossHairPosition.y = 0;
 				}
 				crossHair.transform.position=crossHairPosition;
 			
@@ -916,23 +916,23 @@ public	void  PickupItem (  ) {
 		// Only layers 10 and 11 are searched, and the nearest collider within lookRadius wins.
 		// Objects tagged Mine are skipped here because they go through PickupGrenade.
 		int layerMask = 1 << 10 | 1 << 11;
-		float tempDis=0;
+		float itemDistance=0;
 		// The starting distance of 100 acts as an upper bound. Since lookRadius is far smaller,
 		// every candidate found beats it.
-		float curDis=100;
-		Collider item=null;
+		float nearestDistance=100;
+		Collider nearestItem=null;
 		Collider[] itemsNear=Physics.OverlapSphere(mount0Node.position, lookRadius, layerMask);
-		foreach (Collider item2 in itemsNear) {
-			tempDis=Vector3.Distance(mount0Node.position, item2.transform.position);
-			if(tempDis<curDis && item2.gameObject.tag!="Mine") {
+		foreach (Collider candidate in itemsNear) {
+			itemDistance=Vector3.Distance(mount0Node.position, candidate.transform.position);
+			if(itemDistance<nearestDistance && candidate.gameObject.tag!="Mine") {
 				itemFound=true;
-				curDis=tempDis;
-				item=item2;
+				nearestDistance=itemDistance;
+				nearestItem=candidate;
 			}
 		}
 		if(itemFound) {
 			animation.Play("pickup");
-			pickedUpItem=item.transform;
+			pickedUpItem=nearestItem.transform;
 			pickedUpItem.GetComponent<Rigidbody>().useGravity=false;
 			pickedUpItem.GetComponent<Rigidbody>().isKinematic=true;
 			pickedUpItem.rotation=mount0Node.rotation;
@@ -1036,15 +1036,15 @@ public	void  Dash (  ) {
 			// With DashTimeLength 0.25 and dashSpeed 5, the ramp starts 0.0625 s in with a factor
 			// of 5/0.1875 × 0.1875 = 5, and reaches 0 when dashTime passes.
 			if(Time.time>dashTime-(DashTimeLength*0.75f)) {
-				float dis=((dashSpeed/(DashTimeLength*0.75f))*(dashTime-Time.time));
+				float dashFactor=((dashSpeed/(DashTimeLength*0.75f))*(dashTime-Time.time));
 				// Once the remaining time goes negative, the dash ends on a frame with no
 				// movement, and dashTime is pinned to now.
-				if(dis<0) {
+				if(dashFactor<0) {
 					isDashing=false;
 					movement=Vector3.zero;
 					dashTime=Time.time;
 				}else 
-					movement*=dis;
+					movement*=dashFactor;
 			} else {
 				movement*=dashSpeed;
 			}
@@ -1075,23 +1075,23 @@ public	void  StartExitLevel ( Vector3 moveToPos  ) {
 		}
 		// Live mines and projectiles are killed so nothing acts on the player during the forced
 		// move.
-		GameObject[] bullets=GameObject.FindGameObjectsWithTag("Mine");
-		GameObject[] rockets=GameObject.FindGameObjectsWithTag("Projectile");
-		Mine tempMine;
-		Rocket tempRocket;
+		GameObject[] mineObjects=GameObject.FindGameObjectsWithTag("Mine");
+		GameObject[] rocketObjects=GameObject.FindGameObjectsWithTag("Projectile");
+		Mine mine;
+		Rocket rocket;
 		
-		tempMine=null;
-		foreach(GameObject bullet in bullets) {
-			tempMine=(Mine)bullet.GetComponent(typeof(Mine));
-			if(tempMine!=null)
-				tempMine.Kill();
+		mine=null;
+		foreach(GameObject mineObject in mineObjects) {
+			mine=(Mine)mineObject.GetComponent(typeof(Mine));
+			if(mine!=null)
+				mine.Kill();
 		}
 		
-		tempRocket=null;
-		foreach(GameObject bullet in rockets) {
-			tempRocket=(Rocket)bullet.GetComponent(typeof(Rocket));
-			if(tempRocket!=null)
-				tempRocket.Kill();
+		rocket=null;
+		foreach(GameObject rocketObject in rocketObjects) {
+			rocket=(Rocket)rocketObject.GetComponent(typeof(Rocket));
+			if(rocket!=null)
+				rocket.Kill();
 		}
 		
 		DropCarried(true);
@@ -1181,23 +1181,23 @@ public	void  SetupFindGirl1 (  ) {
 		if(isFindGirl1 || health.IAmRespawning()) {
 			return;
 		}
-		GameObject[] bullets=GameObject.FindGameObjectsWithTag("Mine");
-		GameObject[] rockets=GameObject.FindGameObjectsWithTag("Projectile");
-		Mine tempMine;
-		Rocket tempRocket;
+		GameObject[] mineObjects=GameObject.FindGameObjectsWithTag("Mine");
+		GameObject[] rocketObjects=GameObject.FindGameObjectsWithTag("Projectile");
+		Mine mine;
+		Rocket rocket;
 		
-		tempMine=null;
-		foreach(GameObject bullet in bullets) {
-			tempMine=(Mine)bullet.GetComponent(typeof(Mine));
-			if(tempMine!=null)
-				tempMine.Kill();
+		mine=null;
+		foreach(GameObject mineObject in mineObjects) {
+			mine=(Mine)mineObject.GetComponent(typeof(Mine));
+			if(mine!=null)
+				mine.Kill();
 		}
 		
-		tempRocket=null;
-		foreach(GameObject bullet in rockets) {
-			tempRocket=(Rocket)bullet.GetComponent(typeof(Rocket));
-			if(tempRocket!=null)
-				tempRocket.Kill();
+		rocket=null;
+		foreach(GameObject rocketObject in rocketObjects) {
+			rocket=(Rocket)rocketObject.GetComponent(typeof(Rocket));
+			if(rocket!=null)
+				rocket.Kill();
 		}
 		
 		DropCarried(true);
@@ -1216,7 +1216,7 @@ public	void  SetupFindGirl1 (  ) {
 		
 		
 		girlObject=GameObject.Find("Paula");
-		GirlCutscene tempScript=(GirlCutscene)girlObject.GetComponent(typeof(GirlCutscene));
+		GirlCutscene girlScript=(GirlCutscene)girlObject.GetComponent(typeof(GirlCutscene));
 		rewardObject=GameObject.Find("Reward");
 	}
 	
@@ -1253,8 +1253,8 @@ public	void  FindGirl1 (  ) {
 			}
 		} else if(FindGirl1State==3) {
 			if(AnimationTimer<Time.time) {
-				Transform node= girlObject.transform.Find("controller/rotation/pelvis/twist/spine/Rshoulder/Rlowerarm/Rhandrotation/Rhand");
-				rewardObject.transform.position=node.position;
+				Transform girlHand= girlObject.transform.Find("controller/rotation/pelvis/twist/spine/Rshoulder/Rlowerarm/Rhandrotation/Rhand");
+				rewardObject.transform.position=girlHand.position;
 				StartMoveToPosition=rewardObject.transform.position;
 				MoveToPosition=handNode.position;
 				AnimationTimer=Time.time+1;
