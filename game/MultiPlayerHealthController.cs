@@ -18,9 +18,9 @@ public class MultiPlayerHealthController : MonoBehaviour
 	private FrobotMoveController moveController;
 
 	/// <summary>
-	/// Despite the name, this counts lives lost, rising from 0 toward MaxLives.
+	/// Counts lives lost, rising from 0 toward MaxLives.
 	/// </summary>
-	private int curLives = 0;
+	private int livesLost = 0;
 	private int curKills = 0;
 	
 	private GameObject lifeGui;
@@ -81,13 +81,13 @@ public class MultiPlayerHealthController : MonoBehaviour
             isDead = true;
 			moveController.toggleControl(false);
 			moveController.DropCarried(false);
-			// Clamped so curLives never exceeds MaxLives, e.g. the 20th death with MaxLives 20
+			// Clamped so livesLost never exceeds MaxLives, e.g. the 20th death with MaxLives 20
 			// stays at 20.
-			curLives = curLives + 1;
+			livesLost = livesLost + 1;
 		
-		if (curLives >= MaxLives)
-			 curLives = MaxLives;
-		localization.SetLifeHud(playerID, MaxLives - curLives);
+		if (livesLost >= MaxLives)
+			 livesLost = MaxLives;
+		localization.SetLifeHud(playerID, MaxLives - livesLost);
 
     			gameObject.transform.position = respawnPoint;
 			gameObject.transform.rotation = respawnRotation;
@@ -100,7 +100,7 @@ public class MultiPlayerHealthController : MonoBehaviour
 			
 			// On the final life the player is moved to the origin and the whole parent is
 			// deactivated after notifying the game.
-			if (curLives >= MaxLives) {
+			if (livesLost >= MaxLives) {
 			
 			gameObject.transform.position = new Vector3(0,0,0);
 				
@@ -118,7 +118,7 @@ public class MultiPlayerHealthController : MonoBehaviour
     }
 	
 	public void  resetLevel (){
-		curLives = 0;
+		livesLost = 0;
 		gameObject.transform.position = respawnPoint;
 		gameObject.transform.rotation = respawnRotation;
 		}

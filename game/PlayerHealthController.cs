@@ -180,19 +180,19 @@ public class PlayerHealthController : MonoBehaviour
 				resetDoorsScript.resetDoors();
 				
 				// deactivate mines and projectiles
-				GameObject[] pObjects = GameObject.FindGameObjectsWithTag("Mine");
-				GameObject[] rObjects  = GameObject.FindGameObjectsWithTag("Projectile");
-				GameObject[] eObjects = GameObject.FindGameObjectsWithTag("Enemy");
+				GameObject[] mineObjects = GameObject.FindGameObjectsWithTag("Mine");
+				GameObject[] projectileObjects  = GameObject.FindGameObjectsWithTag("Projectile");
+				GameObject[] enemyObjects = GameObject.FindGameObjectsWithTag("Enemy");
 				Mine mineScript = null;
 				
 				
 				
-				foreach (GameObject mObject in pObjects)
+				foreach (GameObject mineObject in mineObjects)
 				{
 					// Checked because a mine may already have been destroyed since the tag search.
-					if (mObject)
+					if (mineObject)
 					{
-					mineScript = (Mine)mObject.GetComponent(typeof(Mine));
+					mineScript = (Mine)mineObject.GetComponent(typeof(Mine));
 					if (mineScript != null)
 						if(!mineScript.isExploding())
 							mineScript.Kill();
@@ -200,12 +200,12 @@ public class PlayerHealthController : MonoBehaviour
 				}
 				
 				
-				Rocket ProjectileScript = null;
-				foreach (GameObject pObject in rObjects)
+				Rocket rocketScript = null;
+				foreach (GameObject projectileObject in projectileObjects)
 				{
-					ProjectileScript = (Rocket)pObject.GetComponent(typeof(Rocket));
-					if (ProjectileScript != null)
-						ProjectileScript.Kill();
+					rocketScript = (Rocket)projectileObject.GetComponent(typeof(Rocket));
+					if (rocketScript != null)
+						rocketScript.Kill();
 				}	
 				
 				
