@@ -29,9 +29,9 @@ public class FrobotRigidScript : MonoBehaviour {
 	private CollisionFlags collisionFlags; 
 
 	public bool IsGrounded () {
-		// Below is tested through int casts; collisionFlags is never assigned here, so this stays
-		// false unless something else sets it.
-		return ((((int) collisionFlags) & ((int) CollisionFlags.Below)) != 0);
+		// collisionFlags is never assigned here, so this stays false unless something else sets
+		// it.
+		return ((collisionFlags & CollisionFlags.Below) != 0);
 	}
 
 	public float DetectMotion () {
@@ -53,16 +53,16 @@ public class FrobotRigidScript : MonoBehaviour {
 
     // Forward vector relative to the camera along the x-z plane	
 
-    Vector3 tempForward = cameraTransform.TransformDirection(Vector3.forward);
+    Vector3 forward = cameraTransform.TransformDirection(Vector3.forward);
 
     // Flattening then normalizing keeps speed the same however steeply the camera pitches; a
     // camera looking straight down gives a zero forward.
-    tempForward.y = 0;
-    tempForward = tempForward.normalized;
+    forward.y = 0;
+    forward = forward.normalized;
 
     // Right vector relative to the camera
     // Always orthogonal to the forward vector
-    Vector3 sideways = new Vector3(tempForward.z, 0, -tempForward.x);
+    Vector3 sideways = new Vector3(forward.z, 0, -forward.x);
 
     // Raw axes skip Unity's input smoothing; smoothing is done by the Lerp below instead.
     float v = UnityEngine.Input.GetAxisRaw("Vertical");
@@ -78,7 +78,7 @@ public class FrobotRigidScript : MonoBehaviour {
     isMoving = Mathf.Abs (h) > 0.01f || Mathf.Abs (v) > 0.01f;
 
     // Target direction relative to the camera
-    Vector3 targetDirection = h * sideways + v * tempForward;
+    Vector3 targetDirection = h * sideways + v * forward;
 
     // Grounded controls
     if ( targetDirection != Vector3.zero ) {

@@ -54,15 +54,15 @@ using UnityEngine;
 
     // Forward vector relative to the camera along the x-z plane	
 
-    Vector3 tempForward = cameraTransform.TransformDirection(Vector3.forward);
+    Vector3 forward = cameraTransform.TransformDirection(Vector3.forward);
 
-    tempForward.y = 0;
+    forward.y = 0;
     // Normalizing after dropping y keeps ground speed independent of camera pitch.
-    tempForward = tempForward.normalized;
+    forward = forward.normalized;
 
     // Right vector relative to the camera
     // Always orthogonal to the forward vector
-    Vector3 sideways = new Vector3(tempForward.z, 0, -tempForward.x);
+    Vector3 sideways = new Vector3(forward.z, 0, -forward.x);
 
     float v = UnityEngine.Input.GetAxisRaw("Vertical");
     float h = UnityEngine.Input.GetAxisRaw("Horizontal");
@@ -76,7 +76,7 @@ using UnityEngine;
     isMoving = Mathf.Abs (h) > 0.01f || Mathf.Abs (v) > 0.01f;
 
     // Target direction relative to the camera
-    Vector3 targetDirection = h * sideways + v * tempForward;
+    Vector3 targetDirection = h * sideways + v * forward;
 
     // Grounded controls
     if ( targetDirection != Vector3.zero ) {
