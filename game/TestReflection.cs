@@ -54,7 +54,6 @@ public class TestReflection : MonoBehaviour
 
 	public void Update()
 	{
-		TestReflection value = this;
-		value.SetReflection();
+		SetReflection();
 	}
 }
