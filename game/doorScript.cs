@@ -52,16 +52,16 @@ using Boo.Lang;
 	private int index = 0;
 	private doorOpenCount doorCount;
 	private FrobotMoveController controller;
-	private SuperUberMoveScript moveScriptDoorL;
-	private SuperUberMoveScript moveScriptDoorR;
+	private SuperUberMoveScript moveScriptNegative;
+	private SuperUberMoveScript moveScriptPositive;
 	private SuperUberMoveScript moveScriptCam;
 	private float frameDelay = 0.0025F;
 	private particleEffectManager transporterEffect;
 	private bool iAmActive = false;
 	public void Awake()
 	{
-		GameObject go = GameObject.Find("teleporterActive");
-		if (go) transporterEffect = go.GetComponent<particleEffectManager>();
+		GameObject teleporterObj = GameObject.Find("teleporterActive");
+		if (teleporterObj) transporterEffect = teleporterObj.GetComponent<particleEffectManager>();
 		// The room is taken as the fourth ancestor, so this object must sit exactly four levels
 		// below the room; a shallower hierarchy throws here rather than returning null.
 		room = transform.parent.parent.parent.parent.gameObject;
@@ -80,8 +80,8 @@ using Boo.Lang;
 			trigObjNegative = trigTransform.gameObject;
 			doorR = trigObjNegative.transform.position;
 		}
-		GameObject go2 = GameObject.Find("Game");
-		if (go2) game = go2.GetComponent<Game>();
+		GameObject gameObj = GameObject.Find("Game");
+		if (gameObj) game = gameObj.GetComponent<Game>();
 		if (game==null) Debug.Log ("game is nullf", this);
 		targetCam = GameObject.FindWithTag("MainCamera");
 		if (targetCam == null) Debug.LogError ("targetCam == null", this);
@@ -93,8 +93,8 @@ using Boo.Lang;
 		controller = bot.GetComponent<FrobotMoveController>();
 		if (controller == null) Debug.LogError ("controller == null", this);
 		
-		moveScriptDoorL = new SuperUberMoveScript();
-		moveScriptDoorR = new SuperUberMoveScript();
+		moveScriptNegative = new SuperUberMoveScript();
+		moveScriptPositive = new SuperUberMoveScript();
 		moveScriptCam = new SuperUberMoveScript();
 	}
 	
@@ -310,7 +310,7 @@ using Boo.Lang;
 		{
 			// MoveUpdate returns true once the move has finished; until then openDoor reschedules
 			// itself every frame through the pending flag.
-			if (moveScriptDoorR.MoveUpdate(trigObjPositive.transform, doorL, doorL - doorDistance, doorSpeed))
+			if (moveScriptPositive.MoveUpdate(trigObjPositive.transform, doorL, doorL - doorDistance, doorSpeed))
 			{
 				// When toggleActiveLights is set, the lights go off as soon as a door half
 				// finishes moving, in either direction.
@@ -328,7 +328,7 @@ using Boo.Lang;
 		}
 		if (trigObjNegative != null)
 		{
-			if (moveScriptDoorL.MoveUpdate(trigObjNegative.transform, doorR, doorR + doorDistance, doorSpeed))
+			if (moveScriptNegative.MoveUpdate(trigObjNegative.transform, doorR, doorR + doorDistance, doorSpeed))
 			{
 				if (toggleActiveLights == true)
 				{
@@ -348,7 +348,7 @@ using Boo.Lang;
 		bool pending = false;
 		if (trigObjPositive != null)
 		{
-			if (moveScriptDoorR.MoveUpdate(trigObjPositive.transform, doorL - doorDistance, doorL, doorSpeed))
+			if (moveScriptPositive.MoveUpdate(trigObjPositive.transform, doorL - doorDistance, doorL, doorSpeed))
 			{
 				if (toggleActiveLights == true) 
 				{
@@ -361,7 +361,7 @@ using Boo.Lang;
 		}
 		if (trigObjNegative != null)
 		{
-			if (moveScriptDoorL.MoveUpdate(trigObjNegative.transform, doorR + doorDistance, doorR, doorSpeed))
+			if (moveScriptNegative.MoveUpdate(trigObjNegative.transform, doorR + doorDistance, doorR, doorSpeed))
 			{
 				if (toggleActiveLights == true)
 				{
@@ -379,16 +379,16 @@ using Boo.Lang;
 		// Cancelling the pending close first keeps two movement loops from driving the same door
 		// halves against each other, and ResetTime restarts each move from its beginning.
 		CancelInvoke("closeDoor");
-		moveScriptDoorR.ResetTime();
-		moveScriptDoorL.ResetTime();
+		moveScriptPositive.ResetTime();
+		moveScriptNegative.ResetTime();
 		Invoke("openDoor", Time.deltaTime);
 		if (doorSound != null) audio.PlayOneShot(doorSound);	
 	}
 	public void closeSesame()
 	{
 		CancelInvoke("openDoor");
-		moveScriptDoorR.ResetTime();
-		moveScriptDoorL.ResetTime();
+		moveScriptPositive.ResetTime();
+		moveScriptNegative.ResetTime();
 		Invoke("closeDoor", Time.deltaTime);
 	}
 	public void moveCamera()
