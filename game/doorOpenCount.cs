@@ -7,7 +7,7 @@ using System.Collections;
 [System.Serializable]
 public class doorOpenCount : MonoBehaviour{
 	
-	private doorScript[] triggerCount;
+	private doorScript[] doorScripts;
 	private doorScript doorTrig;
 	
 	public void  Start (){
@@ -19,26 +19,26 @@ public class doorOpenCount : MonoBehaviour{
 		else
 		{
 			// Converts the Component[] to a typed doorScript[] for the loops below.
-			UnityScript.Lang.Array componentArray = new UnityScript.Lang.Array((IEnumerable)components);
-			triggerCount = ((doorScript[])(componentArray.ToBuiltin(typeof(doorScript))));
+			UnityScript.Lang.Array componentArray = new UnityScript.Lang.Array(components);
+			doorScripts = (doorScript[])componentArray.ToBuiltin(typeof(doorScript));
 		}
 	}
 	
 	public void  increment (){
-		// If Start failed, triggerCount is null and these loops throw.
-		foreach( doorScript doorTrig  in  triggerCount ){
+		// If Start failed, doorScripts is null and these loops throw.
+		foreach( doorScript doorTrig  in  doorScripts ){
 		    doorTrig.triggerIncrement();
 		}
 	}
 	
 	public void  decrement (){
-		foreach( doorScript doorTrig  in  triggerCount ){
+		foreach( doorScript doorTrig  in  doorScripts ){
 		    doorTrig.triggerDecrement();
 		}
 	}
 	
 	public void  keepOpen (){
-		foreach( doorScript doorTrig  in  triggerCount ){
+		foreach( doorScript doorTrig  in  doorScripts ){
 		    doorTrig.keepOpen();
 		}
 	}

@@ -7,7 +7,7 @@ public class doorPuzzleCount : MonoBehaviour {
 	/// <summary>
 	/// Holds every doorPuzzle switch under this object, collected once in Start.
 	/// </summary>
-	private doorPuzzle[] triggerCount;
+	private doorPuzzle[] switches;
 	private doorPuzzle doorTrig;
 	
 	public void Start() {
@@ -18,24 +18,24 @@ public class doorPuzzleCount : MonoBehaviour {
 		if (components == null)
 			Debug.LogError("components == null",this);
 		else
-			triggerCount = (doorPuzzle[])(new UnityScript.Lang.Array(components)).ToBuiltin(typeof(doorPuzzle));
+			switches = (doorPuzzle[])(new UnityScript.Lang.Array(components)).ToBuiltin(typeof(doorPuzzle));
 	}
 	
 	/// <summary>
 	/// A switch that calls this before Start has run will hit a null array.
 	/// </summary>
 	public void increment() {
-		foreach(doorPuzzle trigger in triggerCount)
+		foreach(doorPuzzle trigger in switches)
 			trigger.triggerIncrement();
 	}
 	
 	public void decrement() {
-		foreach(doorPuzzle trigger in triggerCount)
+		foreach(doorPuzzle trigger in switches)
 			trigger.triggerDecrement();
 	}
 
 	public void keepOpen() {
-		foreach(doorPuzzle trigger in triggerCount)
+		foreach(doorPuzzle trigger in switches)
 			trigger.keepOpen();
 	}
 }
