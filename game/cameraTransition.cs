@@ -45,8 +45,8 @@ public class cameraTransition : MonoBehaviour{
 		game = (Game)GameObject.Find("Game").GetComponent("Game");
 		targetCam = GameObject.FindWithTag("MainCamera");
 		bot = GameObject.FindWithTag("Player");
-		controlScript = ((FrobotMoveController)bot.GetComponent("FrobotMoveController"));
-		healthControl = ((PlayerHealthController)bot.GetComponent("PlayerHealthController"));
+		controlScript = (FrobotMoveController)bot.GetComponent("FrobotMoveController");
+		healthControl = (PlayerHealthController)bot.GetComponent("PlayerHealthController");
 		cameraMoveScript = new SuperUberMoveScript();
 		botMoveScript = new SuperUberMoveScript();
 	}
@@ -68,22 +68,22 @@ public class cameraTransition : MonoBehaviour{
 			if((other.CompareTag("Player")) && (controlState == true)){
 				GameObject[] mines;
 				GameObject[] rockets;
-				Mine tempM=null;
-				Rocket tempR=null;
+				Mine thisMine=null;
+				Rocket thisRocket=null;
 				mines = GameObject.FindGameObjectsWithTag("Mine");
 				rockets = GameObject.FindGameObjectsWithTag("Projectile");
 				foreach(GameObject mine in mines)
 				{
-					tempM = (Mine)mine.GetComponent("Mine");
-   					if(tempM!=null)
-						tempM.Kill();
+					thisMine = (Mine)mine.GetComponent("Mine");
+   					if(thisMine!=null)
+						thisMine.Kill();
 				}
 				
 				foreach(GameObject rocket in rockets)
 				{
-					tempR = (Rocket)rocket.GetComponent("Rocket");
-   					if(tempR!=null)
-						tempR.Kill();
+					thisRocket = (Rocket)rocket.GetComponent("Rocket");
+   					if(thisRocket!=null)
+						thisRocket.Kill();
 				}
 				// Enemies stay paused until moveCamera finishes, then respawn and unpause.
 				game.pauseEnemy(true);
@@ -113,13 +113,13 @@ public class cameraTransition : MonoBehaviour{
 		    fauxZoom();
 		}else{
 			GameObject[] enemies;
-			EnemyHealthController temp=null;
+			EnemyHealthController enemyHealth=null;
 			enemies=GameObject.FindGameObjectsWithTag("Enemy");
 			foreach(GameObject enemy in enemies)
 			{
-				temp = (EnemyHealthController)enemy.GetComponent("EnemyHealthController");
-   				if(temp!=null)
-					temp.respawn();
+				enemyHealth = (EnemyHealthController)enemy.GetComponent("EnemyHealthController");
+   				if(enemyHealth!=null)
+					enemyHealth.respawn();
 			}
 			game.pauseEnemy(false);
 			
@@ -147,16 +147,16 @@ public class cameraTransition : MonoBehaviour{
 	}
 	
 	public void moveBot () {
-		bool moveB=false;
+		bool walking=false;
 		// On arrival the new position becomes the respawn point; no further moveBot is scheduled.
 		if(botMoveScript.MoveUpdate (bot.transform, botOrigin, botLoc, botSpeed))
 			healthControl.setRespawnPoint();
 		else
 		{
 			controlScript.faceDirection(botLoc);
-			moveB=true;
+			walking=true;
 		}
-		if (moveB) Invoke("moveBot",Time.deltaTime);
+		if (walking) Invoke("moveBot",Time.deltaTime);
 	}
 
 	public void botTo(){
