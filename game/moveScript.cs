@@ -32,12 +32,12 @@ public class moveScript : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		bool going = true;
-		float a = 0f;
-		a = Mathf.Abs(obj.transform.eulerAngles.z);
+		float zAngle = 0f;
+		zAngle = Mathf.Abs(obj.transform.eulerAngles.z);
 		if(other.CompareTag(nonAgent1) || other.CompareTag(nonAgent2) || other.CompareTag(nonAgent3) || other.CompareTag(nonAgent4)){ return; }
 		// The platform only moves while its z rotation is within breakAngle of level; with 45,
 		// angles 0-44 and 316-359 pass.
-		if(a < breakAngle || a > 360 - breakAngle){
+		if(zAngle < breakAngle || zAngle > 360 - breakAngle){
 			// Moves from the current position, so a move interrupted midway still ends exactly at
 			// the target; the interrupted move is stopped first.
 			StopAllCoroutines();

@@ -35,12 +35,12 @@ public class moveScriptGenerator : MonoBehaviour {
 
 	IEnumerator OnCollisionEnter(Collision collision) {
 		bool going = true;
-		float z = 0f;
-		z = Mathf.Abs(obj.transform.eulerAngles.z);
+		float zAngle = 0f;
+		zAngle = Mathf.Abs(obj.transform.eulerAngles.z);
 		if(collision.gameObject.tag == nonAgent1 || collision.gameObject.tag == nonAgent2 || collision.gameObject.tag == nonAgent3 || collision.gameObject.tag == nonAgent4){ yield break; }
 		// isActive blocks new triggers while a move is in progress, opening until the exit logic has
 		// set isActive; both are cleared when moveObject finishes.
-		if(!isActive && !opening && (z < breakAngle || z > 360 - breakAngle)){
+		if(!isActive && !opening && (zAngle < breakAngle || zAngle > 360 - breakAngle)){
 			opening = true;
 			turnLightsOn();
 			if(goingTo == going)StartCoroutine(moveObject(obj,obj.transform.position, endLoc, duration1));
