@@ -34,16 +34,16 @@ public class BoxHealthController : MonoBehaviour
 	public IEnumerator ApplyDamage(int damage)
 	{
 		// Moves SpawnPlat under the crate on x and z while keeping the platform's own height.
-		float temp= transform.position.x;
-		Vector3 temp2 = SpawnPlat.transform.position;
-		temp2.x=temp;
-		SpawnPlat.transform.position = temp2;
+		float crateCoord= transform.position.x;
+		Vector3 platPos = SpawnPlat.transform.position;
+		platPos.x=crateCoord;
+		SpawnPlat.transform.position = platPos;
 		
-		temp= transform.position.z;
-		temp2 = SpawnPlat.transform.position;
+		crateCoord= transform.position.z;
+		platPos = SpawnPlat.transform.position;
 
-		temp2.z=temp;
-		SpawnPlat.transform.position = temp2;
+		platPos.z=crateCoord;
+		SpawnPlat.transform.position = platPos;
 
 		transform.position = SpawnLoc.transform.position;
 		// The crate returns to its start after delayRespawnEffect plus delayRespawnBox, 4 seconds

@@ -63,14 +63,14 @@ public class PlatformMover : MonoBehaviour
 		}
 		else
 		{
-			GameObject tempObj = null;
+			GameObject oldTargetA = null;
 			
 			//changes the move objects if reaches one target
 			if ( this.moveScript.MoveUpdate(this.transform, targetA.transform.position, targetB.transform.position, speed))
 			{
-				tempObj = targetA;
+				oldTargetA = targetA;
 				targetA = targetB;
-				targetB = tempObj;
+				targetB = oldTargetA;
 				this.moveScript.ResetTime();
 			}
 			
