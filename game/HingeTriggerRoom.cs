@@ -11,13 +11,13 @@ public class HingeTriggerRoom : MonoBehaviour {
 		this.hingeJoints = this.GetComponentsInChildren<HingeJoint>();
 	}
 	        
-	public void startMachine(float v, float f){
+	public void startMachine(float velocity, float force){
 		foreach(HingeJoint j in this.hingeJoints){
 			j.useMotor = true;
 			// JointMotor is a struct, so it must be copied, changed and written back.
 			JointMotor motor = j.motor;
-			motor.targetVelocity = v;
-			motor.force = f;
+			motor.targetVelocity = velocity;
+			motor.force = force;
 			j.motor = motor;
 		}
 	}

@@ -32,8 +32,8 @@ public class destroyScript : MonoBehaviour
 	{
 		// Stops emission before detaching so child particles can fade out instead of being
 		// destroyed with this object.
-		ParticleEmitter psC = ((ParticleEmitter)gameObject.GetComponentInChildren(typeof(ParticleEmitter)));
-		if(psC) psC.emit = false;
+		ParticleEmitter particles = (ParticleEmitter)gameObject.GetComponentInChildren(typeof(ParticleEmitter));
+		if(particles) particles.emit = false;
 		// Detached children, such as debris and particles, outlive the destroyed parent.
 		transform.DetachChildren();
 		Destroy(gameObject);

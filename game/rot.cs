@@ -1,7 +1,7 @@
 using UnityEngine;
 
  [System.Serializable]
-public class  rot  : UnityEngine.MonoBehaviour 
+public class  rot  : MonoBehaviour 
 {
 
 
