@@ -72,31 +72,31 @@ public class AStar : MonoBehaviour
 
 	public int findPoint(Vector3 point)
 	{
-		int num = 0;
-		float num2 = 0;
-		int num3 = - 1;
+		int node = 0;
+		float distance = 0;
+		int closestNode = - 1;
 		// Nodes a million units or more away are never picked; returns -1 when no node is within
 		// that range and in clear line of sight.
-		float num4 = 1e+06f;
+		float closestDistance = 1e+06f;
 		// Layer mask of every layer except layer 8, so colliders on layer 8 never block sight
 		// lines, capsule checks or cover tests.
-		int num5 = 1 << 8;
-		num5 = (~num5);
-		for (num = 0; num < asNumNodes; num = num + 1)
+		int layerMask = 1 << 8;
+		layerMask = (~layerMask);
+		for (node = 0; node < asNumNodes; node = node + 1)
 		{
-			num2 = Vector3.Distance(point, asNavNodeList[num].position);
-			if (num2 < num4)
+			distance = Vector3.Distance(point, asNavNodeList[node].position);
+			if (distance < closestDistance)
 			{
 				// Distance is checked first so the costlier linecast runs only for nodes that
 				// would beat the current best.
-				if (!Physics.Linecast(point, asNavNodeList[num].position, num5))
+				if (!Physics.Linecast(point, asNavNodeList[node].position, layerMask))
 				{
-					num4 = num2;
-					num3 = num;
+					closestDistance = distance;
+					closestNode = node;
 				}
 			}
 		}
-		return num3;
+		return closestNode;
 	}
 
 	public int[] GetPathToTarget()
@@ -105,36 +105,36 @@ public class AStar : MonoBehaviour
 		{
 			return null;
 		}
-		ArrayList arrayList = new ArrayList();
-		int num = endNodeID;
-		int num2 = 0;
-		int num3 = 1 << 8;
-		num3 = (~num3);
-		arrayList.Add(num);
+		ArrayList route = new ArrayList();
+		int node = endNodeID;
+		int prevNode = 0;
+		int layerMask = 1 << 8;
+		layerMask = (~layerMask);
+		route.Add(node);
 		// ShortestPath is indexed by node ID and holds the edge that reached that node, so
 		// following .from walks back to the start; the from >= 0 test stops at the start node,
 		// whose entry keeps the reset value of -1.
-		while (num != startNodeID && ShortestPath[num].from >= 0)
+		while (node != startNodeID && ShortestPath[node].from >= 0)
 		{
-			num2 = ShortestPath[num].from;
+			prevNode = ShortestPath[node].from;
 			if (isPathSmoothing)
 			{
 				if (isMultiNodePathSmoothing)
 				{
-					while (num2 != startNodeID && ShortestPath[num2].from >= 0)
+					while (prevNode != startNodeID && ShortestPath[prevNode].from >= 0)
 					{
 						// A hit means a 0.4-radius capsule cannot pass directly, so the walk keeps
 						// the node just before the blocked skip and stops.
-						if (Physics.CheckCapsule(asNavNodeList[num].position, asNavNodeList[ShortestPath[num2].from].position, 0.4f, num3))
+						if (Physics.CheckCapsule(asNavNodeList[node].position, asNavNodeList[ShortestPath[prevNode].from].position, 0.4f, layerMask))
 						{
-							num = num2;
+							node = prevNode;
 							break;
 						}
-						num2 = ShortestPath[num2].from;
+						prevNode = ShortestPath[prevNode].from;
 					}
-					if (num2 == startNodeID)
+					if (prevNode == startNodeID)
 					{
-						num = num2;
+						node = prevNode;
 					}
 				}
 				else
@@ -142,57 +142,57 @@ public class AStar : MonoBehaviour
 					// Single-node smoothing drops the middle node when a capsule from the current
 					// node to the node two steps back is clear. Example: path 5<-3<-1 with a clear
 					// capsule from 5 to 1 gives 1,5.
-					if (num2 != startNodeID && ShortestPath[num2].from >= 0)
+					if (prevNode != startNodeID && ShortestPath[prevNode].from >= 0)
 					{
-						if (Physics.CheckCapsule(asNavNodeList[num].position, asNavNodeList[ShortestPath[num2].from].position, 0.4f, num3))
+						if (Physics.CheckCapsule(asNavNodeList[node].position, asNavNodeList[ShortestPath[prevNode].from].position, 0.4f, layerMask))
 						{
-							num = num2;
+							node = prevNode;
 						}
 						else
 						{
-							num = ShortestPath[num2].from;
+							node = ShortestPath[prevNode].from;
 						}
 					}
 					else
 					{
-						num = num2;
+						node = prevNode;
 					}
 				}
 			}
 			else
 			{
-				num = num2;
+				node = prevNode;
 			}
-			arrayList.Add(num);
+			route.Add(node);
 		}
 		// The walk runs from target to start, so reversing gives start-first order for the caller.
-		arrayList.Reverse();
-		return (int[])arrayList.ToArray(typeof(int));
+		route.Reverse();
+		return (int[])route.ToArray(typeof(int));
 	}
 
 	public int[] findBasicPath(Vector3 startVec, Vector3 endVec)
 	{
-		int num = 0;
-		float num2 = 0;
-		float num3 = 0;
+		int current = 0;
+		float heuristic = 0;
+		float gCost = 0;
 		if (!isInit)
 		{
 			return null;
 		}
-		int num4 = 0;
-		while (num4 < asNumEdges)
+		int edgeID = 0;
+		while (edgeID < asNumEdges)
 		{
 			// Every search reuses the same arrays, so all state from the previous call is cleared
 			// first.
-			ShortestPath[num4].from = - 1;
-			ShortestPath[num4].to = - 1;
-			ShortestPath[num4].isValid = false;
-			SearchList[num4].isValid = false;
-			FCostArray[num4] = 0;
-			GCostArray[num4] = 0;
-			num4 = num4 + 1;
+			ShortestPath[edgeID].from = - 1;
+			ShortestPath[edgeID].to = - 1;
+			ShortestPath[edgeID].isValid = false;
+			SearchList[edgeID].isValid = false;
+			FCostArray[edgeID] = 0;
+			GCostArray[edgeID] = 0;
+			edgeID = edgeID + 1;
 		}
-		num4 = 0;
+		edgeID = 0;
 		endNodeID = findPoint(endVec);
 		startNodeID = findPoint(startVec);
 		// The queue orders node IDs by their FCostArray value, so that array must be updated
@@ -201,44 +201,44 @@ public class AStar : MonoBehaviour
 		indexedPriorityQueueLow.Insert(startNodeID);
 		while (!indexedPriorityQueueLow.Empty())
 		{
-			num = indexedPriorityQueueLow.Pop();
-			ShortestPath[num] = SearchList[num];
-			if (num == endNodeID)
+			current = indexedPriorityQueueLow.Pop();
+			ShortestPath[current] = SearchList[current];
+			if (current == endNodeID)
 			{
 				return GetPathToTarget();
 			}
-			int num5 = 0;
-			while (num5 < asNavNodeList[num].edgeIDs.Length)
+			int edgeIndex = 0;
+			while (edgeIndex < asNavNodeList[current].edgeIDs.Length)
 			{
-				num4 = asNavNodeList[num].edgeIDs[num5];
+				edgeID = asNavNodeList[current].edgeIDs[edgeIndex];
 				// Heuristic is straight-line distance from the neighbour to the target node.
-				num2 = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[num4].to].position);
-				num3 = GCostArray[num] + asNavEdgeList[num4].cost;
-				if (!SearchList[asNavEdgeList[num4].to].isValid)
+				heuristic = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[edgeID].to].position);
+				gCost = GCostArray[current] + asNavEdgeList[edgeID].cost;
+				if (!SearchList[asNavEdgeList[edgeID].to].isValid)
 				{
-					FCostArray[asNavEdgeList[num4].to] = num3 + num2;
-					GCostArray[asNavEdgeList[num4].to] = num3;
-					indexedPriorityQueueLow.Insert(asNavEdgeList[num4].to);
-					SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-					SearchList[asNavEdgeList[num4].to].isValid = true;
+					FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+					GCostArray[asNavEdgeList[edgeID].to] = gCost;
+					indexedPriorityQueueLow.Insert(asNavEdgeList[edgeID].to);
+					SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+					SearchList[asNavEdgeList[edgeID].to].isValid = true;
 				}
 				else
 				{
-					if (num3 < GCostArray[asNavEdgeList[num4].to])
+					if (gCost < GCostArray[asNavEdgeList[edgeID].to])
 					{
 						// A node already popped into ShortestPath is settled and is not reopened
 						// even when a cheaper cost turns up.
-						if (!ShortestPath[asNavEdgeList[num4].to].isValid)
+						if (!ShortestPath[asNavEdgeList[edgeID].to].isValid)
 						{
-							FCostArray[asNavEdgeList[num4].to] = num3 + num2;
-							GCostArray[asNavEdgeList[num4].to] = num3;
-							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[num4].to);
-							SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-							SearchList[asNavEdgeList[num4].to].isValid = true;
+							FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+							GCostArray[asNavEdgeList[edgeID].to] = gCost;
+							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[edgeID].to);
+							SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+							SearchList[asNavEdgeList[edgeID].to].isValid = true;
 						}
 					}
 				}
-				num5 = num5 + 1;
+				edgeIndex = edgeIndex + 1;
 			}
 		}
 		// -1 marks no path, so GetPathToTarget and OnDrawGizmos have nothing to follow.
@@ -248,68 +248,68 @@ public class AStar : MonoBehaviour
 
 	public int[] findWanderPath(Vector3 startVec, int wanderDist)
 	{
-		int num = 0;
-		float num3 = 0;
+		int current = 0;
+		float gCost = 0;
 		if (!isInit)
 		{
 			return null;
 		}
-		int num4 = 0;
-		while (num4 < asNumEdges)
+		int edgeID = 0;
+		while (edgeID < asNumEdges)
 		{
-			ShortestPath[num4].from = - 1;
-			ShortestPath[num4].to = - 1;
-			ShortestPath[num4].isValid = false;
-			SearchList[num4].isValid = false;
-			FCostArray[num4] = 0;
-			GCostArray[num4] = 0;
-			num4 = num4 + 1;
+			ShortestPath[edgeID].from = - 1;
+			ShortestPath[edgeID].to = - 1;
+			ShortestPath[edgeID].isValid = false;
+			SearchList[edgeID].isValid = false;
+			FCostArray[edgeID] = 0;
+			GCostArray[edgeID] = 0;
+			edgeID = edgeID + 1;
 		}
-		num4 = 0;
+		edgeID = 0;
 		startNodeID = findPoint(startVec);
 		IndexedPriorityQueueLow indexedPriorityQueueLow = new IndexedPriorityQueueLow(FCostArray, asNumNodes);
 		indexedPriorityQueueLow.Insert(startNodeID);
 		while (!indexedPriorityQueueLow.Empty())
 		{
-			num = indexedPriorityQueueLow.Pop();
-			endNodeID = num;
-			ShortestPath[num] = SearchList[num];
+			current = indexedPriorityQueueLow.Pop();
+			endNodeID = current;
+			ShortestPath[current] = SearchList[current];
 			// The first popped node whose path cost reaches wanderDist ends the walk. Example:
 			// wanderDist 10 stops at the first node with cost 10 or more.
-			if (!(GCostArray[num] < (float)wanderDist))
+			if (!(GCostArray[current] < (float)wanderDist))
 			{
 				return GetPathToTarget();
 			}
-			int num5 = 0;
-			while (num5 < asNavNodeList[num].edgeIDs.Length)
+			int edgeIndex = 0;
+			while (edgeIndex < asNavNodeList[current].edgeIDs.Length)
 			{
-				num4 = asNavNodeList[num].edgeIDs[num5];
-				num3 = GCostArray[num] + asNavEdgeList[num4].cost;
-				if (!SearchList[asNavEdgeList[num4].to].isValid)
+				edgeID = asNavNodeList[current].edgeIDs[edgeIndex];
+				gCost = GCostArray[current] + asNavEdgeList[edgeID].cost;
+				if (!SearchList[asNavEdgeList[edgeID].to].isValid)
 				{
 					// Random noise up to wanderDist replaces the heuristic, so the pop order, and
 					// the route found, changes from call to call.
-					FCostArray[asNavEdgeList[num4].to] = num3 + UnityEngine.Random.value * (float)wanderDist;
-					GCostArray[asNavEdgeList[num4].to] = num3;
-					indexedPriorityQueueLow.Insert(asNavEdgeList[num4].to);
-					SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-					SearchList[asNavEdgeList[num4].to].isValid = true;
+					FCostArray[asNavEdgeList[edgeID].to] = gCost + UnityEngine.Random.value * (float)wanderDist;
+					GCostArray[asNavEdgeList[edgeID].to] = gCost;
+					indexedPriorityQueueLow.Insert(asNavEdgeList[edgeID].to);
+					SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+					SearchList[asNavEdgeList[edgeID].to].isValid = true;
 				}
 				else
 				{
-					if (num3 < GCostArray[asNavEdgeList[num4].to])
+					if (gCost < GCostArray[asNavEdgeList[edgeID].to])
 					{
-						if (!ShortestPath[asNavEdgeList[num4].to].isValid)
+						if (!ShortestPath[asNavEdgeList[edgeID].to].isValid)
 						{
-							FCostArray[asNavEdgeList[num4].to] = num3 + UnityEngine.Random.value * (float)wanderDist;
-							GCostArray[asNavEdgeList[num4].to] = num3;
-							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[num4].to);
-							SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-							SearchList[asNavEdgeList[num4].to].isValid = true;
+							FCostArray[asNavEdgeList[edgeID].to] = gCost + UnityEngine.Random.value * (float)wanderDist;
+							GCostArray[asNavEdgeList[edgeID].to] = gCost;
+							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[edgeID].to);
+							SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+							SearchList[asNavEdgeList[edgeID].to].isValid = true;
 						}
 					}
 				}
-				num5 = num5 + 1;
+				edgeIndex = edgeIndex + 1;
 			}
 		}
 		endNodeID = - 1;
@@ -318,95 +318,95 @@ public class AStar : MonoBehaviour
 
 	public int[] findCoverPath(Vector3 startVec, Vector3 hideFromPos)
 	{
-		int num = 1 << 8;
-		num = (~num);
-		int num2 = 0;
-		float num3 = 0;
-		float num4 = 0;
+		int layerMask = 1 << 8;
+		layerMask = (~layerMask);
+		int current = 0;
+		float heuristic = 0;
+		float gCost = 0;
 		if (!isInit)
 		{
 			return null;
 		}
-		int num6 = 0;
-		while (num6 < asNumEdges)
+		int edgeID = 0;
+		while (edgeID < asNumEdges)
 		{
-			ShortestPath[num6].from = - 1;
-			ShortestPath[num6].to = - 1;
-			ShortestPath[num6].isValid = false;
-			SearchList[num6].isValid = false;
-			FCostArray[num6] = 0;
-			GCostArray[num6] = 0;
-			num6 = num6 + 1;
+			ShortestPath[edgeID].from = - 1;
+			ShortestPath[edgeID].to = - 1;
+			ShortestPath[edgeID].isValid = false;
+			SearchList[edgeID].isValid = false;
+			FCostArray[edgeID] = 0;
+			GCostArray[edgeID] = 0;
+			edgeID = edgeID + 1;
 		}
-		num6 = 0;
+		edgeID = 0;
 		endNodeID = findPoint(hideFromPos);
 		startNodeID = findPoint(startVec);
 		// Raised by 0.6 so the rays run above ground level rather than along the floor.
-		Vector3 vector = startVec + new Vector3(0, 0.6f, 0);
-		Vector3 vector2 = hideFromPos + new Vector3(0, 0.6f, 0);
+		Vector3 raisedStart = startVec + new Vector3(0, 0.6f, 0);
+		Vector3 raisedThreat = hideFromPos + new Vector3(0, 0.6f, 0);
 		// Horizontal vector perpendicular to the start-to-threat offset (x and z swapped, one negated),
 		// giving two side points either side of the start.
-		Vector3 normalized = new Vector3(vector.z - vector2.z, 0, vector2.x - vector.x).normalized;
+		Vector3 side = new Vector3(raisedStart.z - raisedThreat.z, 0, raisedThreat.x - raisedStart.x).normalized;
 		// When both side rays are blocked the character is already hidden, so it gets a two-entry
 		// path that stays on its start node, which is then also its end node.
-		if (Physics.Linecast(vector + normalized, vector2, num) && Physics.Linecast(vector - normalized, vector2, num))
+		if (Physics.Linecast(raisedStart + side, raisedThreat, layerMask) && Physics.Linecast(raisedStart - side, raisedThreat, layerMask))
 		{
 			endNodeID = startNodeID;
-			int[] array = new int[2];
-			array[0] = startNodeID;
-			array[1] = startNodeID;
-			return array;
+			int[] stayPath = new int[2];
+			stayPath[0] = startNodeID;
+			stayPath[1] = startNodeID;
+			return stayPath;
 		}
 		IndexedPriorityQueueLow indexedPriorityQueueLow = new IndexedPriorityQueueLow(FCostArray, asNumNodes);
 		indexedPriorityQueueLow.Insert(startNodeID);
 		while (!indexedPriorityQueueLow.Empty())
 		{
-			num2 = indexedPriorityQueueLow.Pop();
-			ShortestPath[num2] = SearchList[num2];
-			int num7 = 0;
-			while (num7 < asNavNodeList[num2].edgeIDs.Length)
+			current = indexedPriorityQueueLow.Pop();
+			ShortestPath[current] = SearchList[current];
+			int edgeIndex = 0;
+			while (edgeIndex < asNavNodeList[current].edgeIDs.Length)
 			{
-				num6 = asNavNodeList[num2].edgeIDs[num7];
+				edgeID = asNavNodeList[current].edgeIDs[edgeIndex];
 				// The heuristic pulls the search toward the threat's nearest node.
-				num3 = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[num6].to].position);
-				num4 = GCostArray[num2] + asNavEdgeList[num6].cost;
-				if (!SearchList[asNavEdgeList[num6].to].isValid)
+				heuristic = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[edgeID].to].position);
+				gCost = GCostArray[current] + asNavEdgeList[edgeID].cost;
+				if (!SearchList[asNavEdgeList[edgeID].to].isValid)
 				{
-					FCostArray[asNavEdgeList[num6].to] = num4 + num3;
-					GCostArray[asNavEdgeList[num6].to] = num4;
-					indexedPriorityQueueLow.Insert(asNavEdgeList[num6].to);
-					SearchList[asNavEdgeList[num6].to] = asNavEdgeList[num6];
-					SearchList[asNavEdgeList[num6].to].isValid = true;
-					Vector3 position = asNavNodeList[asNavEdgeList[num6].to].position + normalized;
-					Vector3 position2 = asNavNodeList[asNavEdgeList[num6].to].position - normalized;
+					FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+					GCostArray[asNavEdgeList[edgeID].to] = gCost;
+					indexedPriorityQueueLow.Insert(asNavEdgeList[edgeID].to);
+					SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+					SearchList[asNavEdgeList[edgeID].to].isValid = true;
+					Vector3 sidePoint = asNavNodeList[asNavEdgeList[edgeID].to].position + side;
+					Vector3 otherSidePoint = asNavNodeList[asNavEdgeList[edgeID].to].position - side;
 					// A neighbour counts as cover only if rays from both its side points to the
 					// threat are blocked.
-					if (Physics.Linecast(position, vector2, num))
+					if (Physics.Linecast(sidePoint, raisedThreat, layerMask))
 					{
-						if (Physics.Linecast(position2, vector2, num))
+						if (Physics.Linecast(otherSidePoint, raisedThreat, layerMask))
 						{
 							// The path ends at the node being expanded, not at the hidden
 							// neighbour, so the route stops one node short of cover.
-							endNodeID = num2;
+							endNodeID = current;
 							return GetPathToTarget();
 						}
 					}
 				}
 				else
 				{
-					if (num4 < GCostArray[asNavEdgeList[num6].to])
+					if (gCost < GCostArray[asNavEdgeList[edgeID].to])
 					{
-						if (!ShortestPath[asNavEdgeList[num6].to].isValid)
+						if (!ShortestPath[asNavEdgeList[edgeID].to].isValid)
 						{
-							FCostArray[asNavEdgeList[num6].to] = num4 + num3;
-							GCostArray[asNavEdgeList[num6].to] = num4;
-							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[num6].to);
-							SearchList[asNavEdgeList[num6].to] = asNavEdgeList[num6];
-							SearchList[asNavEdgeList[num6].to].isValid = true;
+							FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+							GCostArray[asNavEdgeList[edgeID].to] = gCost;
+							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[edgeID].to);
+							SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+							SearchList[asNavEdgeList[edgeID].to].isValid = true;
 						}
 					}
 				}
-				num7 = num7 + 1;
+				edgeIndex = edgeIndex + 1;
 			}
 		}
 		endNodeID = - 1;
@@ -415,66 +415,66 @@ public class AStar : MonoBehaviour
 
 	public int[] findSneekUpPath(Vector3 startVec, Vector3 sneekUpOnPos)
 	{
-		int num = 0;
-		float num2 = 0;
-		float num3 = 0;
+		int current = 0;
+		float heuristic = 0;
+		float gCost = 0;
 		if (!isInit)
 		{
 			return null;
 		}
-		int num4 = 0;
-		while (num4 < asNumEdges)
+		int edgeID = 0;
+		while (edgeID < asNumEdges)
 		{
-			ShortestPath[num4].from = - 1;
-			ShortestPath[num4].to = - 1;
-			ShortestPath[num4].isValid = false;
-			SearchList[num4].isValid = false;
-			FCostArray[num4] = 0;
-			GCostArray[num4] = 0;
-			num4 = num4 + 1;
+			ShortestPath[edgeID].from = - 1;
+			ShortestPath[edgeID].to = - 1;
+			ShortestPath[edgeID].isValid = false;
+			SearchList[edgeID].isValid = false;
+			FCostArray[edgeID] = 0;
+			GCostArray[edgeID] = 0;
+			edgeID = edgeID + 1;
 		}
-		num4 = 0;
+		edgeID = 0;
 		endNodeID = findPoint(sneekUpOnPos);
 		startNodeID = findPoint(startVec);
 		IndexedPriorityQueueLow indexedPriorityQueueLow = new IndexedPriorityQueueLow(FCostArray, asNumNodes);
 		indexedPriorityQueueLow.Insert(startNodeID);
 		while (!indexedPriorityQueueLow.Empty())
 		{
-			num = indexedPriorityQueueLow.Pop();
-			ShortestPath[num] = SearchList[num];
-			if (num == endNodeID)
+			current = indexedPriorityQueueLow.Pop();
+			ShortestPath[current] = SearchList[current];
+			if (current == endNodeID)
 			{
 				return GetPathToTarget();
 			}
-			int num5 = 0;
-			while (num5 < asNavNodeList[num].edgeIDs.Length)
+			int edgeIndex = 0;
+			while (edgeIndex < asNavNodeList[current].edgeIDs.Length)
 			{
-				num4 = asNavNodeList[num].edgeIDs[num5];
-				num2 = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[num4].to].position);
-				num3 = GCostArray[num] + asNavEdgeList[num4].cost;
-				if (!SearchList[asNavEdgeList[num4].to].isValid)
+				edgeID = asNavNodeList[current].edgeIDs[edgeIndex];
+				heuristic = Vector3.Distance(asNavNodeList[endNodeID].position, asNavNodeList[asNavEdgeList[edgeID].to].position);
+				gCost = GCostArray[current] + asNavEdgeList[edgeID].cost;
+				if (!SearchList[asNavEdgeList[edgeID].to].isValid)
 				{
-					FCostArray[asNavEdgeList[num4].to] = num3 + num2;
-					GCostArray[asNavEdgeList[num4].to] = num3;
-					indexedPriorityQueueLow.Insert(asNavEdgeList[num4].to);
-					SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-					SearchList[asNavEdgeList[num4].to].isValid = true;
+					FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+					GCostArray[asNavEdgeList[edgeID].to] = gCost;
+					indexedPriorityQueueLow.Insert(asNavEdgeList[edgeID].to);
+					SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+					SearchList[asNavEdgeList[edgeID].to].isValid = true;
 				}
 				else
 				{
-					if (num3 < GCostArray[asNavEdgeList[num4].to])
+					if (gCost < GCostArray[asNavEdgeList[edgeID].to])
 					{
-						if (!ShortestPath[asNavEdgeList[num4].to].isValid)
+						if (!ShortestPath[asNavEdgeList[edgeID].to].isValid)
 						{
-							FCostArray[asNavEdgeList[num4].to] = num3 + num2;
-							GCostArray[asNavEdgeList[num4].to] = num3;
-							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[num4].to);
-							SearchList[asNavEdgeList[num4].to] = asNavEdgeList[num4];
-							SearchList[asNavEdgeList[num4].to].isValid = true;
+							FCostArray[asNavEdgeList[edgeID].to] = gCost + heuristic;
+							GCostArray[asNavEdgeList[edgeID].to] = gCost;
+							indexedPriorityQueueLow.ChangePriority(asNavEdgeList[edgeID].to);
+							SearchList[asNavEdgeList[edgeID].to] = asNavEdgeList[edgeID];
+							SearchList[asNavEdgeList[edgeID].to].isValid = true;
 						}
 					}
 				}
-				num5 = num5 + 1;
+				edgeIndex = edgeIndex + 1;
 			}
 		}
 		endNodeID = - 1;
@@ -483,17 +483,17 @@ public class AStar : MonoBehaviour
 
 	public void OnDrawGizmos()
 	{
-		int num = 0;
+		int node = 0;
 		Gizmos.color = Color.red;
 		if (ShortestPath != null)
 		{
-			num = endNodeID;
+			node = endNodeID;
 			// Draws the last path found from target back to start; after a failed search endNodeID
 			// is -1 and nothing is drawn.
-			while (num != startNodeID && num >= 0)
+			while (node != startNodeID && node >= 0)
 			{
-				Gizmos.DrawLine(asNavNodeList[ShortestPath[num].from].position, asNavNodeList[ShortestPath[num].to].position);
-				num = ShortestPath[num].from;
+				Gizmos.DrawLine(asNavNodeList[ShortestPath[node].from].position, asNavNodeList[ShortestPath[node].to].position);
+				node = ShortestPath[node].from;
 			}
 		}
 	}
