@@ -86,14 +86,14 @@ public class NodeMesh : MonoBehaviour
 		Vector3 topPos = Vector3.zero;
 		NavNode newNode = new NavNode();
 		
-		System.Collections.ArrayList myNavNodeList = new System.Collections.ArrayList();
+		ArrayList myNavNodeList = new ArrayList();
 		
 		int i = 0;
 		int x = 0, z = 0;
 		
 		// Layers 8 and 9 are ignored by every ground and clearance test here and in linkNavMesh.
-		int LayerMask = 1 << 8 | 1 << 9;
-		LayerMask = ~LayerMask;
+		int layerMask = 1 << 8 | 1 << 9;
+		layerMask = ~layerMask;
 		while(i < maxNodes)
 		{
 			currPos = transform.position;
@@ -108,9 +108,9 @@ public class NodeMesh : MonoBehaviour
 		
 			// A point is kept only if a collider lies within 5 units above or below it and nothing
 			// lies within 0.4 of it.
-			if(Physics.Linecast(topPos, CheckPos, LayerMask))
+			if(Physics.Linecast(topPos, CheckPos, layerMask))
 			{
-				if(!Physics.CheckSphere(currPos, 0.4f, LayerMask))
+				if(!Physics.CheckSphere(currPos, 0.4f, layerMask))
 				{
 					numNodes++;
 					
@@ -141,13 +141,13 @@ public class NodeMesh : MonoBehaviour
 		// On flat ground 1.5 × interval reaches straight neighbours (1.0) and diagonals (about
 		// 1.41) but not cells two apart (2.0).
 		float linkLength = interval * 1.5f;
-		float tempCost;
+		float distance;
 		
 		NavEdge newEdge = new NavEdge();
-		System.Collections.ArrayList output = new System.Collections.ArrayList();
-		int LayerMask = 1 << 8 | 1 << 9;
+		ArrayList output = new ArrayList();
+		int layerMask = 1 << 8 | 1 << 9;
 		
-		LayerMask = ~LayerMask;
+		layerMask = ~layerMask;
 		
 		numEdges = 0;
 		for(i = 0; i < numNodes; i++)
@@ -158,12 +158,12 @@ public class NodeMesh : MonoBehaviour
 			{
 				if(i == j)
 					continue;
-				tempCost = Vector3.Distance(NavNodeList[i].position , NavNodeList[j].position);
+				distance = Vector3.Distance(NavNodeList[i].position , NavNodeList[j].position);
 				
-				if(tempCost < linkLength)
+				if(distance < linkLength)
 				{
 					// The link needs a clear 0.25-radius capsule between the two points.
-					if(!Physics.CheckCapsule(NavNodeList[i].position , NavNodeList[j].position, 0.25f, LayerMask))
+					if(!Physics.CheckCapsule(NavNodeList[i].position , NavNodeList[j].position, 0.25f, layerMask))
 					{
 						numEdges++;
 						newEdge = new NavEdge();
@@ -171,7 +171,7 @@ public class NodeMesh : MonoBehaviour
 						newEdge.from = i;
 						newEdge.to = j;
 						
-						newEdge.cost = tempCost;
+						newEdge.cost = distance;
 						output.Add(newEdge);
 					}
 				}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Holds no members; attaching it to a GameObject adds no behaviour.
 /// </summary>
-[System.Serializable]
+[Serializable]
 public class PriorityQueueLow : MonoBehaviour {
 
 }
