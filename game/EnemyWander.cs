@@ -141,9 +141,9 @@ public class EnemyWander : MonoBehaviour
 		RaycastHit hit = default(RaycastHit);
 		// Layers 9, 10 and 11 are excluded from the firing ray, which reaches 20 units along
 		// mount0's up axis.
-		int num = 1 << 9 | 1 << 11 | 1 << 10;
-		num = ~num;
-		if (delayFirstFire < Time.time && Physics.Linecast(mount0Node.position, mount0Node.position + mount0Node.up * 20, out hit, num) && hit.transform == target && testForWallsEnemies())
+		int layerMask = 1 << 9 | 1 << 11 | 1 << 10;
+		layerMask = ~layerMask;
+		if (delayFirstFire < Time.time && Physics.Linecast(mount0Node.position, mount0Node.position + mount0Node.up * 20, out hit, layerMask) && hit.transform == target && testForWallsEnemies())
 			return true;
 		return false;
 	}
@@ -156,20 +156,20 @@ public class EnemyWander : MonoBehaviour
 	public bool testForWallsEnemies()
 	{
 		RaycastHit hit = default(RaycastHit);
-		int num = 1 << 8;
-		Vector3 vector = mount0Node.up;
-		vector = Vector3.Normalize(vector);
+		int layerMask = 1 << 8;
+		Vector3 aimDir = mount0Node.up;
+		aimDir = Vector3.Normalize(aimDir);
 		Vector3 up = Vector3.up;
-		Vector3 vector2 = Vector3.Cross(vector, up);
-		Vector3 origin = mount0Node.position + vector2.normalized * 0.5f;
-		Vector3 origin2 = mount0Node.position - vector2.normalized * 0.5f;
-		if (Physics.Raycast(origin, vector, out hit, float.PositiveInfinity, num) && hit.transform != target)
+		Vector3 side = Vector3.Cross(aimDir, up);
+		Vector3 leftOrigin = mount0Node.position + side.normalized * 0.5f;
+		Vector3 rightOrigin = mount0Node.position - side.normalized * 0.5f;
+		if (Physics.Raycast(leftOrigin, aimDir, out hit, float.PositiveInfinity, layerMask) && hit.transform != target)
 			return false;
-		if (Physics.Raycast(origin2, vector, out hit, float.PositiveInfinity, num) && hit.transform != target)
+		if (Physics.Raycast(rightOrigin, aimDir, out hit, float.PositiveInfinity, layerMask) && hit.transform != target)
 			return false;
-		num = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
-		num = ~num;
-		if (Physics.CheckCapsule(mount0Node.position, target.position + new Vector3(0f, 0.6f, 0f), 0.4f, num))
+		layerMask = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
+		layerMask = ~layerMask;
+		if (Physics.CheckCapsule(mount0Node.position, target.position + new Vector3(0f, 0.6f, 0f), 0.4f, layerMask))
 			return false;
 		return true;
 	}
@@ -217,7 +217,7 @@ public class EnemyWander : MonoBehaviour
 			{
 				curDistance = 0;
 				lastDistance = 10;
-				pathNum = checked(pathNum + 1);
+				pathNum++;
 				if (!(pathNum < path.Length))
 					resetPath();
 			}
@@ -231,17 +231,16 @@ public class EnemyWander : MonoBehaviour
 
 	public void Update()
 	{
-		EnemyWander enemyWander = this;
 		if (game.isEnemyPaused() || isDead)
 			return;
 		if (!hasNodeMesh)
 			return;
-		int num = state;
-		if (num == 1)
+		int currentState = state;
+		if (currentState == 1)
 		{
-			if (enemyWander.CanSeeTarget())
+			if (CanSeeTarget())
 			{
-				if ((double)delayStateChange < (double)Time.time)
+				if (delayStateChange < Time.time)
 				{
 					delayStateChange = Time.time + delayStateChangeTime;
 					state = 2;
@@ -254,28 +253,28 @@ public class EnemyWander : MonoBehaviour
 				curAngle = Mathf.Lerp(startAngle, endAngle, (Time.time - nextSearch) * lookRotSpeed);
 				rotationNode.eulerAngles = new Vector3(-90f, curAngle, 0f);
 				// Exact equality works because Lerp clamps t at 1 and returns endAngle itself.
-				if ((double)curAngle == (double)endAngle)
+				if (curAngle == endAngle)
 				{
 					startAngle = endAngle;
 					endAngle = checked((int)(UnityEngine.Random.value * 360));
 					nextSearch = Time.time;
 				}
-				enemyWander.WanderAround();
-				enemyWander.CheckForProjectiles();
+				WanderAround();
+				CheckForProjectiles();
 				return;
 			}
 		}
 		else
 		{
-			Vector3 vector;
-			float num2;
-			if (num == 2)
+			Vector3 toTarget;
+			float targetAngle;
+			if (currentState == 2)
 			{
 				// Leaving state 2 waits for the current shot to finish and for the state-change
 				// delay.
-				if (!enemyWander.CanSeeTarget() && nextFire < Time.time)
+				if (!CanSeeTarget() && nextFire < Time.time)
 				{
-					if ((double)delayStateChange < (double)Time.time)
+					if (delayStateChange < Time.time)
 					{
 						delayStateChange = Time.time + delayStateChangeTime;
 						state = 1;
@@ -286,55 +285,55 @@ public class EnemyWander : MonoBehaviour
 				{
 					// Restarts the lerp clock each second so the turn keeps easing toward a moving
 					// target.
-					if ((double)(Time.time - nextSearch) > 1.0)
+					if (Time.time - nextSearch > 1.0)
 						nextSearch = Time.time;
-					vector = target.position - mount0Node.position;
-					num2 = Mathf.Atan2(vector.x, vector.z);
+					toTarget = target.position - mount0Node.position;
+					targetAngle = Mathf.Atan2(toTarget.x, toTarget.z);
 					// Radians to degrees; Atan2(x, z) gives a yaw measured from +Z.
-					num2 *= 57.29578f;
-					curAngle = Mathf.LerpAngle(curAngle, num2, (Time.time - nextSearch) * lookRotSpeed);
+					targetAngle *= 57.29578f;
+					curAngle = Mathf.LerpAngle(curAngle, targetAngle, (Time.time - nextSearch) * lookRotSpeed);
 					rotationNode.eulerAngles = new Vector3(-90f, curAngle, 0f);
-					endAngle = checked((int)num2);
+					endAngle = checked((int)targetAngle);
 					startAngle = checked((int)curAngle);
 				}
-				if (enemyWander.CanFireTarget())
-					enemyWander.AttackPlayer();
-				enemyWander.WanderAround();
-				enemyWander.CheckForProjectiles();
+				if (CanFireTarget())
+					AttackPlayer();
+				WanderAround();
+				CheckForProjectiles();
 				return;
 			}
-			if (num == 3)
+			if (currentState == 3)
 			{
-				if ((double)Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(evadePosition.x, evadePosition.z)) < (double)moveTolerance)
+				if (Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(evadePosition.x, evadePosition.z)) < moveTolerance)
 					state = 1;
 				else
-					enemyWander.MoveTowards(evadePosition);
+					MoveTowards(evadePosition);
 				// Resetting the distance pair keeps wander progress checks from comparing against
 				// positions from before the detour.
 				curDistance = 0;
 				lastDistance = 10;
 				return;
 			}
-			if (num == 4)
+			if (currentState == 4)
 			{
 				if (target)
 				{
-					vector = target.position - mount0Node.position;
-					num2 = Mathf.Atan2(vector.x, vector.z);
-					num2 *= 57.29578f;
-					curAngle = Mathf.LerpAngle(curAngle, num2, (Time.time - nextSearch) * lookRotSpeed);
+					toTarget = target.position - mount0Node.position;
+					targetAngle = Mathf.Atan2(toTarget.x, toTarget.z);
+					targetAngle *= 57.29578f;
+					curAngle = Mathf.LerpAngle(curAngle, targetAngle, (Time.time - nextSearch) * lookRotSpeed);
 					rotationNode.eulerAngles = new Vector3(-90f, curAngle, 0f);
-					endAngle = checked((int)num2);
+					endAngle = checked((int)targetAngle);
 					startAngle = checked((int)curAngle);
 				}
-				if (enemyWander.CanFireTarget())
-					enemyWander.AttackPlayer();
-				enemyWander.CheckForProjectiles();
+				if (CanFireTarget())
+					AttackPlayer();
+				CheckForProjectiles();
 				curDistance = 0;
 				lastDistance = 10;
 				return;
 			}
-			MonoBehaviour.print("how did we get here?");
+			print("how did we get here?");
 		}
 	}
 
@@ -361,8 +360,8 @@ public class EnemyWander : MonoBehaviour
 				return;
 			}
 			// Perpendicular in the horizontal plane: (z, 0, -x) of the rocket's forward.
-			Vector3 vector = new Vector3(projectile.forward.z, 0, projectile.forward.x * -1);
-			evadePosition = transform.position + vector.normalized * 2;
+			Vector3 perpendicular = new Vector3(projectile.forward.z, 0, projectile.forward.x * -1);
+			evadePosition = transform.position + perpendicular.normalized * 2;
 			if (!Physics.Linecast(transform.position + new Vector3(0f, 0.5f, 0f), evadePosition + new Vector3(0f, 0.5f, 0f)))
 				state = 3;
 			else
@@ -411,28 +410,28 @@ public class EnemyWander : MonoBehaviour
 	public void MoveTowards(Vector3 position)
 	{
 		RaycastHit hit = default(RaycastHit);
-		int num = 1 << 8;
-		Vector3 vector = position - transform.position;
-		Vector3 up = default(Vector3);
-		up.x = vector.z * -1;
-		up.y = 0;
-		up.z = vector.x;
-		vector.y = 0;
-		if (Physics.Linecast(transform.position + new Vector3(0f, 0.5f, 0f), position + new Vector3(0f, 0.5f, 0f), out hit, num))
-			vector += up * 0.5f;
-		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(vector), rotationSpeed * Time.deltaTime);
+		int layerMask = 1 << 8;
+		Vector3 heading = position - transform.position;
+		Vector3 sideStep = default(Vector3);
+		sideStep.x = heading.z * -1;
+		sideStep.y = 0;
+		sideStep.z = heading.x;
+		heading.y = 0;
+		if (Physics.Linecast(transform.position + new Vector3(0f, 0.5f, 0f), position + new Vector3(0f, 0.5f, 0f), out hit, layerMask))
+			heading += sideStep * 0.5f;
+		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(heading), rotationSpeed * Time.deltaTime);
 		// Keeps the body upright, keeping only yaw.
 		transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0f);
-		Vector3 vector2 = transform.TransformDirection(Vector3.forward);
-		float num2 = Vector3.Dot(vector2, vector.normalized);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		float curSpeed = Vector3.Dot(forward, heading.normalized);
 		// Speed scales with how well the body faces the goal; facing away gives zero, so it turns
 		// in place first.
-		num2 = Mathf.Clamp01(num2);
+		curSpeed = Mathf.Clamp01(curSpeed);
 		// A frame spent turning in place makes no progress, so the next progress check starts afresh.
-		if (num2 == 0)
+		if (curSpeed == 0)
 			lastDistance = 10;
-		vector = vector2 * speed * num2;
-		myCharController.SimpleMove(vector);
+		heading = forward * speed * curSpeed;
+		myCharController.SimpleMove(heading);
 	}
 
 	public void resetPath()
@@ -444,33 +443,31 @@ public class EnemyWander : MonoBehaviour
 	public Transform LocalCheckForProjectiles()
 	{
 		RaycastHit hit = default(RaycastHit);
-		Transform transform = null;
-		Collider[] array = null;
-		int num = 1 << 8;
+		Transform result = null;
+		Collider[] nearby = null;
+		int layerMask = 1 << 8;
 		Rocket rocket = null;
 		// Only colliders on layer 8 within 15 units are checked.
-		array = Physics.OverlapSphere(this.transform.position, 15f, num);
-		int num2 = 0;
-		Collider[] array2 = array;
-		for (int num3 = array2.Length; num2 < num3; num2 = checked(num2 + 1))
+		nearby = Physics.OverlapSphere(transform.position, 15f, layerMask);
+		for (int i = 0; i < nearby.Length; i++)
 		{
-			if (array2[num2].gameObject.tag == "Projectile")
+			if (nearby[i].gameObject.tag == "Projectile")
 			{
-				num = 1 << 8;
-				rocket = (Rocket)array2[num2].gameObject.GetComponent(typeof(Rocket));
+				layerMask = 1 << 8;
+				rocket = (Rocket)nearby[i].gameObject.GetComponent(typeof(Rocket));
 				// Casts from 0.2 s ahead along the rocket's velocity; the rocket counts only if
 				// that ray reaches this enemy first.
-				if (Physics.Raycast(rocket.transform.position + rocket.velocity * 0.2f, rocket.velocity, out hit, Mathf.Infinity, num) && hit.transform == this.transform)
+				if (Physics.Raycast(rocket.transform.position + rocket.velocity * 0.2f, rocket.velocity, out hit, Mathf.Infinity, layerMask) && hit.transform == transform)
 				{
-					num = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
-					num = ~num;
+					layerMask = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
+					layerMask = ~layerMask;
 					// Returns the rocket only when the capsule from mount0 to it is free of layers
 					// other than 8 to 11, so it could be shot at.
-					if (!Physics.CheckCapsule(mount0Node.position, rocket.transform.position, 0.5f, num))
+					if (!Physics.CheckCapsule(mount0Node.position, rocket.transform.position, 0.5f, layerMask))
 						return rocket.transform;
 				}
 			}
 		}
-		return transform;
+		return result;
 	}
 }
