@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 
-[System.Serializable]
+[Serializable]
 [RequireComponent(typeof(EnemyAimController))]
 public class EnemyAiHunter : MonoBehaviour {
 	
@@ -153,7 +153,7 @@ public class EnemyAiHunter : MonoBehaviour {
 		RaycastHit hit = new RaycastHit();
 		
 		// Layer 8 only; the two offset rays below must strike the target first on that layer.
-		int layer = 1 << 8;
+		int layerMask = 1 << 8;
 		
 		Vector3 norm = mount0Node.up;
 		
@@ -169,23 +169,23 @@ public class EnemyAiHunter : MonoBehaviour {
 		
 		Vector3 rightCenter = mount0Node.position - (side.normalized * 0.5f);
 		
-		if(Physics.Raycast(leftCenter, norm, out hit,float.PositiveInfinity, layer)) {
+		if(Physics.Raycast(leftCenter, norm, out hit,float.PositiveInfinity, layerMask)) {
 			if(hit.transform != target)
 				return false;
 		}
 		
-		if(Physics.Raycast(rightCenter, norm, out hit,float.PositiveInfinity, layer)) {
+		if(Physics.Raycast(rightCenter, norm, out hit,float.PositiveInfinity, layerMask)) {
 			if(hit.transform != target)
 				return false;
 		}
 		
 		
-		layer = ~layer;
+		layerMask = ~layerMask;
 		
 			
 		// The capsule from barrel to target, radius 0.4 on every layer except 8, must be empty for
 		// a shot to go ahead.
-		if(Physics.CheckCapsule(mount0Node.position, target.position + new Vector3(0,0.6f,0), 0.4f, layer))
+		if(Physics.CheckCapsule(mount0Node.position, target.position + new Vector3(0,0.6f,0), 0.4f, layerMask))
 			return false;
 		
 	
@@ -398,7 +398,7 @@ public class EnemyAiHunter : MonoBehaviour {
 	public void CheckForProjectiles() {
 		RaycastHit hit = new RaycastHit();
 	
-		int layer = 1 << 8;
+		int layerMask = 1 << 8;
 		
 		GameObject[] projectiles = GameObject.FindGameObjectsWithTag("Projectile");
 		
@@ -408,7 +408,7 @@ public class EnemyAiHunter : MonoBehaviour {
 			// so only shots about to hit this enemy count. A Rocket moves itself and keeps its
 			// heading in its own velocity.
 			Vector3 velocity = ((Rocket)projectiles[i].GetComponent(typeof(Rocket))).velocity;
-			if(Physics.Raycast(projectiles[i].transform.position + (velocity * 0.1f),velocity, out hit, 5.0f, layer) && hit.transform == transform) {
+			if(Physics.Raycast(projectiles[i].transform.position + (velocity * 0.1f),velocity, out hit, 5.0f, layerMask) && hit.transform == transform) {
 				
 				// An evade or projectile tracking already running is not replaced by a second
 				// threat.
@@ -492,26 +492,26 @@ public class EnemyAiHunter : MonoBehaviour {
 	
 		RaycastHit hit = new RaycastHit();
 	
-		int layer = 1 << 8;
+		int layerMask = 1 << 8;
 		
 		Vector3 heading = position - transform.position;
 		
-		Vector3 chanage = new Vector3();
+		Vector3 sideStep = new Vector3();
 		
-		// chanage is heading turned 90 degrees in the ground plane; adding half of it steers
+		// sideStep is heading turned 90 degrees in the ground plane; adding half of it steers
 		// around a blocker on layer 8.
-		chanage.x = heading.z * -1;
+		sideStep.x = heading.z * -1;
 		
-		chanage.y = 0;
+		sideStep.y = 0;
 		
-		chanage.z = heading.x;
+		sideStep.z = heading.x;
 		
 		
 		
 		heading.y = 0;
 		
-		if(Physics.Linecast(transform.position + new Vector3(0,0.5f,0), position + new Vector3(0,0.5f,0), out hit, layer)) {
-			heading += chanage * 0.5f;
+		if(Physics.Linecast(transform.position + new Vector3(0,0.5f,0), position + new Vector3(0,0.5f,0), out hit, layerMask)) {
+			heading += sideStep * 0.5f;
 		}
 		
 		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(heading), rotationSpeed * Time.deltaTime);
