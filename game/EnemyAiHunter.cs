@@ -33,7 +33,7 @@ public class EnemyAiHunter : MonoBehaviour {
 	private float delayStateChange = 0.0f;
 	public int pathLength = 10;
 	
-	private int state = 1;
+	private int state = (int)HUNTER_STATES.sHUNT;
 	
 	private AStar aStar;
 	
@@ -301,7 +301,7 @@ public class EnemyAiHunter : MonoBehaviour {
 			return;
 		}
 		switch(state) {
-			case 1:
+			case (int)HUNTER_STATES.sHUNT:
 				if(CanSeeTarget()) {
 					// A state switch needs line of sight to hold past delayStateChange, so short
 					// flickers cause at most one switch per delayStateChangeTime.
@@ -313,7 +313,7 @@ public class EnemyAiHunter : MonoBehaviour {
 						path = null;
 						pathNum = 0;
 						
-						state = 2;
+						state = (int)HUNTER_STATES.sATTACK;
 					}
 					
 				} else {
@@ -325,7 +325,7 @@ public class EnemyAiHunter : MonoBehaviour {
 				}
 			break;
 			
-			case 2:
+			case (int)HUNTER_STATES.sATTACK:
 				if(!CanSeeTarget()) {
 			
 					if(delayStateChange < Time.time) {
@@ -335,7 +335,7 @@ public class EnemyAiHunter : MonoBehaviour {
 						path = null;
 						pathNum = 0;
 						
-						state = 1;
+						state = (int)HUNTER_STATES.sHUNT;
 					}
 					
 				} else {
@@ -357,12 +357,12 @@ public class EnemyAiHunter : MonoBehaviour {
 				}
 			break;
 			
-			case 3:
+			case (int)HUNTER_STATES.sEVADE_PROJECTILE:
 				
 				// State 3 ends only on arrival within moveTolerance; if the way is blocked the
 				// enemy keeps pushing toward evadePosition.
 				if(Vector3.Distance(transform.position, evadePosition) < moveTolerance)
-					state = 1;
+					state = (int)HUNTER_STATES.sHUNT;
 				else {
 				                                          
 					print(Vector3.Distance(evadePosition, transform.position));
@@ -372,7 +372,7 @@ public class EnemyAiHunter : MonoBehaviour {
 				
 			break;
 			
-			case 4:
+			case (int)HUNTER_STATES.sSHOOT_PROJECTILE:
 			
 				if(target)
 					enemyAimController.SetAim(target.position);
@@ -412,14 +412,14 @@ public class EnemyAiHunter : MonoBehaviour {
 				
 				// An evade or projectile tracking already running is not replaced by a second
 				// threat.
-				if(state == 3 || state == 4)
+				if(state == (int)HUNTER_STATES.sEVADE_PROJECTILE || state == (int)HUNTER_STATES.sSHOOT_PROJECTILE)
 					return;
 				
 				// 80% of threats are shot at; the rest trigger a one-unit sidestep when it is
 				// clear.
 				if(UnityEngine.Random.value < 0.8f) {
 				
-					state = 4;
+					state = (int)HUNTER_STATES.sSHOOT_PROJECTILE;
 					
 					target = projectiles[i].transform;
 				}
@@ -437,11 +437,11 @@ public class EnemyAiHunter : MonoBehaviour {
 						
 						pathNum = 0;
 									
-						state = 3;
+						state = (int)HUNTER_STATES.sEVADE_PROJECTILE;
 					}
 					else {
 					
-						state = 4;
+						state = (int)HUNTER_STATES.sSHOOT_PROJECTILE;
 					
 						target = projectiles[i].transform;
 					}
@@ -453,9 +453,9 @@ public class EnemyAiHunter : MonoBehaviour {
 		}
 		
 		// Once no projectile threatens, states 3 and 4 fall back to hunting the player.
-		if(state == 3 || state == 4) {
+		if(state == (int)HUNTER_STATES.sEVADE_PROJECTILE || state == (int)HUNTER_STATES.sSHOOT_PROJECTILE) {
 			target = playerTrans;
-			state = 1;
+			state = (int)HUNTER_STATES.sHUNT;
 		}
 	}
 	

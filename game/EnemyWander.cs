@@ -25,7 +25,7 @@ public class EnemyWander : MonoBehaviour
 	/// State values: 1 wander and search, 2 engage player, 3 sidestep a rocket, 4 hold and aim at a
 	/// rocket.
 	/// </summary>
-	public int state = 1;
+	public int state = (int)WANDER_STATES.sWANDER;
 	public bool isShootingMissiles = false;
 	private Game game;
 	private bool hasNodeMesh = false;
@@ -236,14 +236,14 @@ public class EnemyWander : MonoBehaviour
 		if (!hasNodeMesh)
 			return;
 		int currentState = state;
-		if (currentState == 1)
+		if (currentState == (int)WANDER_STATES.sWANDER)
 		{
 			if (CanSeeTarget())
 			{
 				if (delayStateChange < Time.time)
 				{
 					delayStateChange = Time.time + delayStateChangeTime;
-					state = 2;
+					state = (int)WANDER_STATES.sATTACK;
 				}
 			}
 			else
@@ -268,7 +268,7 @@ public class EnemyWander : MonoBehaviour
 		{
 			Vector3 toTarget;
 			float targetAngle;
-			if (currentState == 2)
+			if (currentState == (int)WANDER_STATES.sATTACK)
 			{
 				// Leaving state 2 waits for the current shot to finish and for the state-change
 				// delay.
@@ -277,7 +277,7 @@ public class EnemyWander : MonoBehaviour
 					if (delayStateChange < Time.time)
 					{
 						delayStateChange = Time.time + delayStateChangeTime;
-						state = 1;
+						state = (int)WANDER_STATES.sWANDER;
 					}
 					return;
 				}
@@ -302,10 +302,10 @@ public class EnemyWander : MonoBehaviour
 				CheckForProjectiles();
 				return;
 			}
-			if (currentState == 3)
+			if (currentState == (int)WANDER_STATES.sEVADE_PROJECTILE)
 			{
 				if (Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(evadePosition.x, evadePosition.z)) < moveTolerance)
-					state = 1;
+					state = (int)WANDER_STATES.sWANDER;
 				else
 					MoveTowards(evadePosition);
 				// Resetting the distance pair keeps wander progress checks from comparing against
@@ -314,7 +314,7 @@ public class EnemyWander : MonoBehaviour
 				lastDistance = 10;
 				return;
 			}
-			if (currentState == 4)
+			if (currentState == (int)WANDER_STATES.sSHOOT_PROJECTILE)
 			{
 				if (target)
 				{
@@ -348,13 +348,13 @@ public class EnemyWander : MonoBehaviour
 		Transform projectile = LocalCheckForProjectiles();
 		if (projectile != null)
 		{
-			if (state == 3 || state == 4)
+			if (state == (int)WANDER_STATES.sEVADE_PROJECTILE || state == (int)WANDER_STATES.sSHOOT_PROJECTILE)
 				return;
 			// 80% of detected rockets are targeted; otherwise the enemy tries to sidestep 2 units
 			// perpendicular to the rocket, and targets it when that spot is blocked.
 			if (UnityEngine.Random.value < 0.8f)
 			{
-				state = 4;
+				state = (int)WANDER_STATES.sSHOOT_PROJECTILE;
 				target = projectile;
 				nextSearch = Time.time;
 				return;
@@ -363,19 +363,19 @@ public class EnemyWander : MonoBehaviour
 			Vector3 perpendicular = new Vector3(projectile.forward.z, 0, projectile.forward.x * -1);
 			evadePosition = transform.position + perpendicular.normalized * 2;
 			if (!Physics.Linecast(transform.position + new Vector3(0f, 0.5f, 0f), evadePosition + new Vector3(0f, 0.5f, 0f)))
-				state = 3;
+				state = (int)WANDER_STATES.sEVADE_PROJECTILE;
 			else
 			{
-				state = 4;
+				state = (int)WANDER_STATES.sSHOOT_PROJECTILE;
 				target = projectile;
 				nextSearch = Time.time;
 			}
 		}
-		else if (state == 3 || state == 4)
+		else if (state == (int)WANDER_STATES.sEVADE_PROJECTILE || state == (int)WANDER_STATES.sSHOOT_PROJECTILE)
 		{
 			target = playerTrans;
 			nextSearch = Time.time;
-			state = 1;
+			state = (int)WANDER_STATES.sWANDER;
 		}
 	}
 
