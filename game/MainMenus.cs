@@ -72,13 +72,13 @@ public class MainMenus : UnityEngine.MonoBehaviour
 	
 	public void Start()
 	{
-		UnityEngine.GameObject obj;
-		obj = UnityEngine.GameObject.Find("SaveGameData");
+		UnityEngine.GameObject saveObject;
+		saveObject = UnityEngine.GameObject.Find("SaveGameData");
 		// The Unity object check also treats a destroyed object as missing. In that case saveData
 		// stays unset.
-		if (( ( bool )( ( UnityEngine.Object )obj ) ) )
+		if (saveObject)
 		{
-			this.saveData = ((SaveData)obj.GetComponent(typeof(SaveData)));
+			this.saveData = ((SaveData)saveObject.GetComponent(typeof(SaveData)));
 		}
 		this.EnterState(0);
 	}
@@ -91,7 +91,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 	public void EnterState(int state)
 	{
 		this.menuState = state;
-		switch (((int)(this.menuState)))
+		switch (this.menuState)
 		{
 			case 0:
 			{
@@ -198,7 +198,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 		// count down from the top. The buttons therefore get a flipped copy, and the cursor
 		// drawing in OnGUI flips it the same way.
 		this.testCursorPos.y = (UnityEngine.Screen.height - this.newPosition.y);
-		switch (((int)(this.menuState)))
+		switch (this.menuState)
 		{
 			case 0:
 			{
@@ -237,7 +237,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 		// curBackground has to be set before the first OnGUI call. Start sets it through
 		// EnterState(0).
 		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)(this.offsetX)), ((float)(this.offsetY)), ((float)(this.curBackground.width)), ((float)(this.curBackground.height))), this.curBackground);
-		switch (((int)(this.menuState)))
+		switch (this.menuState)
 		{
 			case 0:
 			{
@@ -257,16 +257,16 @@ public class MainMenus : UnityEngine.MonoBehaviour
 			}
 			case 2:
 			{
-				int level5Off;
-				int levelOff;
-				int lvl;
-				int lvl2;
-				// lvl is the first level on the page (1-based) and lvl2 the last, so page 0 covers
+				int comTextIndex;
+				int pageLevelOffset;
+				int firstLevel;
+				int lastLevel;
+				// firstLevel is the first level on the page (1-based) and lastLevel the last, so page 0 covers
 				// levels 1 to 5.
-				level5Off = (this.curLevelSelectPage * 5);
-				levelOff = (this.curLevelSelectPage * 5);
-				lvl = (levelOff + 1);
-				lvl2 = (levelOff + 5);
+				comTextIndex = (this.curLevelSelectPage * 5);
+				pageLevelOffset = (this.curLevelSelectPage * 5);
+				firstLevel = (pageLevelOffset + 1);
+				lastLevel = (pageLevelOffset + 5);
 				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((204 + this.offsetX))), ((float)((8 + this.offsetY))), ((float)(200)), ((float)(64))), this.textArray.text[0], this.singleplayerMenuTitle);
 				// text[3] to text[7] are the page titles, one per page, and text[9] is the loading
 				// title.
@@ -275,164 +275,164 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((36 + this.offsetX))), ((float)((140 + this.offsetY))), ((float)(70)), ((float)(24))), this.textArray.text[1], this.singleplayerNormalFont);
 				this.singlePlayerButtons[1].ButtonOnGui();
 				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((520 + this.offsetX))), ((float)((140 + this.offsetY))), ((float)(50)), ((float)(24))), this.textArray.text[2], this.singleplayerNormalFont);
-				int level1Times;
-				string level1Secs;
-				int level1SecsInt;
-				string level1Mins;
+				int levelTime;
+				string minutesText;
+				int timePart;
+				string secondsText;
 				this.singlePlayerButtons[2].ButtonOnGui();
 				// comText holds three lines per level, five levels per page, so a page's first
 				// entry is page * 5 * 3. For example, page 2 starts at 30, and the fifteen reads
 				// below use 30 to 44.
-				level5Off = (level5Off * 3);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				level1Times = SaveData.GetLevelTime((lvl + 0));
-				level1Secs = null;
+				comTextIndex = (comTextIndex * 3);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				levelTime = SaveData.GetLevelTime((firstLevel + 0));
+				minutesText = null;
 				// The stored time is in whole seconds. The left part is time / 60 and the right
 				// part is time % 60, each zero-padded to two digits, so 125 is drawn as "02:05".
-				level1SecsInt = level1Times / 60;
-				if (level1SecsInt < 10)
+				timePart = levelTime / 60;
+				if (timePart < 10)
 				{
-					level1Secs = ("0" + level1SecsInt);
+					minutesText = ("0" + timePart);
 				}
 				else
 				{
-					level1Secs = ("" + level1SecsInt);
+					minutesText = ("" + timePart);
 				}
-				level1Mins = null;
-				level1SecsInt = level1Times % 60;
-				if (level1SecsInt < 10)
+				secondsText = null;
+				timePart = levelTime % 60;
+				if (timePart < 10)
 				{
-					level1Mins = ("0" + level1SecsInt);
+					secondsText = ("0" + timePart);
 				}
 				else
 				{
-					level1Mins = ("" + level1SecsInt);
+					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((46 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((level1Secs + ":") + level1Mins), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((46 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[3].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				level1Times = SaveData.GetLevelTime((lvl + 1));
-				level1Secs = null;
-				level1SecsInt = level1Times / 60;
-				if (level1SecsInt < 10)
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				levelTime = SaveData.GetLevelTime((firstLevel + 1));
+				minutesText = null;
+				timePart = levelTime / 60;
+				if (timePart < 10)
 				{
-					level1Secs = ("0" + level1SecsInt);
+					minutesText = ("0" + timePart);
 				}
 				else
 				{
-					level1Secs = ("" + level1SecsInt);
+					minutesText = ("" + timePart);
 				}
-				level1Mins = null;
-				level1SecsInt = level1Times % 60;
-				if (level1SecsInt < 10)
+				secondsText = null;
+				timePart = levelTime % 60;
+				if (timePart < 10)
 				{
-					level1Mins = ("0" + level1SecsInt);
+					secondsText = ("0" + timePart);
 				}
 				else
 				{
-					level1Mins = ("" + level1SecsInt);
+					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((162 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((level1Secs + ":") + level1Mins), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((162 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[4].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				level1Times = SaveData.GetLevelTime((lvl + 2));
-				level1Secs = null;
-				level1SecsInt = level1Times / 60;
-				if (level1SecsInt < 10)
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				levelTime = SaveData.GetLevelTime((firstLevel + 2));
+				minutesText = null;
+				timePart = levelTime / 60;
+				if (timePart < 10)
 				{
-					level1Secs = ("0" + level1SecsInt);
+					minutesText = ("0" + timePart);
 				}
 				else
 				{
-					level1Secs = ("" + level1SecsInt);
+					minutesText = ("" + timePart);
 				}
-				level1Mins = null;
-				level1SecsInt = level1Times % 60;
-				if (level1SecsInt < 10)
+				secondsText = null;
+				timePart = levelTime % 60;
+				if (timePart < 10)
 				{
-					level1Mins = ("0" + level1SecsInt);
+					secondsText = ("0" + timePart);
 				}
 				else
 				{
-					level1Mins = ("" + level1SecsInt);
+					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((280 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((level1Secs + ":") + level1Mins), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((280 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[5].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				level1Times = SaveData.GetLevelTime((lvl + 3));
-				level1Secs = null;
-				level1SecsInt = level1Times / 60;
-				if (level1SecsInt < 10)
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				levelTime = SaveData.GetLevelTime((firstLevel + 3));
+				minutesText = null;
+				timePart = levelTime / 60;
+				if (timePart < 10)
 				{
-					level1Secs = ("0" + level1SecsInt);
+					minutesText = ("0" + timePart);
 				}
 				else
 				{
-					level1Secs = ("" + level1SecsInt);
+					minutesText = ("" + timePart);
 				}
-				level1Mins = null;
-				level1SecsInt = level1Times % 60;
-				if (level1SecsInt < 10)
+				secondsText = null;
+				timePart = levelTime % 60;
+				if (timePart < 10)
 				{
-					level1Mins = ("0" + level1SecsInt);
+					secondsText = ("0" + timePart);
 				}
 				else
 				{
-					level1Mins = ("" + level1SecsInt);
+					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((398 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((level1Secs + ":") + level1Mins), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((398 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[6].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[level5Off++], this.singleplayerNormalFont);
-				level1Times = SaveData.GetLevelTime((lvl + 4));
-				level1Secs = null;
-				level1SecsInt = level1Times / 60;
-				if (level1SecsInt < 10)
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				levelTime = SaveData.GetLevelTime((firstLevel + 4));
+				minutesText = null;
+				timePart = levelTime / 60;
+				if (timePart < 10)
 				{
-					level1Secs = ("0" + level1SecsInt);
+					minutesText = ("0" + timePart);
 				}
 				else
 				{
-					level1Secs = ("" + level1SecsInt);
+					minutesText = ("" + timePart);
 				}
-				level1Mins = null;
-				level1SecsInt = level1Times % 60;
-				if (level1SecsInt < 10)
+				secondsText = null;
+				timePart = levelTime % 60;
+				if (timePart < 10)
 				{
-					level1Mins = ("0" + level1SecsInt);
+					secondsText = ("0" + timePart);
 				}
 				else
 				{
-					level1Mins = ("" + level1SecsInt);
+					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((512 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((level1Secs + ":") + level1Mins), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((512 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				// Each collectible marker is drawn only when the save reports it for that level.
-				if (SaveData.GetHairpick(lvl))
+				if (SaveData.GetHairpick(firstLevel))
 				{
 					this.singlePlayerButtons[7].ButtonOnGui();
 				}
-				if (SaveData.GetHairpick((lvl + 1)))
+				if (SaveData.GetHairpick((firstLevel + 1)))
 				{
 					this.singlePlayerButtons[8].ButtonOnGui();
 				}
-				if (SaveData.GetHairpick((lvl + 2)))
+				if (SaveData.GetHairpick((firstLevel + 2)))
 				{
 					this.singlePlayerButtons[9].ButtonOnGui();
 				}
-				if (SaveData.GetHairpick((lvl + 3)))
+				if (SaveData.GetHairpick((firstLevel + 3)))
 				{
 					this.singlePlayerButtons[10].ButtonOnGui();
 				}
-				if (SaveData.GetHairpick(lvl2))
+				if (SaveData.GetHairpick(lastLevel))
 				{
 					this.singlePlayerButtons[11].ButtonOnGui();
 				}
@@ -440,23 +440,23 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				// of 0 is excluded, so levels with no record never show it. LevelTimes is indexed
 				// by the 1-based level number, so on page 4 it is read up to index 25 and needs at
 				// least 26 entries.
-				if (((SaveData.GetLevelTime(lvl) < this.LevelTimes[lvl])) && (SaveData.GetLevelTime(lvl) != 0))
+				if (((SaveData.GetLevelTime(firstLevel) < this.LevelTimes[firstLevel])) && (SaveData.GetLevelTime(firstLevel) != 0))
 				{
 					this.singlePlayerButtons[12].ButtonOnGui();
 				}
-				if (((SaveData.GetLevelTime((lvl + 1)) < this.LevelTimes[(lvl + 1)])) && (SaveData.GetLevelTime((lvl + 1)) != 0))
+				if (((SaveData.GetLevelTime((firstLevel + 1)) < this.LevelTimes[(firstLevel + 1)])) && (SaveData.GetLevelTime((firstLevel + 1)) != 0))
 				{
 					this.singlePlayerButtons[13].ButtonOnGui();
 				}
-				if (((SaveData.GetLevelTime((lvl + 2)) < this.LevelTimes[(lvl + 2)])) && (SaveData.GetLevelTime((lvl + 2)) != 0))
+				if (((SaveData.GetLevelTime((firstLevel + 2)) < this.LevelTimes[(firstLevel + 2)])) && (SaveData.GetLevelTime((firstLevel + 2)) != 0))
 				{
 					this.singlePlayerButtons[14].ButtonOnGui();
 				}
-				if (((SaveData.GetLevelTime((lvl + 3)) < this.LevelTimes[(lvl + 3)])) && (SaveData.GetLevelTime((lvl + 3)) != 0))
+				if (((SaveData.GetLevelTime((firstLevel + 3)) < this.LevelTimes[(firstLevel + 3)])) && (SaveData.GetLevelTime((firstLevel + 3)) != 0))
 				{
 					this.singlePlayerButtons[15].ButtonOnGui();
 				}
-				if (((SaveData.GetLevelTime(lvl2) < this.LevelTimes[lvl2])) && (SaveData.GetLevelTime(lvl2) != 0))
+				if (((SaveData.GetLevelTime(lastLevel) < this.LevelTimes[lastLevel])) && (SaveData.GetLevelTime(lastLevel) != 0))
 				{
 					this.singlePlayerButtons[16].ButtonOnGui();
 				}
