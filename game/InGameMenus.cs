@@ -37,7 +37,7 @@ public class InGameMenus : MonoBehaviour
 	
 	//IN-GAME FRobot script
 	FrobotMoveController moveControl;
-	PlayerHealthController healtheControl;
+	PlayerHealthController healthControl;
 	
 	//HUD vars
 	string lifeStr                    = "";
@@ -71,18 +71,18 @@ public class InGameMenus : MonoBehaviour
 	IEnumerator Start()
 	{
 		moveControl = (FrobotMoveController)GameObject.FindWithTag("Player").GetComponent(typeof(FrobotMoveController));
-		healtheControl = (PlayerHealthController)GameObject.FindWithTag("Player").GetComponent(typeof(PlayerHealthController));
+		healthControl = (PlayerHealthController)GameObject.FindWithTag("Player").GetComponent(typeof(PlayerHealthController));
 		moveControl.toggleControl(false); //player can't move yet
 		
-		GameObject tempObject = GameObject.Find("BlackBackground");
-		meshRender = (MeshRenderer)tempObject.GetComponent(typeof(MeshRenderer));
+		GameObject sceneObject = GameObject.Find("BlackBackground");
+		meshRender = (MeshRenderer)sceneObject.GetComponent(typeof(MeshRenderer));
 		if (meshRender == null && Debug.isDebugBuild)
 			Debug.LogError("meshRender == null", this);
 		
-		tempObject = GameObject.Find("Game");
-		if (tempObject != null)
+		sceneObject = GameObject.Find("Game");
+		if (sceneObject != null)
 		{
-			gameScript = (Game)tempObject.GetComponent(typeof(Game));
+			gameScript = (Game)sceneObject.GetComponent(typeof(Game));
 		}
 		
 		//reltive to screen
@@ -206,7 +206,7 @@ public class InGameMenus : MonoBehaviour
 			{
 				// Respawn runs on the health controller so the coroutine belongs to it rather than
 				// to this menu.
-				healtheControl.StartCoroutine( healtheControl.Respawn() );
+				healthControl.StartCoroutine( healthControl.Respawn() );
 				// Waits a fixed 3 seconds after respawn before control and the cursor are handed
 				// back.
 				levelIntroTime = Time.time + 3;
