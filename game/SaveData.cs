@@ -109,25 +109,25 @@ public class SaveData : MonoBehaviour
 	// converts integer array to byte array
 	public void ConvertIntToByte()
 	{
-		int index = 0;
-		int intOffset = 0;
+		int byteIndex = 0;
+		int intIndex = 0;
 		
-		intOffset = 0;
-		while (intOffset < intSaveData.Length)
+		intIndex = 0;
+		while (intIndex < intSaveData.Length)
 		{
-			index = intOffset*4;
+			byteIndex = intIndex*4;
 			
 			// This is the reverse of ConvertByteToInt, splitting each int into four big-endian
 			// bytes.
-			byteSaveData[index] = (byte)((intSaveData[intOffset] & 0xFF000000) >> 24);
-			++index;
-			byteSaveData[index] = (byte)((intSaveData[intOffset] & 0x00FF0000) >> 16);
-			++index;
-			byteSaveData[index] = (byte)((intSaveData[intOffset] & 0x0000FF00) >> 8);
-			++index;
-			byteSaveData[index] = (byte)(intSaveData[intOffset] & 0x000000FF);
+			byteSaveData[byteIndex] = (byte)((intSaveData[intIndex] & 0xFF000000) >> 24);
+			++byteIndex;
+			byteSaveData[byteIndex] = (byte)((intSaveData[intIndex] & 0x00FF0000) >> 16);
+			++byteIndex;
+			byteSaveData[byteIndex] = (byte)((intSaveData[intIndex] & 0x0000FF00) >> 8);
+			++byteIndex;
+			byteSaveData[byteIndex] = (byte)(intSaveData[intIndex] & 0x000000FF);
 			
-			intOffset++;
+			intIndex++;
 		}
 	}
 	
