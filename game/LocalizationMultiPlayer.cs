@@ -20,45 +20,45 @@ public class LocalizationMultiPlayer : MonoBehaviour
 	/// </summary>
 	public void OnGUI()
 	{
-		Rect top_left = new Rect( 16, 16, frobotIcon[0].width,
+		Rect portraitPos = new Rect( 16, 16, frobotIcon[0].width,
 				frobotIcon[0].height);
-		Rect life_left = new Rect(top_left.x+top_left.width,
-				top_left.y+32, 32, 24);
-		Rect icons_left = new Rect(top_left.x, top_left.y+top_left.height, 64,64);
-		GUI.DrawTexture( top_left, frobotIcon[0] );
-		GUI.Label(life_left,lifeStr[0]);
-		GUI.DrawTexture(icons_left, weaponIcons[ selectedAltWeapon[0] ]);
+		Rect lifePos = new Rect(portraitPos.x+portraitPos.width,
+				portraitPos.y+32, 32, 24);
+		Rect weaponIconPos = new Rect(portraitPos.x, portraitPos.y+portraitPos.height, 64,64);
+		GUI.DrawTexture( portraitPos, frobotIcon[0] );
+		GUI.Label(lifePos,lifeStr[0]);
+		GUI.DrawTexture(weaponIconPos, weaponIcons[ selectedAltWeapon[0] ]);
 		
 		// The bottom rows leave a 16 px margin plus room for the 64 px weapon icon, so that icon
 		// ends 16 px above the screen bottom.
-		top_left = new Rect( 16, Screen.height- frobotIcon[3].height - 16 -64, frobotIcon[3].width,
+		portraitPos = new Rect( 16, Screen.height- frobotIcon[3].height - 16 -64, frobotIcon[3].width,
 				frobotIcon[3].height);
-		life_left = new Rect(top_left.x+top_left.width,
-				top_left.y+32, 32, 24);
-		icons_left = new Rect(top_left.x, top_left.y+top_left.height, 64,64);
-		GUI.DrawTexture( top_left, frobotIcon[3] );
-		GUI.Label(life_left,lifeStr[3]);
-		GUI.DrawTexture(icons_left, weaponIcons[ selectedAltWeapon[3] ]);
+		lifePos = new Rect(portraitPos.x+portraitPos.width,
+				portraitPos.y+32, 32, 24);
+		weaponIconPos = new Rect(portraitPos.x, portraitPos.y+portraitPos.height, 64,64);
+		GUI.DrawTexture( portraitPos, frobotIcon[3] );
+		GUI.Label(lifePos,lifeStr[3]);
+		GUI.DrawTexture(weaponIconPos, weaponIcons[ selectedAltWeapon[3] ]);
 		
 		
-		top_left = new Rect( Screen.width- frobotIcon[2].width-32, 16, frobotIcon[2].width,
+		portraitPos = new Rect( Screen.width- frobotIcon[2].width-32, 16, frobotIcon[2].width,
 				frobotIcon[2].height);
-		life_left = new Rect(top_left.x+top_left.width,
-				top_left.y+32, 32, 24);
-		icons_left = new Rect(top_left.x, top_left.y+top_left.height, 64,64);
-		GUI.DrawTexture( top_left, frobotIcon[2] );
-		GUI.Label(life_left,lifeStr[2]);
-		GUI.DrawTexture(icons_left, weaponIcons[ selectedAltWeapon[2] ]);
+		lifePos = new Rect(portraitPos.x+portraitPos.width,
+				portraitPos.y+32, 32, 24);
+		weaponIconPos = new Rect(portraitPos.x, portraitPos.y+portraitPos.height, 64,64);
+		GUI.DrawTexture( portraitPos, frobotIcon[2] );
+		GUI.Label(lifePos,lifeStr[2]);
+		GUI.DrawTexture(weaponIconPos, weaponIcons[ selectedAltWeapon[2] ]);
 		
 		
-		top_left = new Rect( Screen.width- frobotIcon[1].width-32, Screen.height- frobotIcon[1].height - 16 -64, frobotIcon[1].width,
+		portraitPos = new Rect( Screen.width- frobotIcon[1].width-32, Screen.height- frobotIcon[1].height - 16 -64, frobotIcon[1].width,
 				frobotIcon[1].height);
-		life_left = new Rect(top_left.x+top_left.width,
-				top_left.y+32, 32, 24);
-		icons_left = new Rect(top_left.x, top_left.y+top_left.height, 64,64);
-		GUI.DrawTexture( top_left, frobotIcon[1] );
-		GUI.Label(life_left,lifeStr[1]);
-		GUI.DrawTexture(icons_left, weaponIcons[ selectedAltWeapon[1] ]);
+		lifePos = new Rect(portraitPos.x+portraitPos.width,
+				portraitPos.y+32, 32, 24);
+		weaponIconPos = new Rect(portraitPos.x, portraitPos.y+portraitPos.height, 64,64);
+		GUI.DrawTexture( portraitPos, frobotIcon[1] );
+		GUI.Label(lifePos,lifeStr[1]);
+		GUI.DrawTexture(weaponIconPos, weaponIcons[ selectedAltWeapon[1] ]);
 
 	}
 	public void SetLifeHud(int player,int value)
