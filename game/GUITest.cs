@@ -7,7 +7,7 @@ public class GUItest : MonoBehaviour
 	public Texture2D MenuTex;
 	public Texture2D LoadingTex;
 	private Game game;
-	private bool test = false;
+	private bool loadStarted = false;
 	
 	public void Start()
 	{
@@ -17,10 +17,10 @@ public class GUItest : MonoBehaviour
 	
 	public void Update()
 	{
-		// The test flag makes later clicks ignored so NextLevel is called once.
-		if (UnityEngine.Input.GetMouseButtonDown(0) && !test) {
+		// The loadStarted flag makes later clicks ignored so NextLevel is called once.
+		if (UnityEngine.Input.GetMouseButtonDown(0) && !loadStarted) {
 			guiTexture.texture = LoadingTex;
-			test = true;
+			loadStarted = true;
 			// The short delay lets the loading texture draw before the level loads.
 			Invoke("StartNextLevel", .25f);
 		}

@@ -61,9 +61,9 @@ public class Game : MonoBehaviour
 		}
 		
 		// get player.
-		GameObject tempObj = GameObject.FindWithTag("Player");
+		GameObject playerObj = GameObject.FindWithTag("Player");
 		// This throws if no object is tagged Player or it lacks the controller.
-		player = (FrobotMoveController)tempObj.GetComponent(typeof(FrobotMoveController));
+		player = (FrobotMoveController)playerObj.GetComponent(typeof(FrobotMoveController));
 		
 		// hide the cursor
 		if (Application.platform != RuntimePlatform.WiiPlayer) Screen.showCursor = false;
