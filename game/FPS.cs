@@ -42,7 +42,7 @@ public class FPS : MonoBehaviour
 			// e.g. 60 samples at 60 fps show 60.00.
 			accum += Time.timeScale / Time.deltaTime;
 			frames = (frames + 1);
-			if (!((double)timeleft > 0.0))
+			if (!(timeleft > 0.0))
 			{
 				GetComponent<GUIText>().text = string.Empty + (accum / frames).ToString("f2");
 				timeleft = updateInterval;

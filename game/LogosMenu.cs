@@ -27,12 +27,12 @@ public class LogosMenu : MonoBehaviour
 		switch (menuState)
 		{	
 			case 1:
-				guiTexture.texture = IxnovikLogo as Texture;
+				guiTexture.texture = IxnovikLogo;
 				waitTime = logoDelayTime + Time.time;
 			break;
 
 			case 2:
-				guiTexture.texture = UnityLogo as Texture;
+				guiTexture.texture = UnityLogo;
 				waitTime = logoDelayTime + Time.time;
 			break;
 		}
