@@ -261,8 +261,8 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				int pageLevelOffset;
 				int firstLevel;
 				int lastLevel;
-				// firstLevel is the first level on the page (1-based) and lastLevel the last, so page 0 covers
-				// levels 1 to 5.
+				// firstLevel is the first level on the page (1-based) and lastLevel the last, so page 0
+				// covers levels 1 to 5.
 				comTextIndex = (this.curLevelSelectPage * 5);
 				pageLevelOffset = (this.curLevelSelectPage * 5);
 				firstLevel = (pageLevelOffset + 1);
