@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Boo.Lang.Runtime;
 
 /// <summary>
 /// Boss enemy driven by Update: patrols pathPoints in a loop, aims its rotation node at the player
@@ -112,71 +113,69 @@ public class Brobot : UnityEngine.MonoBehaviour
 	public void Start()
 	{
 		// Both renderers start hidden; the robot only becomes visible through LocalTurnOn.
-		this.skinRender = ((UnityEngine.SkinnedMeshRenderer)((UnityEngine.Component)this).GetComponentInChildren(typeof(UnityEngine.SkinnedMeshRenderer)));
-		if ((UnityEngine.Object)this.skinRender == (UnityEngine.Object)null)
+		this.skinRender = ((UnityEngine.SkinnedMeshRenderer)this.GetComponentInChildren(typeof(UnityEngine.SkinnedMeshRenderer)));
+		if (this.skinRender == null)
 		{
 			if (UnityEngine.Debug.isDebugBuild)
 			{
-				UnityEngine.Debug.LogError("skinRender == null", (UnityEngine.Object)this);
+				UnityEngine.Debug.LogError("skinRender == null", this);
 			}
 		}
 		else
 		{
-			((UnityEngine.Renderer)this.skinRender).enabled = false;
+			this.skinRender.enabled = false;
 		}
-		this.meshRender = ((UnityEngine.MeshRenderer)((UnityEngine.Component)this).GetComponentInChildren(typeof(UnityEngine.MeshRenderer)));
-		if ((UnityEngine.Object)this.meshRender == (UnityEngine.Object)null)
+		this.meshRender = ((UnityEngine.MeshRenderer)this.GetComponentInChildren(typeof(UnityEngine.MeshRenderer)));
+		if (this.meshRender == null)
 		{
 			if (UnityEngine.Debug.isDebugBuild)
 			{
-				UnityEngine.Debug.LogError("meshRender == null", (UnityEngine.Object)this);
+				UnityEngine.Debug.LogError("meshRender == null", this);
 			}
 		}
 		else
 		{
-			((UnityEngine.Renderer)this.meshRender).enabled = false;
+			this.meshRender.enabled = false;
 		}
 		this.tutorialScript = ((InGameMenus)UnityEngine.GameObject.Find("InGameMenus").GetComponent(typeof(InGameMenus)));
 		this.game = ((Game)UnityEngine.GameObject.Find("Game").GetComponent(typeof(Game)));
-		this.controller = ((UnityEngine.CharacterController)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.CharacterController)));
-		if ((UnityEngine.Object)this.controller == (UnityEngine.Object)null)
+		this.controller = ((UnityEngine.CharacterController)this.GetComponent(typeof(UnityEngine.CharacterController)));
+		if (this.controller == null)
 		{
-			UnityEngine.Debug.LogError("controller == null", (UnityEngine.Object)this);
+			UnityEngine.Debug.LogError("controller == null", this);
 		}
-		this.mount0Node = ((UnityEngine.Transform)((UnityEngine.Component)this).transform.Find("controller/rotation/mount0"));
-		if (!(bool)(UnityEngine.Object)this.mount0Node)
+		this.mount0Node = this.transform.Find("controller/rotation/mount0");
+		if (!this.mount0Node)
 		{
-			UnityEngine.Debug.LogError("No mount0Node in GameObject", (UnityEngine.Object)this);
+			UnityEngine.Debug.LogError("No mount0Node in GameObject", this);
 		}
-		this.rotationNode = ((UnityEngine.Transform)((UnityEngine.Component)this).transform.Find("controller/rotation"));
-		if (!(bool)(UnityEngine.Object)this.rotationNode && UnityEngine.Debug.isDebugBuild)
+		this.rotationNode = this.transform.Find("controller/rotation");
+		if (!this.rotationNode && UnityEngine.Debug.isDebugBuild)
 		{
-			UnityEngine.Debug.LogError("No rotationNode in GameObject", (UnityEngine.Object)this);
+			UnityEngine.Debug.LogError("No rotationNode in GameObject", this);
 		}
-		this.target = ((UnityEngine.Transform)UnityEngine.GameObject.FindWithTag("Player").transform);
-		Brobot self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
+		this.target = UnityEngine.GameObject.FindWithTag("Player").transform;
 		// Requires pathPoints to hold at least one element, otherwise indexing throws here and in
 		// every path reset.
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
-		this.SpawnPlat = ((UnityEngine.GameObject)UnityEngine.GameObject.Find("SpawnPlatform"));
-		this.SpawnLoc = ((UnityEngine.GameObject)UnityEngine.GameObject.Find("SpawnSpot"));
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
+		this.SpawnPlat = UnityEngine.GameObject.Find("SpawnPlatform");
+		this.SpawnLoc = UnityEngine.GameObject.Find("SpawnSpot");
 		// The spawn platform is moved under the robot on X and Z only, keeping its own height.
-		float posX = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position.x;
+		float posX = this.transform.position.x;
 		UnityEngine.Vector3 platformPosX = this.SpawnPlat.transform.position;
 		platformPosX.x = posX;
 		this.SpawnPlat.transform.position = platformPosX;
-		float posZ = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position.z;
+		float posZ = this.transform.position.z;
 		UnityEngine.Vector3 platformPosZ = this.SpawnPlat.transform.position;
 		platformPosZ.z = posZ;
 		this.SpawnPlat.transform.position = platformPosZ;
 		// Captured after any inspector placement, so LocalTurnOn always returns the robot to where
 		// it stood at Start.
-		this.respawnPos = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
-		((UnityEngine.Animation)((UnityEngine.Component)this).animation)["shoot"].wrapMode = UnityEngine.WrapMode.Once;
-		((UnityEngine.Animation)((UnityEngine.Component)this).animation)["shoot"].layer = 1;
-		((UnityEngine.Animation)((UnityEngine.Component)this).animation)["hit"].wrapMode = UnityEngine.WrapMode.Once;
-		((UnityEngine.Animation)((UnityEngine.Component)this).animation)["hit"].layer = 2;
+		this.respawnPos = this.transform.position;
+		this.animation["shoot"].wrapMode = UnityEngine.WrapMode.Once;
+		this.animation["shoot"].layer = 1;
+		this.animation["hit"].wrapMode = UnityEngine.WrapMode.Once;
+		this.animation["hit"].layer = 2;
 	}
 	
 	/// <summary>
@@ -209,7 +208,6 @@ public class Brobot : UnityEngine.MonoBehaviour
 	
 	public void Update()
 	{
-		Brobot self_ = this;
 		// startDelayTime is an absolute time set by LocalTurnOn; nothing runs until it passes or
 		// while enemies are paused.
 		if (this.startDelayTime > UnityEngine.Time.time || this.game.isEnemyPaused())
@@ -222,18 +220,18 @@ public class Brobot : UnityEngine.MonoBehaviour
 			// and the effect, state 4 is terminal and does nothing.
 			if (this.ExitLevelState == 0)
 			{
-				((UnityEngine.Component)((UnityEngine.GameObject)((UnityEngine.Component)this.teleportEffect).gameObject)).transform.position = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
+				this.teleportEffect.gameObject.transform.position = this.transform.position;
 				this.teleportEffect.StartEffect();
 				this.victoryLength = this.teleportEffect.EffectLength() + UnityEngine.Time.time;
 				// Turns the relative delay into an absolute time. It runs only once because state
 				// 0 is left immediately.
 				this.teleportDelay += UnityEngine.Time.time;
 				this.ExitLevelState = 1;
-				((UnityEngine.Transform)((UnityEngine.Component)this).transform).eulerAngles = new UnityEngine.Vector3((float)0f, (float)180, (float)0f);
+				this.transform.eulerAngles = new UnityEngine.Vector3(0f, 180f, 0f);
 				// Atan2 of forward x/z gives the yaw in radians; 57.29578 converts to degrees,
 				// negated for the rotation node.
-				float angle = UnityEngine.Mathf.Atan2(((UnityEngine.Transform)((UnityEngine.Component)this).transform).forward.x, ((UnityEngine.Transform)((UnityEngine.Component)this).transform).forward.z);
-				this.rotationNode.eulerAngles = new UnityEngine.Vector3((float)0f, (float)((angle * 57.29578f) * -1), (float)0f);
+				float angle = UnityEngine.Mathf.Atan2(this.transform.forward.x, this.transform.forward.z);
+				this.rotationNode.eulerAngles = new UnityEngine.Vector3(0f, (angle * 57.29578f) * -1, 0f);
 			}
 			else
 			{
@@ -243,10 +241,10 @@ public class Brobot : UnityEngine.MonoBehaviour
 					// reapplied until the effect ends.
 					if (this.teleportDelay < UnityEngine.Time.time)
 					{
-						((UnityEngine.Transform)((UnityEngine.Component)this).transform).position = this.SpawnLoc.transform.position;
+						this.transform.position = this.SpawnLoc.transform.position;
 						this.respawnPos = this.SpawnLoc.transform.position;
-						((UnityEngine.Renderer)this.meshRender).enabled = false;
-						((UnityEngine.Renderer)this.skinRender).enabled = false;
+						this.meshRender.enabled = false;
+						this.skinRender.enabled = false;
 					}
 					if (this.victoryLength < UnityEngine.Time.time)
 					{
@@ -268,13 +266,13 @@ public class Brobot : UnityEngine.MonoBehaviour
 					this.flashing = !this.flashing;
 					if (this.flashing)
 					{
-						((UnityEngine.Renderer)this.meshRender).material = ((UnityEngine.Material)this.myMaterial[0]);
-						((UnityEngine.Renderer)this.skinRender).material = ((UnityEngine.Material)this.myMaterial[1]);
+						this.meshRender.material = this.myMaterial[0];
+						this.skinRender.material = this.myMaterial[1];
 					}
 					else
 					{
-						((UnityEngine.Renderer)this.meshRender).material = ((UnityEngine.Material)this.myMaterial[2]);
-						((UnityEngine.Renderer)this.skinRender).material = ((UnityEngine.Material)this.myMaterial[2]);
+						this.meshRender.material = this.myMaterial[2];
+						this.skinRender.material = this.myMaterial[2];
 					}
 				}
 				// HitWait equals the end of the hit clip; recovery restores both materials and
@@ -283,21 +281,21 @@ public class Brobot : UnityEngine.MonoBehaviour
 				{
 					this.flashing = true;
 					this.wasHit = false;
-					((UnityEngine.Renderer)this.meshRender).material = ((UnityEngine.Material)this.myMaterial[0]);
-					((UnityEngine.Renderer)this.skinRender).material = ((UnityEngine.Material)this.myMaterial[1]);
-					base.StartCoroutine(self_.ShootMultiShot());
+					this.meshRender.material = this.myMaterial[0];
+					this.skinRender.material = this.myMaterial[1];
+					base.StartCoroutine(this.ShootMultiShot());
 				}
 			}
 			else
 			{
 				// Within pickNextWaypointDistance the target moves on, so the robot never has to
 				// reach a point exactly.
-				if (UnityEngine.Vector3.Distance(((UnityEngine.GameObject)this.curWayPoint).transform.position, ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position) < this.pickNextWaypointDistance)
+				if (UnityEngine.Vector3.Distance(this.curWayPoint.transform.position, this.transform.position) < this.pickNextWaypointDistance)
 				{
-					self_.PickNextWaypoint();
+					this.PickNextWaypoint();
 				}
-				self_.MoveTowards(((UnityEngine.GameObject)this.curWayPoint).transform.position);
-				base.StartCoroutine(self_.AttackPlayer());
+				this.MoveTowards(this.curWayPoint.transform.position);
+				base.StartCoroutine(this.AttackPlayer());
 			}
 		}
 	}
@@ -309,8 +307,8 @@ public class Brobot : UnityEngine.MonoBehaviour
 	public void isHit()
 	{
 		this.wasHit = true;
-		((UnityEngine.Component)this).animation.Play("hit");
-		this.HitWait = UnityEngine.Time.time + ((UnityEngine.Animation)((UnityEngine.Component)this).animation)["hit"].length;
+		this.animation.Play("hit");
+		this.HitWait = UnityEngine.Time.time + this.animation["hit"].length;
 	}
 	
 	/// <summary>
@@ -322,7 +320,7 @@ public class Brobot : UnityEngine.MonoBehaviour
 		UnityEngine.Vector3 dir = this.target.position - this.mount0Node.position;
 		this.targetAngle = UnityEngine.Mathf.Atan2(dir.x, dir.z);
 		this.targetAngle *= 57.29578f;
-		this.rotationNode.eulerAngles = new UnityEngine.Vector3((float)(-90), this.targetAngle, (float)0f);
+		this.rotationNode.eulerAngles = new UnityEngine.Vector3(-90f, this.targetAngle, 0f);
 	}
 	
 	/// <summary>
@@ -331,23 +329,20 @@ public class Brobot : UnityEngine.MonoBehaviour
 	/// </summary>
 	public bool LocalTurnOn()
 	{
-		Brobot self_ = this;
-		((UnityEngine.Renderer)this.skinRender).enabled = true;
-		((UnityEngine.Renderer)this.meshRender).enabled = true;
-		((UnityEngine.Transform)((UnityEngine.Component)this).transform).position = this.respawnPos;
+		this.skinRender.enabled = true;
+		this.meshRender.enabled = true;
+		this.transform.position = this.respawnPos;
 		this.curPoint = 0;
-		Brobot self_0 = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_0.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 		this.startDelayTime = UnityEngine.Time.time + this.startDelay;
-		self_.resetPath();
+		this.resetPath();
 		return true;
 	}
 	
 	public void LocalTurnOff()
 	{
-		((UnityEngine.Renderer)this.skinRender).enabled = false;
-		((UnityEngine.Renderer)this.meshRender).enabled = false;
+		this.skinRender.enabled = false;
+		this.meshRender.enabled = false;
 	}
 	
 	/// <summary>
@@ -357,11 +352,11 @@ public class Brobot : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void MoveTowards(UnityEngine.Vector3 position)
 	{
-		UnityEngine.Vector3 dir = position - ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
+		UnityEngine.Vector3 dir = position - this.transform.position;
 		dir.y = 0;
-		((UnityEngine.Transform)((UnityEngine.Component)this).transform).rotation = UnityEngine.Quaternion.Slerp(((UnityEngine.Transform)((UnityEngine.Component)this).transform).rotation, UnityEngine.Quaternion.LookRotation(dir), this.rotationSpeed * UnityEngine.Time.deltaTime);
-		((UnityEngine.Transform)((UnityEngine.Component)this).transform).eulerAngles = new UnityEngine.Vector3(0, ((UnityEngine.Transform)((UnityEngine.Component)this).transform).eulerAngles.y, (float)0f);
-		UnityEngine.Vector3 forward = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).TransformDirection(UnityEngine.Vector3.forward);
+		this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, UnityEngine.Quaternion.LookRotation(dir), this.rotationSpeed * UnityEngine.Time.deltaTime);
+		this.transform.eulerAngles = new UnityEngine.Vector3(0, this.transform.eulerAngles.y, 0f);
+		UnityEngine.Vector3 forward = this.transform.TransformDirection(UnityEngine.Vector3.forward);
 		float dot = UnityEngine.Vector3.Dot(forward, dir.normalized);
 		dot = UnityEngine.Mathf.Clamp01(dot);
 		dir = forward * this.speed * dot;
@@ -371,22 +366,18 @@ public class Brobot : UnityEngine.MonoBehaviour
 	public void resetPath()
 	{
 		this.curPoint = 0;
-		Brobot self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 	}
 	
 	public void PickNextWaypoint()
 	{
 		this.curPoint = this.curPoint + 1;
 		// Wraps to the first point, so the patrol loops.
-		if (!(this.curPoint < UnityScript.Lang.Extensions.get_length(this.pathPoints)))
+		if (!(this.curPoint < this.pathPoints.Length))
 		{
 			this.curPoint = 0;
 		}
-		Brobot self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 	}
 	
 	/// <summary>
@@ -394,9 +385,8 @@ public class Brobot : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void ExitLevel()
 	{
-		Brobot self_ = this;
 		this.exited = true;
-		self_.StartTutorial();
+		this.StartTutorial();
 	}
 	
 	public void StartTutorial()
@@ -404,7 +394,7 @@ public class Brobot : UnityEngine.MonoBehaviour
 		// Enemies stay paused until EndTutorial passes the last entry; tutorialData must hold at
 		// least one element.
 		this.game.pauseEnemy(true);
-		this.tutorialScript.StartBoss(true, this.tutorialData[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].tutorialNum, this.tutorialData[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].imageIndex, this.tutorialData[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].isIcon, ((System.Int32[])this.tutorialData[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].iconNum), this.tutorialData[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].iconPos, this.forcePosition);
+		this.tutorialScript.StartBoss(true, this.tutorialData[RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].tutorialNum, this.tutorialData[RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].imageIndex, this.tutorialData[RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].isIcon, this.tutorialData[RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].iconNum, this.tutorialData[RuntimeServices.NormalizeArrayIndex(this.tutorialData, this.curTutorial)].iconPos, this.forcePosition);
 	}
 	
 	/// <summary>
@@ -413,12 +403,11 @@ public class Brobot : UnityEngine.MonoBehaviour
 	/// </summary>
 	public bool EndTutorial()
 	{
-		Brobot self_ = this;
 		this.curTutorial = this.curTutorial + 1;
 		this.curImage = this.curImage + 1;
-		if (this.curTutorial < UnityScript.Lang.Extensions.get_length(this.tutorialData))
+		if (this.curTutorial < this.tutorialData.Length)
 		{
-			self_.StartTutorial();
+			this.StartTutorial();
 		}
 		else
 		{
