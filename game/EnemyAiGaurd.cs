@@ -64,11 +64,8 @@ public class EnemyAiGaurd : MonoBehaviour
         }
         else
         {
-            int i = 0;
-            Component[] r = meshRenders;
-            int r_0_l = r.Length;
-            for (; i < r_0_l; i = checked(i + 1))
-                ((Renderer)r[i]).enabled = false;
+            for (int i = 0; i < meshRenders.Length; i++)
+                ((Renderer)meshRenders[i]).enabled = false;
         }
         // Requires an object tagged "Player" in the scene at start, otherwise this line throws.
         target = GameObject.FindWithTag("Player").transform;
@@ -99,7 +96,7 @@ public class EnemyAiGaurd : MonoBehaviour
 
         // The shot runs along mount0's local up axis, because the rotation node is tilted -90 on x
         // and up then points forward. Colliders on layers 9 to 11 (layerMask1) do not block it.
-        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, System.Single.PositiveInfinity, layerMask1))
+        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, float.PositiveInfinity, layerMask1))
             if (hitObject.transform == curTarget)
             {
                 // The mask drops layers 8 to 11, so projectiles and those other layers never count
@@ -256,7 +253,6 @@ public class EnemyAiGaurd : MonoBehaviour
 
     public void TestReflection()
     {
-        EnemyAiGaurd self = this;
         RaycastHit hitObject = default(RaycastHit);
         Vector3 hitLocation = default(Vector3);
         float back = default(float);
@@ -265,14 +261,14 @@ public class EnemyAiGaurd : MonoBehaviour
         // Test Reflection shot 1
         // Calculates a raycast to see if shoot hits on level bound, friendlies and targets if it does it will calculate a reflection vector to follow up with a raycast for the new direction
 
-        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, System.Single.PositiveInfinity))
+        if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, float.PositiveInfinity))
         {
             if (hitObject.transform.gameObject.tag == "Enemy" || hitObject.transform.gameObject.name == "DoorTrigger")
                 // Prevent Friendly reflex and hitting enemy doors triggers
                 return;
 
             if (target == hitObject.transform)
-                self.AttackPlayer();
+                AttackPlayer();
             else
             {
                 hitLocation = hitObject.point;
@@ -287,14 +283,14 @@ public class EnemyAiGaurd : MonoBehaviour
                 reflectAngle = mount0Node.up + reflectAngle;
                 // The ray starts right on the surface point, so the surface it just left may be
                 // hit again.
-                if (Physics.Raycast(hitLocation, reflectAngle, out hitObject, System.Single.PositiveInfinity))
+                if (Physics.Raycast(hitLocation, reflectAngle, out hitObject, float.PositiveInfinity))
                 {
                     if (hitObject.transform.gameObject.tag == "Enemy" || hitObject.transform.gameObject.name == "DoorTrigger")
                         // Prevent Friendly reflex and hitting enemy doors triggers
                         return;
 
                     if (target == hitObject.transform)
-                        self.AttackPlayer();
+                        AttackPlayer();
                     else
                     {
                         hitLocation = hitObject.point;
@@ -305,14 +301,14 @@ public class EnemyAiGaurd : MonoBehaviour
                         reflectAngle2 = hitObject.normal * back;
                         reflectAngle2 = reflectAngle + reflectAngle2;
                         // Test Reflection shot 2
-                        if (Physics.Raycast(hitLocation, reflectAngle2, out hitObject, System.Single.PositiveInfinity))
+                        if (Physics.Raycast(hitLocation, reflectAngle2, out hitObject, float.PositiveInfinity))
                         {
                             if (hitObject.transform.gameObject.tag == "Enemy" || hitObject.transform.gameObject.name == "DoorTrigger")
                                 // Prevent Friendly reflex and hitting enemy doors triggers
                                 return;
 
                             if (target == hitObject.transform)
-                                self.AttackPlayer();
+                                AttackPlayer();
                         }
                     }
                 }
@@ -324,12 +320,8 @@ public class EnemyAiGaurd : MonoBehaviour
     {
         // The isDead flag keeps LocalTurnOn from showing the turret again after death.
         isDead = true;
-        MeshRenderer meshRender = default(MeshRenderer);
-        int i = 0;
-        Component[] r = meshRenders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
-            ((Renderer)r[i]).enabled = false;
+        for (int i = 0; i < meshRenders.Length; i++)
+            ((Renderer)meshRenders[i]).enabled = false;
     }
 
     /// <summary>
@@ -339,12 +331,8 @@ public class EnemyAiGaurd : MonoBehaviour
     {
         if (!isDead)
         {
-            MeshRenderer meshRender = default(MeshRenderer);
-            int i = 0;
-            Component[] r = meshRenders;
-            int r_0_l = r.Length;
-            for (; i < r_0_l; i = checked(i + 1))
-                ((Renderer)r[i]).enabled = true;
+            for (int i = 0; i < meshRenders.Length; i++)
+                ((Renderer)meshRenders[i]).enabled = true;
             return true;
         }
         return false;
@@ -352,12 +340,8 @@ public class EnemyAiGaurd : MonoBehaviour
 
     public void LocalTurnOff()
     {
-        MeshRenderer meshRender = default(MeshRenderer);
-        int i = 0;
-        Component[] r = meshRenders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
-            ((Renderer)r[i]).enabled = false;
+        for (int i = 0; i < meshRenders.Length; i++)
+            ((Renderer)meshRenders[i]).enabled = false;
     }
 
     public Transform CheckForProjectiles()
@@ -365,26 +349,22 @@ public class EnemyAiGaurd : MonoBehaviour
         RaycastHit hitObject = default(RaycastHit);
         Transform bulletTarget = null;
         Collider[] hitColliders = null;
-        int layer11 = 1 << 8;
+        int layer8 = 1 << 8;
         Rocket bullet = null;
         // Only layer 8 within 15 units is scanned; the collider must also carry the "Projectile"
         // tag.
-        hitColliders = Physics.OverlapSphere(transform.position, 15f, layer11);
-        Collider obj = default(Collider);
-        int i = 0;
-        Collider[] r = hitColliders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
+        hitColliders = Physics.OverlapSphere(transform.position, 15f, layer8);
+        for (int i = 0; i < hitColliders.Length; i++)
         {
-            if (r[i].gameObject.tag == "Projectile")
+            if (hitColliders[i].gameObject.tag == "Projectile")
             {
-                layer11 = 1 << 8;
+                layer8 = 1 << 8;
                 // Assumes every projectile has a Rocket component; one without it gives a null
                 // here and the next line throws.
-                bullet = (Rocket)r[i].gameObject.GetComponent(typeof(Rocket));
+                bullet = (Rocket)hitColliders[i].gameObject.GetComponent(typeof(Rocket));
                 // The ray starts 0.2 seconds of travel ahead of the rocket so that it does not hit
                 // the rocket's own collider.
-                if (Physics.Raycast(bullet.transform.position + bullet.velocity * 0.2f, bullet.velocity, out hitObject, System.Single.PositiveInfinity, layer11) && hitObject.transform == transform)
+                if (Physics.Raycast(bullet.transform.position + bullet.velocity * 0.2f, bullet.velocity, out hitObject, float.PositiveInfinity, layer8) && hitObject.transform == transform)
                 {
                     int layer = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
                     layer = ~layer;
