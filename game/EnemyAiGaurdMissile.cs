@@ -60,11 +60,8 @@ public class EnemyAiGaurdMissile : MonoBehaviour
         }
         else
         {
-            int i = 0;
-            Component[] r = meshRenders;
-            int r_0_l = r.Length;
-            for (; i < r_0_l; i = checked(i + 1))
-                ((Renderer)r[i]).enabled = false;
+            for (int i = 0; i < meshRenders.Length; i++)
+                ((Renderer)meshRenders[i]).enabled = false;
         }
         // Requires an object tagged "Player" to exist when Awake runs.
         target = GameObject.FindWithTag("Player").transform;
@@ -197,7 +194,6 @@ public class EnemyAiGaurdMissile : MonoBehaviour
 
     public void TestReflection()
     {
-        EnemyAiGaurdMissile self = this;
         RaycastHit hitObject = default(RaycastHit);
         Vector3 hitLocation = default(Vector3);
         float back = default(float);
@@ -207,30 +203,22 @@ public class EnemyAiGaurdMissile : MonoBehaviour
         // are declared.
         if (Physics.Raycast(mount0Node.position, mount0Node.up, out hitObject, 20f))
             if (target == hitObject.transform)
-                self.AttackPlayer();
+                AttackPlayer();
     }
 
     public void Dead()
     {
         isDead = true;
-        MeshRenderer meshRender = default(MeshRenderer);
-        int i = 0;
-        Component[] r = meshRenders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
-            ((Renderer)r[i]).enabled = false;
+        for (int i = 0; i < meshRenders.Length; i++)
+            ((Renderer)meshRenders[i]).enabled = false;
     }
 
     public bool LocalTurnOn()
     {
         if (!isDead)
         {
-            MeshRenderer meshRender = default(MeshRenderer);
-            int i = 0;
-            Component[] r = meshRenders;
-            int r_0_l = r.Length;
-            for (; i < r_0_l; i = checked(i + 1))
-                ((Renderer)r[i]).enabled = true;
+            for (int i = 0; i < meshRenders.Length; i++)
+                ((Renderer)meshRenders[i]).enabled = true;
             return true;
         }
         return false;
@@ -238,12 +226,8 @@ public class EnemyAiGaurdMissile : MonoBehaviour
 
     public void LocalTurnOff()
     {
-        MeshRenderer meshRender = default(MeshRenderer);
-        int i = 0;
-        Component[] r = meshRenders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
-            ((Renderer)r[i]).enabled = false;
+        for (int i = 0; i < meshRenders.Length; i++)
+            ((Renderer)meshRenders[i]).enabled = false;
     }
 
     public Transform CheckForProjectiles()
@@ -251,22 +235,18 @@ public class EnemyAiGaurdMissile : MonoBehaviour
         RaycastHit hitObject = default(RaycastHit);
         Transform bulletTarget = null;
         Collider[] hitColliders = null;
-        int layer11 = 1 << 8;
+        int layer8 = 1 << 8;
         Rocket bullet = null;
-        hitColliders = Physics.OverlapSphere(transform.position, 15f, layer11);
-        Collider obj = default(Collider);
-        int i = 0;
-        Collider[] r = hitColliders;
-        int r_0_l = r.Length;
-        for (; i < r_0_l; i = checked(i + 1))
+        hitColliders = Physics.OverlapSphere(transform.position, 15f, layer8);
+        for (int i = 0; i < hitColliders.Length; i++)
         {
-            if (r[i].gameObject.tag == "Projectile")
+            if (hitColliders[i].gameObject.tag == "Projectile")
             {
-                layer11 = 1 << 8;
-                bullet = (Rocket)r[i].gameObject.GetComponent(typeof(Rocket));
+                layer8 = 1 << 8;
+                bullet = (Rocket)hitColliders[i].gameObject.GetComponent(typeof(Rocket));
                 // The ray starts 0.2 seconds ahead along the rocket's velocity so it skips the
                 // rocket itself; a missing Rocket component throws here.
-                if (Physics.Raycast(bullet.transform.position + bullet.velocity * 0.2f, bullet.velocity, out hitObject, System.Single.PositiveInfinity, layer11) && hitObject.transform == transform)
+                if (Physics.Raycast(bullet.transform.position + bullet.velocity * 0.2f, bullet.velocity, out hitObject, float.PositiveInfinity, layer8) && hitObject.transform == transform)
                 {
                     int layer = 1 << 8 | 1 << 9 | 1 << 11 | 1 << 10;
                     layer = ~layer;
