@@ -312,11 +312,11 @@ public class EnemyAiPatrol : MonoBehaviour {
 	
 	//Pick the connected waypoint lying most ahead to set as currentWaypoint 
 	public AutoWayPoint PickNextWaypoint (AutoWayPoint currentWaypoint) { 
-		Vector3 playerDirection = transform.TransformDirection(Vector3.forward);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
 		
 		Vector3 waypointDirection;
 		
-		float waypointAngle = 0;
+		float waypointDot = 0;
 		
 		AutoWayPoint bestWaypoint = currentWaypoint;
 		
@@ -328,11 +328,11 @@ public class EnemyAiPatrol : MonoBehaviour {
 		
 			waypointDirection = Vector3.Normalize(wayPoint.transform.position - transform.position); 
 
-			waypointAngle = Vector3.Dot(waypointDirection, playerDirection);
+			waypointDot = Vector3.Dot(waypointDirection, forward);
 		
-			if(waypointAngle > highestDotProduct && wayPoint != currentWaypoint) {
+			if(waypointDot > highestDotProduct && wayPoint != currentWaypoint) {
 				
-				highestDotProduct = waypointAngle;
+				highestDotProduct = waypointDot;
 				
 				bestWaypoint = wayPoint;
 			}
