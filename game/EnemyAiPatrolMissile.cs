@@ -182,10 +182,10 @@ public class EnemyAiPatrolMissile : MonoBehaviour {
 				nextSearch = Time.time;
 			}
 			
-			Vector3 test = target.position - mount0Node.position;
+			Vector3 heading = target.position - mount0Node.position;
 			
 			// Atan2(x, z) gives the yaw from +Z toward +X, which matches the Y euler angle.
-			targetAngle = Mathf.Atan2(test.x, test.z);
+			targetAngle = Mathf.Atan2(heading.x, heading.z);
 			targetAngle = targetAngle * Mathf.Rad2Deg;
 			
 			curAngle = Mathf.LerpAngle(curAngle, targetAngle, (Time.time - nextSearch) * rotationSpeed);
@@ -267,26 +267,26 @@ public class EnemyAiPatrolMissile : MonoBehaviour {
 	}
 	
 	public AutoWayPoint PickNextWaypoint (AutoWayPoint currentWaypoint) {
-	    Vector3 tempWay;
+	    Vector3 waypointDirection;
 	    float dot;
 	    Vector3 forward = transform.TransformDirection(Vector3.forward);
 	    
-	    AutoWayPoint bestDirection = currentWaypoint;
+	    AutoWayPoint bestWaypoint = currentWaypoint;
 	    // Dots range from -1 to 1, so the first candidate other than the current waypoint always
 	    // beats -10.
 	    float bestDot = -10.0f;
 	    
 	    foreach(AutoWayPoint waypoint in currentWaypoint.connected){
-	        tempWay = Vector3.Normalize(waypoint.transform.position - transform.position);
-	        dot = Vector3.Dot(tempWay, forward);
+	        waypointDirection = Vector3.Normalize(waypoint.transform.position - transform.position);
+	        dot = Vector3.Dot(waypointDirection, forward);
 	        if(dot > bestDot && waypoint != currentWaypoint){
 	            bestDot = dot;
-	            bestDirection = waypoint;
+	            bestWaypoint = waypoint;
 	        }
 	    }
 	    
 	    // With no other connected waypoint, the current one is returned.
-	    return bestDirection;
+	    return bestWaypoint;
 
 	}
 	
