@@ -1,4 +1,5 @@
 using System;
+using Boo.Lang.Runtime;
 
 /// <summary>
 /// Hazard ball that patrols pathPoints in a loop while spinning, and deals 1 damage to any collider
@@ -51,45 +52,40 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 	public void Start()
 	{
 		this.game = ((Game)UnityEngine.GameObject.Find("Game").GetComponent(typeof(Game)));
-		this.ballEffect = ((UnityEngine.ParticleEmitter)((UnityEngine.Component)this).gameObject.GetComponent(typeof(UnityEngine.ParticleEmitter)));
+		this.ballEffect = ((UnityEngine.ParticleEmitter)this.gameObject.GetComponent(typeof(UnityEngine.ParticleEmitter)));
 		// All emitters start off so the ball is invisible until LocalTurnOn.
 		this.ballEffect.emit = false;
-		this.effectArray = ((UnityEngine.Component[])((UnityEngine.Component)this).gameObject.GetComponentsInChildren(typeof(UnityEngine.ParticleEmitter)));
+		this.effectArray = this.gameObject.GetComponentsInChildren(typeof(UnityEngine.ParticleEmitter));
 		UnityEngine.ParticleEmitter emitter;
-		int i = 0;
-		UnityEngine.Component[] effects = this.effectArray;
-		for (i = 0; i < ((System.Array)effects).Length; ++i)
+		for (int i = 0; i < this.effectArray.Length; i++)
 		{
-			emitter = ((UnityEngine.ParticleEmitter)effects[i]);
+			emitter = (UnityEngine.ParticleEmitter)this.effectArray[i];
 			emitter.emit = false;
 		}
-		this.halohRender = ((UnityEngine.Behaviour)((UnityEngine.Component)this).gameObject.GetComponent("Halo"));
-		if ((UnityEngine.Object)this.halohRender == (UnityEngine.Object)null)
+		this.halohRender = ((UnityEngine.Behaviour)this.gameObject.GetComponent("Halo"));
+		if (this.halohRender == null)
 		{
 			if (UnityEngine.Debug.isDebugBuild)
 			{
-				UnityEngine.Debug.LogError("halohRender == null", (UnityEngine.Object)this);
+				UnityEngine.Debug.LogError("halohRender == null", this);
 			}
 		}
 		else
 		{
 			this.halohRender.enabled = false;
 		}
-		this.controller = ((UnityEngine.CharacterController)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.CharacterController)));
-		if ((UnityEngine.Object)this.controller == (UnityEngine.Object)null)
+		this.controller = ((UnityEngine.CharacterController)this.GetComponent(typeof(UnityEngine.CharacterController)));
+		if (this.controller == null)
 		{
-			UnityEngine.Debug.LogError("controller == null", (UnityEngine.Object)this);
+			UnityEngine.Debug.LogError("controller == null", this);
 		}
-		EnemyAiBall self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
 		// Requires pathPoints to hold at least one element.
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
-		this.respawnPos = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
+		this.respawnPos = this.transform.position;
 	}
 	
 	public void Update()
 	{
-		EnemyAiBall self_ = this;
 		if (this.startDelayTime > UnityEngine.Time.time)
 		{
 			return;
@@ -100,30 +96,26 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 		}
 		// Switches to the next waypoint within pickNextWaypointDistance; the ball never rotates
 		// toward it.
-		if (UnityEngine.Vector3.Distance(((UnityEngine.GameObject)this.curWayPoint).transform.position, ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position) < this.pickNextWaypointDistance)
+		if (UnityEngine.Vector3.Distance(this.curWayPoint.transform.position, this.transform.position) < this.pickNextWaypointDistance)
 		{
-			self_.PickNextWaypoint();
+			this.PickNextWaypoint();
 		}
-		self_.MoveTowards(((UnityEngine.GameObject)this.curWayPoint).transform.position);
+		this.MoveTowards(this.curWayPoint.transform.position);
 	}
 	
 	public bool LocalTurnOn()
 	{
-		((UnityEngine.Transform)((UnityEngine.Component)this).transform).position = this.respawnPos;
+		this.transform.position = this.respawnPos;
 		this.curPoint = 0;
-		EnemyAiBall self_0 = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_0.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 		// Throws if the Halo component was missing at Start, since halohRender is then null.
 		this.halohRender.enabled = true;
 		this.startDelayTime = UnityEngine.Time.time + this.startDelay;
 		this.ballEffect.emit = true;
 		UnityEngine.ParticleEmitter emitter;
-		int i = 0;
-		UnityEngine.Component[] effects = this.effectArray;
-		for (i = 0; i < ((System.Array)effects).Length; ++i)
+		for (int i = 0; i < this.effectArray.Length; i++)
 		{
-			emitter = ((UnityEngine.ParticleEmitter)effects[i]);
+			emitter = (UnityEngine.ParticleEmitter)this.effectArray[i];
 			emitter.emit = true;
 		}
 		return true;
@@ -134,11 +126,9 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 		this.halohRender.enabled = false;
 		this.ballEffect.emit = false;
 		UnityEngine.ParticleEmitter emitter;
-		int i = 0;
-		UnityEngine.Component[] effects = this.effectArray;
-		for (i = 0; i < ((System.Array)effects).Length; ++i)
+		for (int i = 0; i < this.effectArray.Length; i++)
 		{
-			emitter = ((UnityEngine.ParticleEmitter)effects[i]);
+			emitter = (UnityEngine.ParticleEmitter)this.effectArray[i];
 			emitter.emit = false;
 		}
 	}
@@ -150,8 +140,8 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void MoveTowards(UnityEngine.Vector3 position)
 	{
-		UnityEngine.Vector3 dir = position - ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
-		((UnityEngine.Transform)((UnityEngine.Component)this).transform).eulerAngles = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).eulerAngles + new UnityEngine.Vector3((float)5f, (float)0f, (float)10f);
+		UnityEngine.Vector3 dir = position - this.transform.position;
+		this.transform.eulerAngles = this.transform.eulerAngles + new UnityEngine.Vector3(5f, 0f, 10f);
 		dir = dir.normalized * this.speed * UnityEngine.Time.deltaTime;
 		this.controller.Move(dir);
 	}
@@ -162,28 +152,24 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		other.SendMessage("ApplyDamage", (object)1, UnityEngine.SendMessageOptions.DontRequireReceiver);
+		other.SendMessage("ApplyDamage", 1, UnityEngine.SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public void resetPath()
 	{
 		this.curPoint = 0;
-		EnemyAiBall self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 	}
 	
 	public void PickNextWaypoint()
 	{
 		this.curPoint = this.curPoint + 1;
 		// Wraps to the first point, so the patrol loops.
-		if (!(this.curPoint < UnityScript.Lang.Extensions.get_length(this.pathPoints)))
+		if (!(this.curPoint < this.pathPoints.Length))
 		{
 			this.curPoint = 0;
 		}
-		EnemyAiBall self_ = this;
-		UnityEngine.GameObject[] arrayLocal = this.pathPoints;
-		self_.curWayPoint = ((UnityEngine.GameObject)arrayLocal[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(arrayLocal, this.curPoint)]);
+		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
 	}
 
 	public void Main()
