@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Boo.Lang.Runtime;
 
 /// <summary>
 /// Health for the boss. Three accepted hits kill it. On death it opens the doors found under its
@@ -29,17 +30,16 @@ public class BrobotHealthController : UnityEngine.MonoBehaviour
 	
 	public void Start()
 	{
-		this.respawnPoint = ((UnityEngine.Transform)((UnityEngine.Component)this).transform).position;
-		this.BossScript = ((Brobot)((UnityEngine.Component)this).gameObject.GetComponent(typeof(Brobot)));
+		this.respawnPoint = this.transform.position;
+		this.BossScript = ((Brobot)this.gameObject.GetComponent(typeof(Brobot)));
 		this.hitDelay = UnityEngine.Time.time;
 		// Requires at least three parent levels above this object, otherwise transform.parent is
 		// null here.
-		this.enemyDoor = ((EnemyDoor[])new UnityScript.Lang.Array(((System.Collections.IEnumerable)((UnityEngine.Component)((UnityEngine.Component)this).transform.parent.parent.parent).gameObject.GetComponentsInChildren(typeof(EnemyDoor)))).ToBuiltin(typeof(EnemyDoor)));
+		this.enemyDoor = (EnemyDoor[])new UnityScript.Lang.Array(this.transform.parent.parent.parent.gameObject.GetComponentsInChildren(typeof(EnemyDoor))).ToBuiltin(typeof(EnemyDoor));
 	}
 	
 	public void ApplyDamage(int damage)
 	{
-		BrobotHealthController self_ = this;
 		if (this.dead)
 		{
 			return;
@@ -48,18 +48,18 @@ public class BrobotHealthController : UnityEngine.MonoBehaviour
 		// points.
 		if (this.hitDelay < UnityEngine.Time.time)
 		{
-			this.hitDelay = ((UnityEngine.Animation)((UnityEngine.Component)this).animation)["hit"].length + UnityEngine.Time.time;
+			this.hitDelay = this.animation["hit"].length + UnityEngine.Time.time;
 			this.hitPoints = this.hitPoints - 1;
 			// Without a Brobot component, hit points still drop but no sound or hit reaction
 			// plays.
-			if ((UnityEngine.Object)this.BossScript != (UnityEngine.Object)null)
+			if (this.BossScript != null)
 			{
-				((UnityEngine.Component)this).audio.Play();
+				this.audio.Play();
 				this.BossScript.isHit();
 			}
 			if (this.hitPoints < 1)
 			{
-				self_.Kill();
+				this.Kill();
 			}
 		}
 	}
@@ -71,33 +71,33 @@ public class BrobotHealthController : UnityEngine.MonoBehaviour
 	public void Kill()
 	{
 		// dead guards against a second death even when Kill is called directly.
-		UnityEngine.Vector3 position = ((UnityEngine.Component)((UnityEngine.Component)this).gameObject).transform.position;
+		UnityEngine.Vector3 position = this.transform.position;
 		if (this.dead)
 		{
 			return;
 		}
 		this.dead = true;
-		((UnityEngine.GameObject)((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Component)this).gameObject).transform.parent).gameObject).BroadcastMessage("Dead");
+		this.transform.parent.gameObject.BroadcastMessage("Dead");
 		// ExitLevel pauses enemies and starts the tutorial before the doors open and shooting
 		// stops; without a Brobot component the doors open and shooting stops all the same.
-		if ((UnityEngine.Object)this.BossScript != (UnityEngine.Object)null)
+		if (this.BossScript != null)
 		{
 			this.BossScript.ExitLevel();
 		}
 		if (this.enemyDoor != null)
 		{
 			int i = 0;
-			while (i < ((System.Array)this.enemyDoor).Length)
+			while (i < this.enemyDoor.Length)
 			{
 				this.enemyDoor[i].OpenDoor();
 				i = i + 1;
 			}
 		}
-		UnityEngine.Component[] healthControllers = ((UnityEngine.Component[])((UnityEngine.Component)((UnityEngine.Component)this).transform.parent.parent).gameObject.GetComponentsInChildren(typeof(EnemyHealthController)));
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(healthControllers); ++i)
+		UnityEngine.Component[] healthControllers = this.transform.parent.parent.gameObject.GetComponentsInChildren(typeof(EnemyHealthController));
+		for (int i = 0; i < healthControllers.Length; ++i)
 		{
 			// DontRequireReceiver lets objects without a StopShooting handler pass silently.
-			healthControllers[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(healthControllers, i)].gameObject.BroadcastMessage("StopShooting", (object)null, UnityEngine.SendMessageOptions.DontRequireReceiver);
+			healthControllers[RuntimeServices.NormalizeArrayIndex(healthControllers, i)].gameObject.BroadcastMessage("StopShooting", null, UnityEngine.SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
@@ -108,8 +108,8 @@ public class BrobotHealthController : UnityEngine.MonoBehaviour
 	{
 		if (!this.dead)
 		{
-			((UnityEngine.Transform)((UnityEngine.Component)this).transform).position = this.respawnPoint;
-			if ((UnityEngine.Object)this.BossScript != (UnityEngine.Object)null)
+			this.transform.position = this.respawnPoint;
+			if (this.BossScript != null)
 			{
 				this.BossScript.resetPath();
 			}
