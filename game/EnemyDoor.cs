@@ -69,25 +69,25 @@ public class EnemyDoor : MonoBehaviour {
         enemies = null;
 		
         //set the override trigger positions
-        Transform test = this.transform.Find("DoorObj/TrigObjPos") as Transform;
-        if(test == null){
+        Transform trigTransform = this.transform.Find("DoorObj/TrigObjPos");
+        if(trigTransform == null){
             Debug.Log("TrigObjPos obj not found, but it can be ok", this); 
         }        
 		else{
-            this.trigObjPositive = test.gameObject;
+            this.trigObjPositive = trigTransform.gameObject;
             this.doorL = trigObjPositive.transform.position;
         }
         
-        test = this.transform.Find("DoorObj/TrigObjNeg") as Transform;
-        if(test == null){
+        trigTransform = this.transform.Find("DoorObj/TrigObjNeg");
+        if(trigTransform == null){
             Debug.Log("TrigObjNeg obj not found, but it can be ok", this);        
         }        
 		else{
-            this.trigObjNegative = test.gameObject;
+            this.trigObjNegative = trigTransform.gameObject;
             this.doorR = trigObjNegative.transform.position;
         }  
         
-        test = null;
+        trigTransform = null;
 		
 		moveScript = new SuperUberMoveScript();
 	}
