@@ -44,23 +44,23 @@ public class GirlCutscene : MonoBehaviour {
 	}
 	
 	public bool LookAtPos (Vector3 moveToPos) {
-		Vector3 pos = transform.position + (moveToPos - MoveStartPosition);
-		return faceDirection(pos);
+		Vector3 lookPos = transform.position + (moveToPos - MoveStartPosition);
+		return faceDirection(lookPos);
 	}
 	
 	public bool faceDirection (Vector3 newPos) {
 
-		var dir = Camera.main.transform.TransformDirection(Vector3.forward);
-		dir.y = 0;
-		dir = dir.normalized;
-		Vector3 newdir = new Vector3(dir.z, 0 , (dir.x * -1) );
+		var camForward = Camera.main.transform.TransformDirection(Vector3.forward);
+		camForward.y = 0;
+		camForward = camForward.normalized;
+		Vector3 camRight = new Vector3(camForward.z, 0 , (camForward.x * -1) );
 		
-		var dir2 = newPos - transform.position;
-		dir2 = dir2.normalized;
+		var targetDir = newPos - transform.position;
+		targetDir = targetDir.normalized;
 		
 		// Maps target x and z onto the camera's flattened right and forward axes; forward (0,0,1)
 		// gives right (1,0,0).
-		var rotateToBy = (dir2.x * newdir + dir2.z * dir);
+		var rotateToBy = (targetDir.x * camRight + targetDir.z * camForward);
 
 		var angle = Vector3.Angle(rotateToBy, transform.forward);
 				
