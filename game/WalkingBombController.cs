@@ -11,33 +11,29 @@ public class WalkingBombController : MonoBehaviour
 	/// <summary>
 	/// Any damage, whatever its value, sets the bomb off.
 	/// </summary>
-	public void ApplyDamage(System.Object damage)
+	public void ApplyDamage(object damage)
 	{
-		WalkingBombController controller = this;
-		controller.Explode();
+		Explode();
 	}
 
 	public void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		WalkingBombController controller = this;
 		// Only touching layer 8 triggers it.
 		if (!(hit.gameObject.layer == 8))
 			return;
-		controller.Explode();
+		Explode();
 	}
 	         
 	public void OnCollisionEnter(Collision collision)
 	{
-		WalkingBombController controller = this;
 		if (collision.gameObject.tag == "Projectile")
-			controller.Explode();
+			Explode();
 	}
 	 
 	public void Explode()
 	{
-		WalkingBombController controller = this;
 		Instantiate(explosion, transform.position, Quaternion.identity);
-		controller.Kill();
+		Kill();
 	}
 
 	public void Kill()
