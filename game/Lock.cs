@@ -22,7 +22,7 @@ public class Lock : MonoBehaviour {
 		if(this.key == null){
 			if(collision.gameObject.name == "KeyObject"){		
 			
-				this.key = (GameObject)collision.gameObject;			
+				this.key = collision.gameObject;			
 				Animation anim;
 		
 				//setup the key

@@ -30,11 +30,11 @@ public class SentryGun : MonoBehaviour
 	    Quaternion rotation = Quaternion.LookRotation(look - transform.position, Vector3.up);
 	    transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 2.0f);
 	    
-		Vector3 relativePos = transform.TransformDirection(Vector3.forward);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
 		Vector3 targetRelativePos =  target.position - transform.position;
 		
 		// if the angle is small enough shoot the player
-		if(Vector3.Angle(relativePos, targetRelativePos) < shootAngleDistance)
+		if(Vector3.Angle(forward, targetRelativePos) < shootAngleDistance)
 			SendMessage("Fire"); 		
 		
 	} // Update()
