@@ -183,7 +183,7 @@ public class Brobot : UnityEngine.MonoBehaviour
 	/// the coroutine yields, so the coroutines Update starts every frame exit straight away until
 	/// then. With delayFireTime 1 and a 2 s clip, the next shot comes 3 s later.
 	/// </summary>
-	public System.Collections.IEnumerator AttackPlayer()
+	public IEnumerator AttackPlayer()
 	{
 		if (this.nextFire < UnityEngine.Time.time)
 		{
@@ -196,7 +196,7 @@ public class Brobot : UnityEngine.MonoBehaviour
 		yield return null;
 	}
 	
-	public System.Collections.IEnumerator ShootMultiShot()
+	public IEnumerator ShootMultiShot()
 	{
 		// Same timing as AttackPlayer plus one extra second of cooldown after the multi-shot.
 		this.nextFire = (UnityEngine.Time.time + this.delayFireTime) + this.animation["shoot"].length + 1;
