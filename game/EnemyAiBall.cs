@@ -26,7 +26,7 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 	
 	private UnityEngine.CharacterController controller;
 	
-	private UnityEngine.Behaviour halohRender;
+	private UnityEngine.Behaviour haloRender;
 	
 	private UnityEngine.Vector3 respawnPos;
 	
@@ -62,17 +62,17 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 			emitter = (UnityEngine.ParticleEmitter)this.effectArray[i];
 			emitter.emit = false;
 		}
-		this.halohRender = ((UnityEngine.Behaviour)this.gameObject.GetComponent("Halo"));
-		if (this.halohRender == null)
+		this.haloRender = ((UnityEngine.Behaviour)this.gameObject.GetComponent("Halo"));
+		if (this.haloRender == null)
 		{
 			if (UnityEngine.Debug.isDebugBuild)
 			{
-				UnityEngine.Debug.LogError("halohRender == null", this);
+				UnityEngine.Debug.LogError("haloRender == null", this);
 			}
 		}
 		else
 		{
-			this.halohRender.enabled = false;
+			this.haloRender.enabled = false;
 		}
 		this.controller = ((UnityEngine.CharacterController)this.GetComponent(typeof(UnityEngine.CharacterController)));
 		if (this.controller == null)
@@ -108,8 +108,8 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 		this.transform.position = this.respawnPos;
 		this.curPoint = 0;
 		this.curWayPoint = this.pathPoints[RuntimeServices.NormalizeArrayIndex(this.pathPoints, this.curPoint)];
-		// Throws if the Halo component was missing at Start, since halohRender is then null.
-		this.halohRender.enabled = true;
+		// Throws if the Halo component was missing at Start, since haloRender is then null.
+		this.haloRender.enabled = true;
 		this.startDelayTime = UnityEngine.Time.time + this.startDelay;
 		this.ballEffect.emit = true;
 		UnityEngine.ParticleEmitter emitter;
@@ -123,7 +123,7 @@ public class EnemyAiBall : UnityEngine.MonoBehaviour
 	
 	public void LocalTurnOff()
 	{
-		this.halohRender.enabled = false;
+		this.haloRender.enabled = false;
 		this.ballEffect.emit = false;
 		UnityEngine.ParticleEmitter emitter;
 		for (int i = 0; i < this.effectArray.Length; i++)

@@ -27,7 +27,7 @@ public class Rocket : MonoBehaviour
 	private int curBounces;
 	private float initialSpeed = 5;
 	private MeshRenderer meshRender;
-	private Behaviour halohRender;
+	private Behaviour haloRender;
 	private RocketExplosion rocketExpScript;
 	private MissileExplosion MissileExpScript;
 	private JiveExplosion jiveHitExpScript;
@@ -70,10 +70,10 @@ public class Rocket : MonoBehaviour
 		else
 			meshRender.enabled = turnedOn;
 		
-		halohRender = (Behaviour)this.gameObject.GetComponent("Halo");
+		haloRender = (Behaviour)this.gameObject.GetComponent("Halo");
 		
-		if(halohRender != null)
-			halohRender.enabled = turnedOn;
+		if(haloRender != null)
+			haloRender.enabled = turnedOn;
 		
 		if(explosion == null && Debug.isDebugBuild) Debug.LogError("explosion == null", this);
 		
@@ -141,7 +141,7 @@ public class Rocket : MonoBehaviour
 			{
 			turnedOn = true;
 			if(meshRender != null) meshRender.enabled = true;
-			if(halohRender != null) halohRender.enabled = true;
+			if(haloRender != null) haloRender.enabled = true;
 			if(ballEffect != null) ballEffect.emit = true;
 			
 			foreach(ParticleEmitter part in effectArray)
@@ -157,7 +157,7 @@ public class Rocket : MonoBehaviour
 		{		
 		turnedOn = false;
 		if(meshRender != null) meshRender.enabled = false;
-		if(halohRender != null) halohRender.enabled = false;
+		if(haloRender != null) haloRender.enabled = false;
 		if(ballEffect != null) ballEffect.emit = false;
 		
 		foreach(ParticleEmitter part in effectArray)

@@ -99,10 +99,4 @@ namespace UnityScript.Lang
 
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
-
-    public static class Extensions
-    {
-        // The 'length' property UnityScript gives every built-in array.
-        public static int get_length(System.Array array) { return array.Length; }
-    }
 }
