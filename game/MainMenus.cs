@@ -104,9 +104,9 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				this.offsetY = (UnityEngine.Screen.height / 2) - (this.curBackground.height / 2);
 				// Button positions are pixel offsets within the background image, so they stay
 				// aligned with it at any screen size.
-				this.mainButtons[0].SetPosition(new UnityEngine.Vector2((float)((265 + this.offsetX)), (float)((151 + this.offsetY))));
-				this.mainButtons[1].SetPosition(new UnityEngine.Vector2((float)((179 + this.offsetX)), (float)((213 + this.offsetY))));
-				this.mainButtons[2].SetPosition(new UnityEngine.Vector2((float)((261 + this.offsetX)), (float)((281 + this.offsetY))));
+				this.mainButtons[0].SetPosition(new UnityEngine.Vector2(265 + this.offsetX, 151 + this.offsetY));
+				this.mainButtons[1].SetPosition(new UnityEngine.Vector2(179 + this.offsetX, 213 + this.offsetY));
+				this.mainButtons[2].SetPosition(new UnityEngine.Vector2(261 + this.offsetX, 281 + this.offsetY));
 				break;
 			}
 			case 1:
@@ -114,9 +114,9 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				this.curBackground = this.backgroundList[0];
 				this.offsetX = (UnityEngine.Screen.width / 2) - (this.curBackground.width / 2);
 				this.offsetY = (UnityEngine.Screen.height / 2) - (this.curBackground.height / 2);
-				this.profileButtons[0].SetPosition(new UnityEngine.Vector2((float)((265 + this.offsetX)), (float)((151 + this.offsetY))));
-				this.profileButtons[1].SetPosition(new UnityEngine.Vector2((float)((179 + this.offsetX)), (float)((213 + this.offsetY))));
-				this.profileButtons[2].SetPosition(new UnityEngine.Vector2((float)((261 + this.offsetX)), (float)((281 + this.offsetY))));
+				this.profileButtons[0].SetPosition(new UnityEngine.Vector2(265 + this.offsetX, 151 + this.offsetY));
+				this.profileButtons[1].SetPosition(new UnityEngine.Vector2(179 + this.offsetX, 213 + this.offsetY));
+				this.profileButtons[2].SetPosition(new UnityEngine.Vector2(261 + this.offsetX, 281 + this.offsetY));
 				break;
 			}
 			case 2:
@@ -134,33 +134,33 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				// Buttons 0 and 1 are the page arrows, 2 to 6 are the five level slots, 7 to 11
 				// are the collectible markers, and 12 to 16 are the time markers. The entries from
 				// 17 onward only get positions here.
-				this.singlePlayerButtons[0].SetPosition(new UnityEngine.Vector2((float)((-5 + this.offsetX)), (float)((81 + this.offsetY))));
-				this.singlePlayerButtons[1].SetPosition(new UnityEngine.Vector2((float)((486 + this.offsetX)), (float)((81 + this.offsetY))));
-				this.singlePlayerButtons[2].SetPosition(new UnityEngine.Vector2((float)((7 + this.offsetX)), (float)((180 + this.offsetY))));
-				this.singlePlayerButtons[3].SetPosition(new UnityEngine.Vector2((float)((124 + this.offsetX)), (float)((180 + this.offsetY))));
-				this.singlePlayerButtons[4].SetPosition(new UnityEngine.Vector2((float)((240 + this.offsetX)), (float)((180 + this.offsetY))));
-				this.singlePlayerButtons[5].SetPosition(new UnityEngine.Vector2((float)((357 + this.offsetX)), (float)((180 + this.offsetY))));
-				this.singlePlayerButtons[6].SetPosition(new UnityEngine.Vector2((float)((473 + this.offsetX)), (float)((180 + this.offsetY))));
-				this.singlePlayerButtons[7].SetPosition(new UnityEngine.Vector2((float)((11 + this.offsetX)), (float)((310 + this.offsetY))));
-				this.singlePlayerButtons[8].SetPosition(new UnityEngine.Vector2((float)((131 + this.offsetX)), (float)((310 + this.offsetY))));
-				this.singlePlayerButtons[9].SetPosition(new UnityEngine.Vector2((float)((248 + this.offsetX)), (float)((310 + this.offsetY))));
-				this.singlePlayerButtons[10].SetPosition(new UnityEngine.Vector2((float)((364 + this.offsetX)), (float)((310 + this.offsetY))));
-				this.singlePlayerButtons[11].SetPosition(new UnityEngine.Vector2((float)((481 + this.offsetX)), (float)((310 + this.offsetY))));
-				this.singlePlayerButtons[12].SetPosition(new UnityEngine.Vector2((float)((58 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[13].SetPosition(new UnityEngine.Vector2((float)((174 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[14].SetPosition(new UnityEngine.Vector2((float)((291 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[15].SetPosition(new UnityEngine.Vector2((float)((407 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[16].SetPosition(new UnityEngine.Vector2((float)((523 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[17].SetPosition(new UnityEngine.Vector2((float)((58 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[18].SetPosition(new UnityEngine.Vector2((float)((174 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[19].SetPosition(new UnityEngine.Vector2((float)((291 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[20].SetPosition(new UnityEngine.Vector2((float)((407 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[21].SetPosition(new UnityEngine.Vector2((float)((523 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[22].SetPosition(new UnityEngine.Vector2((float)((58 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[23].SetPosition(new UnityEngine.Vector2((float)((174 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[24].SetPosition(new UnityEngine.Vector2((float)((291 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[25].SetPosition(new UnityEngine.Vector2((float)((407 + this.offsetX)), (float)((311 + this.offsetY))));
-				this.singlePlayerButtons[26].SetPosition(new UnityEngine.Vector2((float)((523 + this.offsetX)), (float)((311 + this.offsetY))));
+				this.singlePlayerButtons[0].SetPosition(new UnityEngine.Vector2(-5 + this.offsetX, 81 + this.offsetY));
+				this.singlePlayerButtons[1].SetPosition(new UnityEngine.Vector2(486 + this.offsetX, 81 + this.offsetY));
+				this.singlePlayerButtons[2].SetPosition(new UnityEngine.Vector2(7 + this.offsetX, 180 + this.offsetY));
+				this.singlePlayerButtons[3].SetPosition(new UnityEngine.Vector2(124 + this.offsetX, 180 + this.offsetY));
+				this.singlePlayerButtons[4].SetPosition(new UnityEngine.Vector2(240 + this.offsetX, 180 + this.offsetY));
+				this.singlePlayerButtons[5].SetPosition(new UnityEngine.Vector2(357 + this.offsetX, 180 + this.offsetY));
+				this.singlePlayerButtons[6].SetPosition(new UnityEngine.Vector2(473 + this.offsetX, 180 + this.offsetY));
+				this.singlePlayerButtons[7].SetPosition(new UnityEngine.Vector2(11 + this.offsetX, 310 + this.offsetY));
+				this.singlePlayerButtons[8].SetPosition(new UnityEngine.Vector2(131 + this.offsetX, 310 + this.offsetY));
+				this.singlePlayerButtons[9].SetPosition(new UnityEngine.Vector2(248 + this.offsetX, 310 + this.offsetY));
+				this.singlePlayerButtons[10].SetPosition(new UnityEngine.Vector2(364 + this.offsetX, 310 + this.offsetY));
+				this.singlePlayerButtons[11].SetPosition(new UnityEngine.Vector2(481 + this.offsetX, 310 + this.offsetY));
+				this.singlePlayerButtons[12].SetPosition(new UnityEngine.Vector2(58 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[13].SetPosition(new UnityEngine.Vector2(174 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[14].SetPosition(new UnityEngine.Vector2(291 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[15].SetPosition(new UnityEngine.Vector2(407 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[16].SetPosition(new UnityEngine.Vector2(523 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[17].SetPosition(new UnityEngine.Vector2(58 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[18].SetPosition(new UnityEngine.Vector2(174 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[19].SetPosition(new UnityEngine.Vector2(291 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[20].SetPosition(new UnityEngine.Vector2(407 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[21].SetPosition(new UnityEngine.Vector2(523 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[22].SetPosition(new UnityEngine.Vector2(58 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[23].SetPosition(new UnityEngine.Vector2(174 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[24].SetPosition(new UnityEngine.Vector2(291 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[25].SetPosition(new UnityEngine.Vector2(407 + this.offsetX, 311 + this.offsetY));
+				this.singlePlayerButtons[26].SetPosition(new UnityEngine.Vector2(523 + this.offsetX, 311 + this.offsetY));
 				break;
 			}
 			case 3:
@@ -236,12 +236,12 @@ public class MainMenus : UnityEngine.MonoBehaviour
 	{
 		// curBackground has to be set before the first OnGUI call. Start sets it through
 		// EnterState(0).
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)(this.offsetX)), ((float)(this.offsetY)), ((float)(this.curBackground.width)), ((float)(this.curBackground.height))), this.curBackground);
+		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(this.offsetX, this.offsetY, this.curBackground.width, this.curBackground.height), this.curBackground);
 		switch (this.menuState)
 		{
 			case 0:
 			{
-				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)((118 + this.offsetX))), ((float)((6 + this.offsetY))), ((float)(this.Logo.width)), ((float)(this.Logo.height))), this.Logo);
+				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(118 + this.offsetX, 6 + this.offsetY, this.Logo.width, this.Logo.height), this.Logo);
 				// Only the first main button is drawn, and it is the only one that
 				// UpdateMainMenuButtons tests.
 				this.mainButtons[0].ButtonOnGui();
@@ -249,7 +249,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 			}
 			case 1:
 			{
-				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)((118 + this.offsetX))), ((float)((6 + this.offsetY))), ((float)(this.Logo.width)), ((float)(this.Logo.height))), this.Logo);
+				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(118 + this.offsetX, 6 + this.offsetY, this.Logo.width, this.Logo.height), this.Logo);
 				this.profileButtons[0].ButtonOnGui();
 				this.profileButtons[1].ButtonOnGui();
 				this.profileButtons[2].ButtonOnGui();
@@ -267,14 +267,14 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				pageLevelOffset = (this.curLevelSelectPage * 5);
 				firstLevel = (pageLevelOffset + 1);
 				lastLevel = (pageLevelOffset + 5);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((204 + this.offsetX))), ((float)((8 + this.offsetY))), ((float)(200)), ((float)(64))), this.textArray.text[0], this.singleplayerMenuTitle);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(204 + this.offsetX, 8 + this.offsetY, 200, 64), this.textArray.text[0], this.singleplayerMenuTitle);
 				// text[3] to text[7] are the page titles, one per page, and text[9] is the loading
 				// title.
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((120 + this.offsetX))), ((float)((112 + this.offsetY))), ((float)(370)), ((float)(64))), this.textArray.text[(3 + this.curLevelSelectPage)], this.singleplayerLevelTitle);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(120 + this.offsetX, 112 + this.offsetY, 370, 64), this.textArray.text[(3 + this.curLevelSelectPage)], this.singleplayerLevelTitle);
 				this.singlePlayerButtons[0].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((36 + this.offsetX))), ((float)((140 + this.offsetY))), ((float)(70)), ((float)(24))), this.textArray.text[1], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(36 + this.offsetX, 140 + this.offsetY, 70, 24), this.textArray.text[1], this.singleplayerNormalFont);
 				this.singlePlayerButtons[1].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((520 + this.offsetX))), ((float)((140 + this.offsetY))), ((float)(50)), ((float)(24))), this.textArray.text[2], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(520 + this.offsetX, 140 + this.offsetY, 50, 24), this.textArray.text[2], this.singleplayerNormalFont);
 				int levelTime;
 				string minutesText;
 				int timePart;
@@ -284,9 +284,9 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				// entry is page * 5 * 3. For example, page 2 starts at 30, and the fifteen reads
 				// below use 30 to 44.
 				comTextIndex = (comTextIndex * 3);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((29 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(29 + this.offsetX, 218 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(29 + this.offsetX, 236 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(29 + this.offsetX, 254 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
 				levelTime = SaveData.GetLevelTime((firstLevel + 0));
 				minutesText = null;
 				// The stored time is in whole seconds. The left part is time / 60 and the right
@@ -310,11 +310,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				{
 					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((46 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(46 + this.offsetX, 274 + this.offsetY, 50, 24), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[3].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((147 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(147 + this.offsetX, 218 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(147 + this.offsetX, 236 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(147 + this.offsetX, 254 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
 				levelTime = SaveData.GetLevelTime((firstLevel + 1));
 				minutesText = null;
 				timePart = levelTime / 60;
@@ -336,11 +336,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				{
 					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((162 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(162 + this.offsetX, 274 + this.offsetY, 50, 24), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[4].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((263 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(263 + this.offsetX, 218 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(263 + this.offsetX, 236 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(263 + this.offsetX, 254 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
 				levelTime = SaveData.GetLevelTime((firstLevel + 2));
 				minutesText = null;
 				timePart = levelTime / 60;
@@ -362,11 +362,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				{
 					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((280 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(280 + this.offsetX, 274 + this.offsetY, 50, 24), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[5].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((380 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(380 + this.offsetX, 218 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(380 + this.offsetX, 236 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(380 + this.offsetX, 254 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
 				levelTime = SaveData.GetLevelTime((firstLevel + 3));
 				minutesText = null;
 				timePart = levelTime / 60;
@@ -388,11 +388,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				{
 					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((398 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(398 + this.offsetX, 274 + this.offsetY, 50, 24), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				this.singlePlayerButtons[6].ButtonOnGui();
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((218 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((236 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((496 + this.offsetX))), ((float)((254 + this.offsetY))), ((float)(81)), ((float)(24))), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(496 + this.offsetX, 218 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(496 + this.offsetX, 236 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(496 + this.offsetX, 254 + this.offsetY, 81, 24), this.saveData.comText[comTextIndex++], this.singleplayerNormalFont);
 				levelTime = SaveData.GetLevelTime((firstLevel + 4));
 				minutesText = null;
 				timePart = levelTime / 60;
@@ -414,7 +414,7 @@ public class MainMenus : UnityEngine.MonoBehaviour
 				{
 					secondsText = ("" + timePart);
 				}
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((512 + this.offsetX))), ((float)((274 + this.offsetY))), ((float)(50)), ((float)(24))), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(512 + this.offsetX, 274 + this.offsetY, 50, 24), ((minutesText + ":") + secondsText), this.singleplayerBoldFont);
 				// Each collectible marker is drawn only when the save reports it for that level.
 				if (SaveData.GetHairpick(firstLevel))
 				{
@@ -464,14 +464,14 @@ public class MainMenus : UnityEngine.MonoBehaviour
 			}
 			case 5:
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((204 + this.offsetX))), ((float)((8 + this.offsetY))), ((float)(200)), ((float)(64))), this.textArray.text[9], this.singleplayerMenuTitle);
+				UnityEngine.GUI.Label(new UnityEngine.Rect(204 + this.offsetX, 8 + this.offsetY, 200, 64), this.textArray.text[9], this.singleplayerMenuTitle);
 				break;
 			}
 		}
 		if (( !this.loading ))
 		{
 			// The cursor texture is centred on the pointer and hidden during loading.
-			UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((this.newPosition.x - (this.cursor.width / 2)), (( (( float )UnityEngine.Screen.height ) ) - this.newPosition.y - (this.cursor.height / 2)), ((float)(this.cursor.width)), ((float)(this.cursor.height))), this.cursor);
+			UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((this.newPosition.x - (this.cursor.width / 2)), (UnityEngine.Screen.height - this.newPosition.y - (this.cursor.height / 2)), this.cursor.width, this.cursor.height), this.cursor);
 		}
 	}
 	
@@ -652,11 +652,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 		}
 		// The cursor position is clamped to the screen edges, so the drawn cursor and the button
 		// hit tests never go outside 0 to width and 0 to height.
-		if (!((UnityEngine.Input.mousePosition.x > ((float)UnityEngine.Screen.width))) && !((UnityEngine.Input.mousePosition.x < 0)))
+		if (!((UnityEngine.Input.mousePosition.x > UnityEngine.Screen.width)) && !((UnityEngine.Input.mousePosition.x < 0)))
 		{
 			this.newPosition.x = UnityEngine.Input.mousePosition.x;
 		}
-		else if (!((UnityEngine.Input.mousePosition.x > ((float)UnityEngine.Screen.width))))
+		else if (!((UnityEngine.Input.mousePosition.x > UnityEngine.Screen.width)))
 		{
 			this.newPosition.x = 0;
 		}
@@ -664,11 +664,11 @@ public class MainMenus : UnityEngine.MonoBehaviour
 		{
 			this.newPosition.x = UnityEngine.Screen.width;
 		}
-		if (!((UnityEngine.Input.mousePosition.y > ((float)UnityEngine.Screen.height))) && !((UnityEngine.Input.mousePosition.y < 0)))
+		if (!((UnityEngine.Input.mousePosition.y > UnityEngine.Screen.height)) && !((UnityEngine.Input.mousePosition.y < 0)))
 		{
 			this.newPosition.y = UnityEngine.Input.mousePosition.y;
 		}
-		else if (!((UnityEngine.Input.mousePosition.y > ((float)UnityEngine.Screen.height))))
+		else if (!((UnityEngine.Input.mousePosition.y > UnityEngine.Screen.height)))
 		{
 			this.newPosition.y = 0;
 		}
